@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class EveryplayShowButton : MonoBehaviour {
+	[SerializeField]
+	private string path;
+
+	void OnClick ()
+	{
+		EveryplayManager.Show (path);
+	}
+}

@@ -1,0 +1,53 @@
+using System;
+using System.Collections.Generic;
+using System.Xml;
+using System.Xml.Schema;
+using System.Xml.Serialization;
+using UnityEngine;
+
+[Serializable]
+public class SerializableList<T> : List<T>
+  , IXmlSerializable {
+
+    public SerializableList() {
+    }
+
+    /// <summary>
+    /// Each item is wrapped in its own "value" element inside a "SerializableList" element, which
+    /// ReadXml expects back in the same shape.
+    /// </summary>
+    public void WriteXml(System.Xml.XmlWriter write) {
+        var serializer = new XmlSerializer(typeof(T));
+
+        write.WriteStartElement("SerializableList");
+        foreach (var value in this) {
+            write.WriteStartElement("value");
+            serializer.Serialize(write, value);
+            write.WriteEndElement();
+        }
+        write.WriteEndElement();
+    }
+
+    public void ReadXml(System.Xml.XmlReader reader) {
+        // Steps past the wrapper element before reaching the inner "SerializableList" element.
+        reader.Read();
+
+        var serializer = new XmlSerializer(typeof(T));
+        reader.ReadStartElement("SerializableList");
+
+        while (reader.NodeType != XmlNodeType.EndElement) {
+            reader.ReadStartElement("value");
+            var value = (T)serializer.Deserialize(reader);
+            reader.ReadEndElement();
+            this.Add(value);
+            // Skips whitespace so the loop sees the closing element and stops.
+            reader.MoveToContent();
+        }
+        reader.ReadEndElement();
+
+    }
+
+    public System.Xml.Schema.XmlSchema GetSchema() {
+        return null;
+    }
+}

@@ -1,5 +1,4 @@
 using UnityEngine;
-using MadLevelManager;
 
 public class EquipedGunsCameraController : MonoBehaviour {
 

@@ -38,7 +38,7 @@ public class FacebookInitialize : MonoBehaviour {
 	}
 	public static void AskEnjoy(System.Action<bool> callback, Action action = null) {
 		UIMessage.ShowConform("EnableFacebook",delegate(UIMessage.ConformEnum idx) {
-			if(idx == UIMessage.ConformEnum.YES) {
+			if(idx == UIMessage.ConformEnum.OK) {
 				callback(true);
 				Enjoy(action);
 			} else {

@@ -48,7 +48,7 @@ public class QualitySettingToogles : MonoBehaviour
         {
             UIMessage.ShowConform("msg-android-set-quality-restart-game", "lb-quit-game",null, (result) =>
             {
-                if (result == UIMessage.ConformEnum.yes)
+                if (result == UIMessage.ConformEnum.OK)
                 {
                     // The level is saved only when the player agrees to quit. Otherwise Start
                     // re-syncs the toggles to the stored level.

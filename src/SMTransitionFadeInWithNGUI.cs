@@ -13,7 +13,7 @@ public class SMTransitionFadeInWithNGUI : SMTransition
 	{
 		float e = elapsedTime;
 		
-		if (state == State.Hide)
+		if (state == SMTransitionState.In)
 		{
 			e = duration - e;
 		}

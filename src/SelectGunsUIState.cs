@@ -214,7 +214,7 @@ public class SelectGunsUIState : UIState
 			if ( TrialGunManager.Instance.TrialGun.RemainCount > 0 && !TrialGunManager.Instance.TrialGun.IsPurchased ) {
 				var msg = String.Format (Localization.Get ("msg-chance-to-try-weapon"), Localization.Get (TrialGunManager.Instance.TrialGun.ID));
 				UIMessage.ShowWemonConform (msg, "lb-show-try", "lb-ignore-try", (a) => {
-					if (a == UIMessage.ConformEnum.Yes) {
+					if (a == UIMessage.ConformEnum.OK) {
 						var flurryDic0 = new Dictionary<string,string> ();
 						flurryDic0.Add ("User Choose", "Show");
 						Flurry.logEvent ("Tips: trial", flurryDic0);

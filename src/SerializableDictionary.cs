@@ -43,14 +43,16 @@ public class SerializableDictionary<TKey, TValue> : Dictionary<TKey, TValue>, IX
     /// </summary>
     public void ReadXml(XmlReader reader)
     {
+        // An empty dictionary is written as a self-closing element: there is nothing more to read.
+        bool isEmpty = reader.IsEmptyElement;
         //Move from 'Root'.
         reader.Read();
+        if (isEmpty) return;
 
         XmlSerializer keySerializer = new XmlSerializer(typeof(TKey));
         XmlSerializer valueSerializer = new XmlSerializer(typeof(TValue));
 
-        // Reads key/value pairs until the end tag of the dictionary. An empty dictionary written
-        // as a self-closing element has no such end tag after the first Read.
+        // Reads key/value pairs until the end tag of the dictionary.
         while (reader.NodeType != XmlNodeType.EndElement)
         {
             reader.ReadStartElement("SerializableDictionary");
@@ -70,6 +72,8 @@ public class SerializableDictionary<TKey, TValue> : Dictionary<TKey, TValue>, IX
             // Skips whitespace between pairs so the loop sees the next element or the closing tag.
             reader.MoveToContent();
         }
+        // Reads the dictionary's end tag, so that the members after it are read too.
+        reader.ReadEndElement();
     }
 
     public XmlSchema GetSchema()

@@ -1,4 +1,3 @@
-using Data;
 using IAP;
 using System;
 using UnityEngine;
@@ -244,7 +243,7 @@ public class StaminaManager : MonoBehaviour
         }
     }
 
-    public void ShowPurchaseStamina(string prefixMsg)
+    public void ShowPurchaseStamina(string prefixMsg = null)
     {
         if (Stamina == MAX_STAMINA)
         {
@@ -267,7 +266,7 @@ public class StaminaManager : MonoBehaviour
         {
             UIMessage.ShowConform(secondMessage + prefixMsg + string.Format(Localization.Get("msg-purchase-stamine-diamond"), STAMINE_DIAMOND_PRICE), (UIMessage.ConformEnum a) =>
             {
-                if (a == UIMessage.ConformEnum.YES)
+                if (a == UIMessage.ConformEnum.OK)
                 {
                     // Fills only if the diamond deduction succeeds.
                     if (GameController.PlusOrMinusPlayerDiamond(-STAMINE_DIAMOND_PRICE))
@@ -281,7 +280,7 @@ public class StaminaManager : MonoBehaviour
         {
             UIMessage.ShowConform(secondMessage + prefixMsg + Localization.Get("msg-purchase-stamine-money"), (UIMessage.ConformEnum a) =>
             {
-                if (a == UIMessage.ConformEnum.YES)
+                if (a == UIMessage.ConformEnum.OK)
                 {
                     Flurry.logEvent("Click Button", new System.Collections.Generic.Dictionary<string, string>() { { "Button Name", "Buy Stamina" } });
                     // The progress indicator is shown only when Purchase returns true, and the

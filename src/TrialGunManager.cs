@@ -156,7 +156,7 @@ public class TrialGunModel {
 					// loads the empty scene 0.5 s later.
 					vp_Timer.In (5, () => {
 						UIMessage.ShowWemonConform (msg, "lb-sale-info", "Cancel", (a) => {
-							if (a == UIMessage.ConformEnum.Yes) {
+							if (a == UIMessage.ConformEnum.OK) {
 								UIController.Instance.StateMachine.changeState<SelectGunsUIState> (true).ShowGunByID (TrialGunManager.Instance.TrialGun.ID);
 								vp_Timer.In (0.5f, () => {
 									UnityEngine.Application.LoadLevelAsync (GameScene.EmptyScene.ToString());

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using FacebookInitialize;
+using static FacebookInitialize;
 
 /// <summary>
 /// Each icon's parent object is the slot that gets shown or hidden. Only the first two missions get

@@ -1,0 +1,53 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using UnityEngine;
+
+/// <summary>
+/// One row of FacebookScores: rank, friend's name, score ("-" for a friend with none, value -1) and
+/// picture.
+/// </summary>
+public class FacebookScore : MonoBehaviour
+{
+	public UILabel rankLabel;
+	public UILabel nameLabel;
+	public UILabel scoreLabel;
+	public UIUserImage userImage;
+
+	public string UserId { get; private set; }
+
+	public long Score { get; private set; }
+
+	public void Initialize(int index, Dictionary<string, object> info)
+	{
+		UserId = Read(info, "user_id");
+		string value = Read(info, "value");
+		Score = string.IsNullOrEmpty(value) ? -1 : (long)Convert.ToDouble(value, CultureInfo.InvariantCulture);
+		if (rankLabel != null)
+		{
+			rankLabel.text = (index + 1).ToString();
+		}
+		if (nameLabel != null)
+		{
+			nameLabel.text = Read(info, "name");
+		}
+		if (scoreLabel != null)
+		{
+			scoreLabel.text = Score < 0 ? "-" : Score.ToString();
+		}
+		if (userImage != null)
+		{
+			userImage.Show(UserId, Read(info, "pic_square"));
+		}
+	}
+
+	static string Read(Dictionary<string, object> info, string key)
+	{
+		object value;
+		if (info.TryGetValue(key, out value) && value != null)
+		{
+			return Convert.ToString(value, CultureInfo.InvariantCulture);
+		}
+		return string.Empty;
+	}
+}

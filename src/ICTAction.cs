@@ -1,0 +1,4 @@
+/// <summary>
+/// An action that InitCoroutine applies to each of its timers.
+/// </summary>
+public delegate void ICTAction(ICT timer);

@@ -1,0 +1,82 @@
+using UnityEngine;
+
+/// <summary>
+/// Shows the shop's item model under modelAnchor, sliding in from the left, the right or the top
+/// over slideDuration; the lock shows while an item not bought is above the player's level.
+/// </summary>
+public class ItemModelCameraController : MonoBehaviour
+{
+	public Transform modelAnchor;
+	public float slideDistance = 5f;
+	public float slideDuration = 0.3f;
+	public GameObject lockObject;
+	public UILabel lockLabel;
+
+	Vector3 slideFrom;
+	float slideTime;
+
+	public GameObject ShowingModel { get; private set; }
+
+	public bool IsLocked { get; private set; }
+
+	public void ShowFromLeft(GameObject model)
+	{
+		Show(model, new Vector3(-slideDistance, 0f, 0f));
+	}
+
+	public void ShowFromRight(GameObject model)
+	{
+		Show(model, new Vector3(slideDistance, 0f, 0f));
+	}
+
+	public void ShowFromTop(GameObject model)
+	{
+		Show(model, new Vector3(0f, slideDistance, 0f));
+	}
+
+	public void RefreshLock(int unlockLevel, int playerLevel, bool isPurchased)
+	{
+		IsLocked = !isPurchased && unlockLevel > playerLevel;
+		if (lockObject != null)
+		{
+			lockObject.SetActive(IsLocked);
+		}
+		if (lockLabel != null)
+		{
+			lockLabel.text = IsLocked ? string.Format("Lv.{0}", unlockLevel) : string.Empty;
+		}
+	}
+
+	void Show(GameObject model, Vector3 from)
+	{
+		if (ShowingModel != null)
+		{
+			Destroy(ShowingModel);
+			ShowingModel = null;
+		}
+		if (model == null)
+		{
+			return;
+		}
+		ShowingModel = Instantiate(model) as GameObject;
+		ShowingModel.SetActive(true);
+		Transform trans = ShowingModel.transform;
+		trans.parent = modelAnchor != null ? modelAnchor : transform;
+		trans.localPosition = from;
+		trans.localRotation = Quaternion.identity;
+		trans.localScale = Vector3.one;
+		slideFrom = from;
+		slideTime = 0f;
+	}
+
+	void Update()
+	{
+		if (ShowingModel == null || slideTime >= slideDuration)
+		{
+			return;
+		}
+		slideTime += Time.deltaTime;
+		float t = slideDuration > 0f ? Mathf.Clamp01(slideTime / slideDuration) : 1f;
+		ShowingModel.transform.localPosition = Vector3.Lerp(slideFrom, Vector3.zero, t);
+	}
+}

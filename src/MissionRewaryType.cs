@@ -1,0 +1,6 @@
+public enum MissionRewaryType
+{
+	Coins,
+	Diamond,
+	Exp,
+}

@@ -1,0 +1,11 @@
+public enum MissionType
+{
+	KillAnyZombiesCountInOneGame,
+	KillAnyZombiesCountInInAllGame,
+	KillSpecifyZombiesCountInOneGame,
+	KillSpecifyZombiesCountInAllGame,
+	HeadShotKillAnyZombiesCountInInAllGame,
+	ProtectAnySurvivorsCountInAllGame,
+	ProtectSpecifySurvivorsCountInAllGame,
+	FacebookSaveSpecifyFriend,
+}

@@ -1,0 +1,13 @@
+/// <summary>
+/// The platforms a PlatformsFix can name.
+/// </summary>
+public enum Platform
+{
+	Android,
+	IOS,
+	WP8,
+	Editor,
+	Standalone,
+	Web,
+	Other
+}

@@ -1,0 +1,96 @@
+using Lanbenex;
+using UnityEngine;
+
+/// <summary>
+/// A screen of UIController. It shows its panel as it begins (active, alpha from 0 to 1, then
+/// OnAnimationCompleted) and hides it as it ends (alpha back to 0, then inactive).
+/// </summary>
+public class UIState : MonoState<UIController>
+{
+	public float animationDuration = 0.3f;
+
+	TweenAlpha mTweenAlpha;
+
+	protected GameObject _gameObject
+	{
+		get { return gameObject; }
+	}
+
+	/// <summary>
+	/// The panel's fade: the scene's TweenAlpha on this object, else one made disabled.
+	/// </summary>
+	protected TweenAlpha tweenAlpah
+	{
+		get
+		{
+			if (mTweenAlpha == null)
+			{
+				mTweenAlpha = GetComponent<TweenAlpha>();
+				if (mTweenAlpha == null)
+				{
+					mTweenAlpha = TweenAlpha.Begin(_gameObject, animationDuration, 1f);
+					mTweenAlpha.enabled = false;
+				}
+				mTweenAlpha.from = 0f;
+				mTweenAlpha.to = 1f;
+				EventDelegate.Set(mTweenAlpha.onFinished, OnTweenFinished);
+			}
+			return mTweenAlpha;
+		}
+	}
+
+	public override void onInitialized()
+	{
+		base.onInitialized();
+	}
+
+	public override void begin()
+	{
+		base.begin();
+		BeginAnimation();
+	}
+
+	public override void update(float deltaTime)
+	{
+	}
+
+	public override void end()
+	{
+		base.end();
+		EndAnimation();
+	}
+
+	protected virtual void BeginAnimation()
+	{
+		_gameObject.SetActive(true);
+		tweenAlpah.PlayForward();
+	}
+
+	protected virtual void EndAnimation()
+	{
+		if (_gameObject.activeInHierarchy)
+		{
+			tweenAlpah.PlayReverse();
+		}
+		else
+		{
+			_gameObject.SetActive(false);
+		}
+	}
+
+	protected virtual void OnAnimationCompleted()
+	{
+	}
+
+	void OnTweenFinished()
+	{
+		if (isActived)
+		{
+			OnAnimationCompleted();
+		}
+		else
+		{
+			_gameObject.SetActive(false);
+		}
+	}
+}

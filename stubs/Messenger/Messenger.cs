@@ -1,0 +1,135 @@
+// Replacement for the community "Advanced C# Messenger": named events with typed listeners, broadcast to all.
+using System;
+using System.Collections.Generic;
+
+public delegate void Callback();
+public delegate void Callback<T>(T arg1);
+public delegate void Callback<T, U>(T arg1, U arg2);
+public delegate void Callback<T, U, V>(T arg1, U arg2, V arg3);
+
+public enum MessengerMode
+{
+	DONT_REQUIRE_LISTENER,
+	REQUIRE_LISTENER,
+}
+
+public class BroadcastException : Exception
+{
+	public BroadcastException(string msg) : base(msg) { }
+}
+
+public class ListenerException : Exception
+{
+	public ListenerException(string msg) : base(msg) { }
+}
+
+/// <summary>
+/// Listeners are kept per event name, each name with one signature (a listener of another signature
+/// throws ListenerException). Broadcast calls them in order; as in the original, a broadcast that no
+/// listener hears throws BroadcastException unless MessengerMode.DONT_REQUIRE_LISTENER is given.
+/// Cleanup removes every listener.
+/// </summary>
+public static class Messenger
+{
+	public static MessengerMode DEFAULT_MODE = MessengerMode.REQUIRE_LISTENER;
+
+	static readonly Dictionary<string, Delegate> eventTable = new Dictionary<string, Delegate>();
+
+	public static void Cleanup()
+	{
+		eventTable.Clear();
+	}
+
+	static void OnAdding(string eventType, Delegate listener)
+	{
+		Delegate d;
+		if (eventTable.TryGetValue(eventType, out d) && d != null && d.GetType() != listener.GetType())
+		{
+			throw new ListenerException("Listener of another signature for event " + eventType);
+		}
+		eventTable[eventType] = Delegate.Combine(d, listener);
+	}
+
+	static void OnRemoving(string eventType, Delegate listener)
+	{
+		Delegate d;
+		if (!eventTable.TryGetValue(eventType, out d))
+		{
+			return;
+		}
+		if (d != null && d.GetType() != listener.GetType())
+		{
+			throw new ListenerException("Listener of another signature for event " + eventType);
+		}
+		d = Delegate.Remove(d, listener);
+		if (d == null)
+		{
+			eventTable.Remove(eventType);
+		}
+		else
+		{
+			eventTable[eventType] = d;
+		}
+	}
+
+	static T Get<T>(string eventType, MessengerMode mode) where T : class
+	{
+		Delegate d;
+		if (!eventTable.TryGetValue(eventType, out d) || d == null)
+		{
+			if (mode == MessengerMode.REQUIRE_LISTENER)
+			{
+				throw new BroadcastException("Broadcasting message " + eventType + " but no listener found.");
+			}
+			return null;
+		}
+		T callback = d as T;
+		if (callback == null)
+		{
+			throw new BroadcastException("Broadcasting message " + eventType + " with another signature than its listeners.");
+		}
+		return callback;
+	}
+
+	public static void AddListener(string eventType, Callback handler) { OnAdding(eventType, handler); }
+	public static void AddListener<T>(string eventType, Callback<T> handler) { OnAdding(eventType, handler); }
+	public static void AddListener<T, U>(string eventType, Callback<T, U> handler) { OnAdding(eventType, handler); }
+	public static void AddListener<T, U, V>(string eventType, Callback<T, U, V> handler) { OnAdding(eventType, handler); }
+
+	public static void RemoveListener(string eventType, Callback handler) { OnRemoving(eventType, handler); }
+	public static void RemoveListener<T>(string eventType, Callback<T> handler) { OnRemoving(eventType, handler); }
+	public static void RemoveListener<T, U>(string eventType, Callback<T, U> handler) { OnRemoving(eventType, handler); }
+	public static void RemoveListener<T, U, V>(string eventType, Callback<T, U, V> handler) { OnRemoving(eventType, handler); }
+
+	public static void Broadcast(string eventType) { Broadcast(eventType, DEFAULT_MODE); }
+
+	public static void Broadcast(string eventType, MessengerMode mode)
+	{
+		Callback c = Get<Callback>(eventType, mode);
+		if (c != null) c();
+	}
+
+	public static void Broadcast<T>(string eventType, T arg1) { Broadcast(eventType, arg1, DEFAULT_MODE); }
+
+	public static void Broadcast<T>(string eventType, T arg1, MessengerMode mode)
+	{
+		Callback<T> c = Get<Callback<T>>(eventType, mode);
+		if (c != null) c(arg1);
+	}
+
+	public static void Broadcast<T, U>(string eventType, T arg1, U arg2) { Broadcast(eventType, arg1, arg2, DEFAULT_MODE); }
+
+	public static void Broadcast<T, U>(string eventType, T arg1, U arg2, MessengerMode mode)
+	{
+		Callback<T, U> c = Get<Callback<T, U>>(eventType, mode);
+		if (c != null) c(arg1, arg2);
+	}
+
+	public static void Broadcast<T, U, V>(string eventType, T arg1, U arg2, V arg3) { Broadcast(eventType, arg1, arg2, arg3, DEFAULT_MODE); }
+
+	public static void Broadcast<T, U, V>(string eventType, T arg1, U arg2, V arg3, MessengerMode mode)
+	{
+		Callback<T, U, V> c = Get<Callback<T, U, V>>(eventType, mode);
+		if (c != null) c(arg1, arg2, arg3);
+	}
+}

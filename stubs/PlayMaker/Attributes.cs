@@ -1,0 +1,63 @@
+// Replacement for PlayMaker's action attributes (editor hints; nothing reads them at run time).
+using System;
+
+namespace HutongGames.PlayMaker
+{
+	[AttributeUsage(AttributeTargets.Class)]
+	public sealed class ActionCategoryAttribute : Attribute
+	{
+		public ActionCategoryAttribute(string category)
+		{
+			Category = category;
+		}
+
+		public string Category { get; private set; }
+	}
+
+	[AttributeUsage(AttributeTargets.All)]
+	public sealed class TooltipAttribute : Attribute
+	{
+		public TooltipAttribute(string text)
+		{
+			Text = text;
+		}
+
+		public string Text { get; private set; }
+	}
+
+	[AttributeUsage(AttributeTargets.Field)]
+	public sealed class RequiredFieldAttribute : Attribute
+	{
+	}
+
+	public enum UIHint
+	{
+		None,
+		TextArea,
+		Variable,
+		Tag,
+		Layer
+	}
+
+	[AttributeUsage(AttributeTargets.Field)]
+	public sealed class UIHintAttribute : Attribute
+	{
+		public UIHintAttribute(UIHint hint)
+		{
+			Hint = hint;
+		}
+
+		public UIHint Hint { get; private set; }
+	}
+
+	[AttributeUsage(AttributeTargets.Field)]
+	public sealed class ObjectTypeAttribute : Attribute
+	{
+		public ObjectTypeAttribute(Type objectType)
+		{
+			ObjectType = objectType;
+		}
+
+		public Type ObjectType { get; private set; }
+	}
+}

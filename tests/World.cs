@@ -16,6 +16,9 @@ public abstract class World : IDisposable
 	protected World()
 	{
 		EngineHost.Reset();
+		OnePF.OpenIAB.StandInStore.Reset();
+		global::FB.StandInReset();
+		Messenger.Cleanup();
 		PlayerPrefs.DeleteAll();
 		GameController.Load();
 		ItemsDataBase.Reset();

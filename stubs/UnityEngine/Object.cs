@@ -59,7 +59,14 @@ namespace UnityEngine
 			return all.Length > 0 ? all[0] : null;
 		}
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
-		public static Object[] FindObjectsOfType(Type type) { return EngineHost.FindAll(type).ToArray(); }
+		public static Object[] FindObjectsOfType(Type type)
+		{
+			// Typed as asked, so that a cast to the element type's array works as in Unity.
+			List<Object> all = new List<Object>(EngineHost.FindAll(type));
+			Object[] r = (Object[])Array.CreateInstance(type, all.Count);
+			all.CopyTo(r);
+			return r;
+		}
 		public static T[] FindObjectsOfType<T>() where T : Object
 		{
 			List<Object> l = EngineHost.FindAll(typeof(T));

@@ -29,7 +29,7 @@ public static class Start
 		foreach (IAPSKU sku in new[] { IAPSKU.Diamonds1, IAPSKU.Diamonds2, IAPSKU.Diamonds3, IAPSKU.RecoverStamina, IAPSKU.RemoveAds, IAPSKU.DoubleCoins })
 		{
 			bool owned = sku == IAPSKU.RemoveAds || sku == IAPSKU.DoubleCoins;
-			store.iapList.Add(new IAPObject { SKU = sku, StoreSku = sku.ToString().ToLowerInvariant(), NonConsumable = owned, Extras = new List<IAPObject.IAPExtra>() });
+			store.iapList.Add(new IAPObject { SKU = sku, StoreSku = sku.ToString().ToLowerInvariant(), NonConsumable = owned, Invisible = sku == IAPSKU.RecoverStamina, Extras = new List<IAPObject.IAPExtra>() });
 			// The products that the stand-in store offers (it answers unpaid).
 			OpenIAB.StandInStore.Register(sku.ToString().ToLowerInvariant(), sku == IAPSKU.Diamonds1 ? "100 Diamonds" : sku.ToString(), "$0.99", sku.ToString());
 		}

@@ -129,7 +129,7 @@ public class FacebookUtils {
 						}
 					});
 					if(action != null) {action();}
-				},true);
+				},false);
 				}
 			};
 			WWWForm wwwform = new WWWForm();
@@ -402,7 +402,7 @@ public class FacebookUtils {
 	public void InitMyScore(bool force = false) {
 		if(FacebookInitialize.IsLoggedIn || force) {
 		Debug.Log("InitMyScore...");
-		FBExt.API("/me/score",
+		FBExt.API("/me/scores",
 			HttpMethod.GET,
 			delegate(FBResult result) {
 				Dictionary<string,object> dict;

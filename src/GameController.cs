@@ -146,8 +146,8 @@ public static class GameController
 	}
 
 	/// <summary>
-	/// Asks to confirm with label; on OK takes price in cash and runs onSuccess. Short of cash
-	/// (before asking, or on OK) it shows the not-enough prompt, whose OK opens the store.
+	/// Asks to confirm with label; on OK takes price in cash and runs onSuccess, or, short of cash,
+	/// shows the not-enough prompt, whose OK opens the store.
 	/// </summary>
 	public static void PurchaseActionWithCash(string label, int price, Action onSuccess)
 	{
@@ -169,11 +169,6 @@ public static class GameController
 
 	static void PurchaseAction(string label, int price, Action onSuccess, bool withCash)
 	{
-		if ((withCash ? PlayerCash : PlayerDiamond) < price)
-		{
-			ShowNotEnough(withCash);
-			return;
-		}
 		UIMessage.ShowConform(label, (result) =>
 		{
 			if (result != UIMessage.ConformEnum.OK)

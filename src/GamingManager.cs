@@ -203,6 +203,14 @@ public class GamingManager : MonoBehaviour
 		Machine.update(Time.deltaTime);
 	}
 
+	/// <summary>
+	/// The app sent to the background pauses the round; back, it goes on.
+	/// </summary>
+	void OnApplicationPause(bool paused)
+	{
+		Pause(paused);
+	}
+
 	void OnDestroy()
 	{
 		if (instance == this)
@@ -347,12 +355,21 @@ public class GamingManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The round is over: a won round reports each living survivor as saved; then the results
-	/// screen opens (it reads IsVictory and the map's victory type).
+	/// The round is over: the score goes to the best score of its mode, a won round reports each
+	/// living survivor as saved; then the results screen opens (it reads IsVictory and the map's
+	/// victory type).
 	/// </summary>
 	public void OnRoundOver(bool victory)
 	{
 		IsVictory = victory;
+		if (victoryType == GameVictoryType.Infinity)
+		{
+			PlayerInfo.InfinityModeBestScores = score;
+		}
+		else
+		{
+			PlayerInfo.NormalModeBestScores = score;
+		}
 		if (victory)
 		{
 			foreach (var handler in new List<BehaviorDamageHandler>(handlers.Values))

@@ -62,7 +62,7 @@ public class InitCoroutine : MonoBehaviour
     {
         if (Timers.Count > 0)
         {
-            Timers.ForEach(delegate(ICT timer)
+            new List<ICT>(Timers).ForEach(delegate(ICT timer)
                 {
                     if (timer.IsClosed)
                     {

@@ -136,10 +136,11 @@ public class MissionManager : MonoBehaviour
 
     private void Awake()
     {
-        // Removes only this component; the GameObject itself is still kept across scene loads.
+        // A duplicate removes only this component and leaves its GameObject to its scene.
         if (m_Instance != null)
         {
             Destroy(this);
+            return;
         }
         DontDestroyOnLoad(gameObject);
     }
@@ -429,6 +430,7 @@ public class MissionManager : MonoBehaviour
             if (!Instance.facebookIds.Contains(key))
             {
                 Instance.facebookIds.Add(key);
+                xDataPrefs.SetClassInstance("FacebookMissions", Instance.facebookIds);
             }
         }
         else
@@ -474,6 +476,7 @@ public class MissionManager : MonoBehaviour
             UIMessage.ShowDropDownMessage(string.Format(Localization.Get("lb-missions-protectfriend"), fbMission.FacebookName), null, true);
             facebookMissions.Remove(fbMission);
             facebookIds.Remove(fbMission.SpecifyName + "_%Face!A@Book%_" + fbMission.FacebookName);
+            xDataPrefs.SetClassInstance("FacebookMissions", facebookIds);
         }
     }
     #endregion

@@ -7,7 +7,7 @@ public class PlayerWidget : MonoBehaviour
     /// <summary>
     /// Falls back to a UIInput on the same object when none is assigned in the inspector.
     /// </summary>
-    void Start()
+    void Awake()
     {
         if (this.PlayerNameInput == null)
         {

@@ -199,6 +199,7 @@ public  class RocketBullet : MonoBehaviour
 					{
 						m_transform.position = info.point;
 						OnHit();
+						break;
 					}
 				}
 			}

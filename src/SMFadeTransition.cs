@@ -15,12 +15,12 @@ public class SMFadeTransition : SMTransition {
 
 	
 	/// <summary>
-	/// During Out, time is reversed, so progress runs from 1 down to 0. Returns false once duration
-	/// has elapsed.
+	/// The overlay rises during Out and, with time reversed, falls during In. Returns false once
+	/// duration has elapsed.
 	/// </summary>
 	protected override bool Process (float elapsedTime){	
 		var t = elapsedTime;
-		if ( state == SMTransitionState.Out ){
+		if ( state == SMTransitionState.In ){
 			t = duration - t;
 		}
 		progress = SMTransitionUtils.SmoothProgress(0,duration, t);

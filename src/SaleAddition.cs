@@ -51,25 +51,6 @@ public static class SaleAddition
 	public static IAPSKU CurrentSalePack { get; set; }
 
 	/// <summary>
-	/// Marks a bought sale pack as no longer offered (other products are ignored).
-	/// </summary>
-	public static void SetPackPurchased(IAPSKU sku)
-	{
-		switch (sku)
-		{
-		case IAPSKU.SaleAWPPack:
-			AWPPack = SoldOut;
-			break;
-		case IAPSKU.SaleNewPack:
-			NewPack = SoldOut;
-			break;
-		case IAPSKU.SaleEpicPack:
-			EpicPack = SoldOut;
-			break;
-		}
-	}
-
-	/// <summary>
 	/// On each store visit before the first purchase, a drop-down tells that it counts double.
 	/// </summary>
 	public static void FirstPay()

@@ -8,7 +8,6 @@ public class SpawnedEvent : AbstractSpawnedEvent {
     protected float animationEndTime;
     
     protected override void Awake () {
-        base.Awake ();
         if (EventCameraTransform == null) {
             // Takes the first camera, including inactive children; with no camera at all, indexing
             // throws before the null check.
@@ -17,6 +16,7 @@ public class SpawnedEvent : AbstractSpawnedEvent {
                 EventCameraTransform = cam.transform;                
             }
         }
+        base.Awake ();
     }
 
     protected override void OnEnable () {

@@ -26,9 +26,9 @@ public class TrialGunManager : MonoBehaviour {
 			xDataPrefs.SetClassInstance<TrialGunModel> ("Trial", trialGun);
 		} else {
 			DateTime now = NetworkTime.UtcNow ?? DateTime.UtcNow;
-			// Only the day of year is compared. Date holds the day after the gun was picked, so
+			// The dates are compared. Date holds the day after the gun was picked, so
 			// the gun changes once that day arrives.
-			if (now.DayOfYear >= trialGun.Date.DayOfYear) {
+			if (now.Date >= trialGun.Date.Date) {
 				GunModel newGM = generateANewTrialGun ();
 				// Updates the record in place, so PreviousEquiedID is kept.
 				trialGun.ID = newGM.ID;
@@ -53,6 +53,8 @@ public class TrialGunManager : MonoBehaviour {
 	}
 
 	void sendNewTrialGunNotification () {
+		// Saved on leaving: a resume's Awake and the next start read the record back.
+		xDataPrefs.SetClassInstance<TrialGunModel> ("Trial", trialGun);
 		// Sends at most once per session, so a pause followed by a quit does not schedule twice.
 		// Awake resets the flag.
 		if (!notificationIsSent) {

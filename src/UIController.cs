@@ -3,7 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// Owns the screens of its scene: every UIState among its child objects joins one
-/// MonoStateMachine, which this updates every frame. It opens on LoginUIState when it holds one.
+/// MonoStateMachine, which this updates every frame. It opens on LoginUIState when it holds one,
+/// else (a stage) on GamingUIState.
 /// </summary>
 public class UIController : MonoBehaviour
 {
@@ -32,6 +33,11 @@ public class UIController : MonoBehaviour
 		if (StateMachine.getState<LoginUIState>() != null)
 		{
 			StateMachine.changeState<LoginUIState>(true);
+		}
+		else if (StateMachine.getState<GamingUIState>() != null)
+		{
+			// A stage's screens open on the game's controls.
+			StateMachine.changeState<GamingUIState>(true);
 		}
 	}
 

@@ -36,6 +36,7 @@ public class UIFacebookMapMission : MonoBehaviour
         {
             facebookItems[i].SetActive(false);
         }
+        facebookMissions = MissionManager.GetGameMapFacebookMissions(NGUITools.FindInParents<AbstractMapUIItem>(gameObject).mapModel.Map);
         if(facebookMissions != null)
         {
             int count = facebookMissions.Count;

@@ -51,7 +51,12 @@ public class UIMessage : MonoBehaviour {
         AlertQueue.OnChange += DoShowAlert;
         ConformQueue.OnChange += DoShowConform;
         WemonConformQueue.OnChange += DoShowWemonConform;
+        Messenger.AddListener<string, Action, Action>("2ButtonMessage", ShowTwoButtonMessage);
         Handheld.SetActivityIndicatorStyle(AndroidActivityIndicatorStyle.InversedLarge);
+    }
+
+    void OnDestroy() {
+        Messenger.RemoveListener<string, Action, Action>("2ButtonMessage", ShowTwoButtonMessage);
     }
 
     private EventList<MessageModel> AlertQueue = new EventList<MessageModel>();
@@ -330,6 +335,17 @@ public class UIMessage : MonoBehaviour {
         MessageModel message = WemonConformQueue[0];
         WemonConformQueue.RemoveAt(0);
         message = null;
+    }
+
+    /// <summary>
+    /// Answers the "2ButtonMessage" broadcast with a two-button prompt: OK runs the first action,
+    /// Cancel the second.
+    /// </summary>
+    private void ShowTwoButtonMessage(string msg, Action onOK, Action onCancel) {
+        ShowWemonConform(msg, string.Empty, string.Empty, (a) => {
+            Action action = a == ConformEnum.OK ? onOK : onCancel;
+            if (action != null) action();
+        });
     }
     #endregion //wemon conform
 

@@ -48,6 +48,7 @@ public class UIPanelSwitcher {
 
 	public static void AlphaHide(GameObject[] froms, float delay, System.Action onComplete = null)
 	{
+		bool isFirst = false;
 		var camera = UICamera.current;
 		for(int i=froms.Length-1; i>=0; i--)
 		{
@@ -58,6 +59,10 @@ public class UIPanelSwitcher {
 			var tween = TweenAlpha.Begin(froms[i], duration, 0);
 			tween.delay = delay;
 
+			// Only the first active panel gets the callback that hides them all, as in DropHide.
+			if(isFirst)
+				continue;
+			isFirst = true;
 			EventDelegate.Add(tween.onFinished, ()=>{
 				if(camera!=null)
 					camera.enabled = true;

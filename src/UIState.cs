@@ -9,7 +9,8 @@ public class UIState : MonoState<UIController>
 {
 	public float animationDuration = 0.3f;
 
-	TweenAlpha mTweenAlpha;
+	// True once the fade is set up: a flag, not a TweenAlpha field that filling a screen's fields would point elsewhere.
+	bool mTweenReady;
 
 	protected GameObject _gameObject
 	{
@@ -23,19 +24,20 @@ public class UIState : MonoState<UIController>
 	{
 		get
 		{
-			if (mTweenAlpha == null)
+			TweenAlpha tween = GetComponent<TweenAlpha>();
+			if (!mTweenReady)
 			{
-				mTweenAlpha = GetComponent<TweenAlpha>();
-				if (mTweenAlpha == null)
+				mTweenReady = true;
+				if (tween == null)
 				{
-					mTweenAlpha = TweenAlpha.Begin(_gameObject, animationDuration, 1f);
-					mTweenAlpha.enabled = false;
+					tween = TweenAlpha.Begin(_gameObject, animationDuration, 1f);
+					tween.enabled = false;
 				}
-				mTweenAlpha.from = 0f;
-				mTweenAlpha.to = 1f;
-				EventDelegate.Set(mTweenAlpha.onFinished, OnTweenFinished);
+				tween.from = 0f;
+				tween.to = 1f;
+				EventDelegate.Set(tween.onFinished, OnTweenFinished);
 			}
-			return mTweenAlpha;
+			return tween;
 		}
 	}
 

@@ -12,7 +12,8 @@ public class StartTests : World
 
 		Assert.True(Time.frameCount >= 90);
 		Assert.True(IAPInitialize.IsReady);
-		Assert.Equal(6, IAPInitialize.visible.Count);
+		Assert.Equal(5, IAPInitialize.visible.Count);
+		Assert.Single(IAPInitialize.invisible);
 		Assert.NotNull(Object.FindObjectOfType<InitCoroutine>());
 		Assert.NotNull(MissionManager.Instance);
 		Assert.True(Social.localUser.authenticated);

@@ -381,6 +381,8 @@ namespace IAP
                 return;
             }
 
+            invisible.Clear();
+            visible.Clear();
             skusAvailable.ForEach(skuDetails =>
             {
                 int idx = iapList.FindIndex(obj => obj.Available && obj.Sku == skuDetails.Sku);
@@ -421,6 +423,7 @@ namespace IAP
             if (unconsumed.Count > 0)
             {
                 hasUnconsumed = true;
+                isQuering = false;
                 checkUnconsumed();
             }
             else

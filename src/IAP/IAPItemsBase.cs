@@ -69,7 +69,13 @@ namespace IAP
 			{
 				return null;
 			}
-			return System.Array.Find(items, item => item != null && item.SKU == info.SKU);
+			// An outcome may come before the inventory (an unconsumed purchase at start).
+			var found = System.Array.Find(items, item => item != null && item.SKU == info.SKU);
+			if (found != null)
+			{
+				found.Info = info;
+			}
+			return found;
 		}
 
 		#region Hooks

@@ -13,7 +13,7 @@ namespace IAP
 			IAPInitialize.OnReady += OnReady;
 		}
 
-		protected virtual void Destory()
+		protected virtual void OnDestroy()
 		{
 			IAPInitialize.OnReady -= OnReady;
 		}

@@ -10,6 +10,8 @@ public static class Everyplay
 	public static bool StandInRecordingSupported = true;
 	// The metadata set, for tests to read.
 	public static readonly Dictionary<string, object> Metadata = new Dictionary<string, object>();
+	// What was opened, for tests to read: "sharing" for the sharing modal, else the path shown ("" for none).
+	public static readonly List<string> StandInShown = new List<string>();
 
 	// Public delegate fields: raised by StartRecording/StopRecording, or by a test.
 	public static Action RecordingStarted;
@@ -17,6 +19,16 @@ public static class Everyplay
 
 	static bool recording;
 	static bool paused;
+
+	// Test hook: the device able again, nothing recorded, set or shown, no listeners.
+	public static void StandInReset()
+	{
+		StandInSupported = StandInRecordingSupported = true;
+		Metadata.Clear();
+		StandInShown.Clear();
+		RecordingStarted = RecordingStopped = null;
+		recording = paused = false;
+	}
 
 	static void Log(string text)
 	{
@@ -104,15 +116,18 @@ public static class Everyplay
 	public static void Show()
 	{
 		Log("Show");
+		StandInShown.Add("");
 	}
 
 	public static void ShowWithPath(string path)
 	{
 		Log("ShowWithPath " + path);
+		StandInShown.Add(path);
 	}
 
 	public static void ShowSharingModal()
 	{
 		Log("ShowSharingModal");
+		StandInShown.Add("sharing");
 	}
 }

@@ -397,13 +397,13 @@ public class TypewriterEffect : MonoBehaviour
 		mActive = true;
 	}
 
+	/// <summary>Starts over from the label's text on the next frame (a show that enables it right after keeps that text).</summary>
 	public void ResetToBeginning()
 	{
 		mReset = true;
 		mActive = true;
 		mNextChar = 0f;
 		mCurrentOffset = 0;
-		Update();
 	}
 
 	public void Finish()

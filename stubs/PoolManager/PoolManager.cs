@@ -70,7 +70,7 @@ namespace PathologicalGames
 
 	/// <summary>
 	/// A pool on a GameObject; in Awake it registers in PoolManager.Pools under poolName (by default
-	/// the object's name without "Pool"), and leaves on destroy. Spawn reuses a despawned instance of
+	/// the object's name without its trailing "Pool"), and leaves on destroy. Spawn reuses a despawned instance of
 	/// the prefab or makes a new one (named prefab name + number), sets its position and rotation,
 	/// puts it under parent (or under the pool unless dontReparent), activates it and sends OnSpawned
 	/// to it and its children; Despawn sends OnDespawned, deactivates it and keeps it for reuse.
@@ -93,7 +93,9 @@ namespace PathologicalGames
 		{
 			if (string.IsNullOrEmpty(poolName))
 			{
-				poolName = gameObject.name.Replace("Pool", "").Replace("(Clone)", "");
+				// Only the trailing "Pool" is dropped, so Create("ParticlesPool") registers as ParticlesPool.
+				poolName = gameObject.name.Replace("(Clone)", "");
+				poolName = poolName.EndsWith("Pool") ? poolName.Substring(0, poolName.Length - 4) : poolName;
 			}
 			PoolManager.Pools.Add(this);
 		}

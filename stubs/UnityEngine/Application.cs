@@ -116,7 +116,7 @@ namespace UnityEngine
 
 	public static class SystemInfo
 	{
-		public static int systemMemorySize { get { return 2048; } }
+		public static int systemMemorySize { get { return EngineHost.SystemMemorySize; } }
 		public static string operatingSystem { get { return "Android OS 4.4.2 / API-19"; } }
 	}
 

@@ -30,6 +30,8 @@ namespace UnityEngine
 		public static Func<string, byte[], byte[]> WebHandler;
 		public static NetworkReachability InternetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		public static RuntimePlatform Platform = RuntimePlatform.Android;
+		/// <summary>The device's memory in MB, as SystemInfo.systemMemorySize reports it.</summary>
+		public static int SystemMemorySize = 2048;
 		/// <summary>Level names by index; a name loaded that is not listed is added.</summary>
 		public static readonly List<string> Levels = new List<string>();
 		/// <summary>Exceptions thrown by messages and coroutines, logged and kept here (Unity logs and goes on).</summary>
@@ -126,6 +128,7 @@ namespace UnityEngine
 			WebHandler = null;
 			InternetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 			Platform = RuntimePlatform.Android;
+			SystemMemorySize = 2048;
 			Levels.Clear(); Exceptions.Clear();
 			RethrowExceptions = false; QuitRequested = false;
 			Time.Reset(); Random.Reset(); Application.Reset(); PlayerPrefs.Reset(); Resources.Reset(); Physics.Reset();

@@ -156,11 +156,11 @@ public class UIMessage : MonoBehaviour {
     }
     
     private void AlertTweenerOnFinish() {
-        if (AlertQueue[0].callBack != null)
-            AlertQueue[0].callBack();
-        
+        // The head goes before its callback runs, so an alert that the callback queues shows its own text.
         MessageModel message = AlertQueue[0];
         AlertQueue.RemoveAt(0);
+        if (message.callBack != null)
+            message.callBack();
         message = null;
     }
     #endregion //alert

@@ -71,6 +71,18 @@ public class MessagesTests : World
 		Assert.Equal(1f, m.Alert.GetComponent<UIPanel>().alpha);
 	}
 
+	[Fact]
+	public void AnAlertQueuedByTheOKOfAnotherShowsItsOwnText()
+	{
+		UIMessage m = Messages();
+		UIMessage.ShowAlert("One", () => UIMessage.ShowAlert("Two"));
+		EngineHost.Run(2f);
+		m.OnAlertOKButtonClicked();
+		EngineHost.Run(2f);
+		Assert.Equal("Two", m.AlertLabel.text);
+		Assert.True(m.Alert.activeSelf);
+	}
+
 	[Theory]
 	[InlineData("OnConform", UIMessage.ConformEnum.OK)]
 	[InlineData("OnCancel", UIMessage.ConformEnum.Cancel)]

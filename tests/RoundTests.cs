@@ -61,6 +61,30 @@ static class Stage
 public class RoundTests : World
 {
 	[Fact]
+	public void LoadingHelper_LoadsItsSceneThenWaitsForTheGoAhead()
+	{
+		string calls = "";
+		LoadingManager.loadingSceneName = "Stage02";
+		LoadingManager.shouLoadNext = false;
+		LoadingManager.onLoading = () => calls += "loading ";
+		LoadingManager.onLoaded = () => calls += "loaded ";
+		LoadingManager.afterLoaded = () => calls += "after";
+		GameObject helper = new GameObject("Loading");
+		helper.AddComponent<LoadingHelper>();
+		EngineHost.Run(1f);
+		Assert.Equal("Stage02", Application.loadedLevelName);
+		Assert.Equal("loading loaded ", calls);
+		Assert.True(helper != null);
+
+		LoadingManager.shouLoadNext = true;
+		EngineHost.Run(0.2f);
+		Assert.Equal("loading loaded after", calls);
+		Assert.True(helper == null);
+		Assert.Null(LoadingManager.loadingSceneName);
+		LoadingManager.onLoading = LoadingManager.onLoaded = LoadingManager.afterLoaded = null;
+	}
+
+	[Fact]
 	public void Job12_Round_StartTheGameLoadsTheStageAndPlaysItToTheResults()
 	{
 		GameController.CurrentPlayingGameMap = GameController.GetGameMap(GameMap.Map01);

@@ -90,7 +90,7 @@ public static class AchievementManager
 		Achievements.FindAll(match).ForEach(a => a.Add(countChange));
 	}
 
-	public static void SimpleReportEnemyKills(int countChange, bool isHeadShot, string specifyName = "")
+	public static void SimpleReportEnemyKills(int countChange, bool isHeadShot, string specifyName)
 	{
 		Report(countChange, a => a.Type == AchievementType.KillAnyZombiesCountInAllGame
 			|| a.Type == AchievementType.KillAnyZombiesCountInOneGame
@@ -99,7 +99,7 @@ public static class AchievementManager
 				|| a.Type == AchievementType.KillSpecifyZombiesCountInOneGame) && a.SpecifyName == specifyName));
 	}
 
-	public static void SimpleReportSurvivorSaves(int countChange, string specifyName = "")
+	public static void SimpleReportSurvivorSaves(int countChange, string specifyName)
 	{
 		Report(countChange, a => a.Type == AchievementType.ProtectAnySurvivorsCountInAllGame
 			|| a.Type == AchievementType.ProtectAnySurvivorsCountInOneGame

@@ -159,9 +159,4 @@ public abstract class BaseItemModel
 	{
 		xDataPrefs.Set<T>("Items", ID + "." + name, value);
 	}
-
-	public override string ToString()
-	{
-		return string.Format("{0} {1} Lv{2}", Type, ID, Level);
-	}
 }

@@ -13,17 +13,22 @@ public class BehaviorDamageHandler : MonoBehaviour
 {
 	#region Rows
 
-	[XmlRoot("Health")]
-	public class HealthTable
-	{
-		[XmlElement("Row")]
-		public List<HealthRow> Rows = new List<HealthRow>();
-	}
-
-	public class HealthRow
+	/// <summary>
+	/// A row of a table, found by its name.
+	/// </summary>
+	public abstract class Row
 	{
 		[XmlAttribute("name")]
 		public string Name = string.Empty;
+
+		/// <summary>
+		/// Gives the sound lists that the table leaves out an empty list.
+		/// </summary>
+		public abstract void Fill();
+	}
+
+	public class HealthRow : Row
+	{
 		[XmlAttribute("maxHealth")]
 		public float MaxHealth = 100f;
 		[XmlAttribute("score")]
@@ -34,80 +39,65 @@ public class BehaviorDamageHandler : MonoBehaviour
 		public string[] DamageSoundArray;
 		[XmlElement("DeathSound")]
 		public string[] DeathSoundArray;
+
+		public override void Fill()
+		{
+			DamageSoundArray = DamageSoundArray ?? new string[0];
+			DeathSoundArray = DeathSoundArray ?? new string[0];
+		}
 	}
 
-	[XmlRoot("Move")]
-	public class MoveTable
+	public class MoveRow : Row
 	{
-		[XmlElement("Row")]
-		public List<MoveRow> Rows = new List<MoveRow>();
-	}
-
-	public class MoveRow
-	{
-		[XmlAttribute("name")]
-		public string Name = string.Empty;
-		[XmlAttribute("speed")]
-		public float Speed = 1f;
 		[XmlElement("MovingSound")]
 		public string[] MovingSoundArray;
-	}
 
-	static Dictionary<string, HealthRow> healthRows;
-	static Dictionary<string, MoveRow> moveRows;
-
-	static object LoadTable(string path, System.Type type)
-	{
-		var text = Resources.Load(path, typeof(TextAsset)) as TextAsset;
-		if (text == null || string.IsNullOrEmpty(text.text))
+		public override void Fill()
 		{
-			return null;
+			MovingSoundArray = MovingSoundArray ?? new string[0];
 		}
-		return new XmlSerializer(type).Deserialize(new StringReader(text.text));
 	}
 
 	/// <summary>
-	/// The health row of that name; an unknown name gets a plain row of 100 health and no sounds.
+	/// A table's layout: its root element is named as its path.
 	/// </summary>
-	public static HealthRow GetHealthRow(string name)
+	public class Table<T>
 	{
-		if (healthRows == null)
-		{
-			healthRows = new Dictionary<string, HealthRow>();
-			var table = LoadTable(GlobalKeys.HEALTH_TABLE, typeof(HealthTable)) as HealthTable;
-			foreach (var row in table == null ? new List<HealthRow>() : table.Rows)
-			{
-				row.DamageSoundArray = row.DamageSoundArray ?? new string[0];
-				row.DeathSoundArray = row.DeathSoundArray ?? new string[0];
-				healthRows[row.Name] = row;
-			}
-		}
-		HealthRow found;
-		if (!healthRows.TryGetValue(name ?? string.Empty, out found))
-		{
-			found = new HealthRow { Name = name, DamageSoundArray = new string[0], DeathSoundArray = new string[0] };
-		}
-		return found;
+		[XmlElement("Row")]
+		public List<T> Rows = new List<T>();
 	}
 
-	public static MoveRow GetMoveRow(string name)
+	static readonly Dictionary<string, Dictionary<string, Row>> tables = new Dictionary<string, Dictionary<string, Row>>();
+
+	/// <summary>
+	/// The row of that name in the table at path (read once); an unknown name gets a plain row
+	/// (100 health, no sounds).
+	/// </summary>
+	static T GetRow<T>(string path, string name) where T : Row, new()
 	{
-		if (moveRows == null)
+		Dictionary<string, Row> rows;
+		if (!tables.TryGetValue(path, out rows))
 		{
-			moveRows = new Dictionary<string, MoveRow>();
-			var table = LoadTable(GlobalKeys.MOVE_TABLE, typeof(MoveTable)) as MoveTable;
-			foreach (var row in table == null ? new List<MoveRow>() : table.Rows)
+			rows = new Dictionary<string, Row>();
+			var text = Resources.Load(path, typeof(TextAsset)) as TextAsset;
+			if (text != null && !string.IsNullOrEmpty(text.text))
 			{
-				row.MovingSoundArray = row.MovingSoundArray ?? new string[0];
-				moveRows[row.Name] = row;
+				var table = (Table<T>)new XmlSerializer(typeof(Table<T>), new XmlRootAttribute(path)).Deserialize(new StringReader(text.text));
+				foreach (var row in table.Rows)
+				{
+					row.Fill();
+					rows[row.Name] = row;
+				}
 			}
+			tables[path] = rows;
 		}
-		MoveRow found;
-		if (!moveRows.TryGetValue(name ?? string.Empty, out found))
+		Row found;
+		if (!rows.TryGetValue(name ?? string.Empty, out found))
 		{
-			found = new MoveRow { Name = name, MovingSoundArray = new string[0] };
+			found = new T();
+			found.Fill();
 		}
-		return found;
+		return (T)found;
 	}
 
 	#endregion
@@ -130,7 +120,7 @@ public class BehaviorDamageHandler : MonoBehaviour
 		{
 			if (healthRow == null)
 			{
-				healthRow = GetHealthRow(healthName);
+				healthRow = GetRow<HealthRow>(GlobalKeys.HEALTH_TABLE, healthName);
 			}
 			return healthRow;
 		}
@@ -142,7 +132,7 @@ public class BehaviorDamageHandler : MonoBehaviour
 		{
 			if (moveRow == null)
 			{
-				moveRow = GetMoveRow(moveName);
+				moveRow = GetRow<MoveRow>(GlobalKeys.MOVE_TABLE, moveName);
 			}
 			return moveRow;
 		}

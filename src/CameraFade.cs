@@ -33,19 +33,6 @@ public class CameraFade : MonoBehaviour
 	float target;
 	float speed;
 
-	/// <summary>
-	/// How much the colour covers the view now, 0 (clear) to 1 (opaque).
-	/// </summary>
-	public float Alpha
-	{
-		get { return alpha; }
-	}
-
-	public bool IsFading
-	{
-		get { return alpha != target; }
-	}
-
 	public void FadeIn()
 	{
 		Fade(1f, 0f);

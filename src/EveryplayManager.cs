@@ -28,11 +28,6 @@ public static class EveryplayManager
 		get { return Instance.CanEnableEveryPlay; }
 	}
 
-	public static bool IsRecordingSupported
-	{
-		get { return Instance.IsRecordingSupported; }
-	}
-
 	public static void StartRecording()
 	{
 		Instance.StartRecording();
@@ -53,7 +48,7 @@ public static class EveryplayManager
 		Instance.ShowSharingModal();
 	}
 
-	public static void Show(string path = null)
+	public static void Show(string path)
 	{
 		Instance.Show(path);
 	}

@@ -40,14 +40,14 @@ public static class Extension
 	}
 
 	/// <summary>
-	/// The elements that match (all when match is null), in random order.
+	/// The elements that match, in random order.
 	/// </summary>
-	public static List<T> RandomList<T>(this IEnumerable<T> source, Predicate<T> match = null)
+	public static List<T> RandomList<T>(this IEnumerable<T> source, Predicate<T> match)
 	{
 		var list = new List<T>();
 		foreach (var item in source)
 		{
-			if (match == null || match(item))
+			if (match(item))
 			{
 				list.Add(item);
 			}

@@ -14,15 +14,10 @@ public class FacebookScore : MonoBehaviour
 	public UILabel scoreLabel;
 	public UIUserImage userImage;
 
-	public string UserId { get; private set; }
-
-	public long Score { get; private set; }
-
 	public void Initialize(int index, Dictionary<string, object> info)
 	{
-		UserId = Read(info, "user_id");
 		string value = Read(info, "value");
-		Score = string.IsNullOrEmpty(value) ? -1 : (long)Convert.ToDouble(value, CultureInfo.InvariantCulture);
+		long score = string.IsNullOrEmpty(value) ? -1 : (long)Convert.ToDouble(value, CultureInfo.InvariantCulture);
 		if (rankLabel != null)
 		{
 			rankLabel.text = (index + 1).ToString();
@@ -33,11 +28,11 @@ public class FacebookScore : MonoBehaviour
 		}
 		if (scoreLabel != null)
 		{
-			scoreLabel.text = Score < 0 ? "-" : Score.ToString();
+			scoreLabel.text = score < 0 ? "-" : score.ToString();
 		}
 		if (userImage != null)
 		{
-			userImage.Show(UserId, Read(info, "pic_square"));
+			userImage.Show(Read(info, "user_id"), Read(info, "pic_square"));
 		}
 	}
 

@@ -45,13 +45,11 @@ public static class GameController
 	public static uint PlayerCash
 	{
 		get { return GetUInt("PlayerCash", StartCash); }
-		private set { xDataPrefs.Set(Doc, "PlayerCash", (long)value); }
 	}
 
 	public static uint PlayerDiamond
 	{
 		get { return GetUInt("PlayerDiamond", StartDiamond); }
-		private set { xDataPrefs.Set(Doc, "PlayerDiamond", (long)value); }
 	}
 
 	public static uint PlayerExp
@@ -84,13 +82,7 @@ public static class GameController
 	/// </summary>
 	public static bool PlusOrMinusPlayerCash(int change)
 	{
-		long value = (long)PlayerCash + change;
-		if (value < 0)
-		{
-			return false;
-		}
-		PlayerCash = (uint)Math.Min(value, uint.MaxValue);
-		return true;
+		return PlusOrMinus("PlayerCash", PlayerCash, change);
 	}
 
 	/// <summary>
@@ -98,12 +90,17 @@ public static class GameController
 	/// </summary>
 	public static bool PlusOrMinusPlayerDiamond(int change)
 	{
-		long value = (long)PlayerDiamond + change;
+		return PlusOrMinus("PlayerDiamond", PlayerDiamond, change);
+	}
+
+	static bool PlusOrMinus(string key, uint current, int change)
+	{
+		long value = (long)current + change;
 		if (value < 0)
 		{
 			return false;
 		}
-		PlayerDiamond = (uint)Math.Min(value, uint.MaxValue);
+		xDataPrefs.Set(Doc, key, Math.Min(value, uint.MaxValue));
 		return true;
 	}
 
@@ -266,11 +263,6 @@ public static class GameController
 	public static GameMapModel[] GameMaps { get; private set; }
 
 	/// <summary>
-	/// The chapters' names, in the data's order.
-	/// </summary>
-	public static string[] Chapters { get; private set; }
-
-	/// <summary>
 	/// Each chapter's saved unlock index, by chapter name.
 	/// </summary>
 	public static Dictionary<string, ChapterUnlockIndexModel> ChapterUnlockIndex { get; private set; }
@@ -295,7 +287,6 @@ public static class GameController
 		{
 			Debug.LogError("GameController: can't read " + MapsDataPath + ": " + e.Message);
 		}
-		var chapters = new List<string>();
 		ChapterUnlockIndex = new Dictionary<string, ChapterUnlockIndexModel>();
 		foreach (var map in data.Maps)
 		{
@@ -304,12 +295,10 @@ public static class GameController
 			m.PlayerMap.OnMapValueChanged += (pm) => OnMapPlayed(m);
 			if (!ChapterUnlockIndex.ContainsKey(m.Chapter))
 			{
-				chapters.Add(m.Chapter);
 				ChapterUnlockIndex.Add(m.Chapter, new ChapterUnlockIndexModel(m.Chapter));
 			}
 		}
 		GameMaps = data.Maps.ToArray();
-		Chapters = chapters.ToArray();
 	}
 
 	/// <summary>
@@ -326,21 +315,6 @@ public static class GameController
 		{
 			chapter.CurrentUnlockIndex = map.UnLockIndex;
 		}
-	}
-
-	public static GameMapModel GetGameMap(GameMap map)
-	{
-		return Array.Find(GameMaps, m => m.Map == map);
-	}
-
-	/// <summary>
-	/// A chapter's stages ordered by unlock index.
-	/// </summary>
-	public static GameMapModel[] GetChapterMaps(string chapter)
-	{
-		var maps = Array.FindAll(GameMaps, m => m.Chapter == chapter);
-		Array.Sort(maps, (a, b) => a.UnLockIndex.CompareTo(b.UnLockIndex));
-		return maps;
 	}
 
 	/// <summary>

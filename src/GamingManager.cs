@@ -162,7 +162,7 @@ public class GamingManager : MonoBehaviour
 		IsFrozen = false;
 		startLife = Life;
 
-		foreach (var name in new[] { GlobalKeys.PoolHumanoidAndEvents, GlobalKeys.PoolProjectileEffect, GlobalKeys.PoolDeathSpawnObjects, GlobalKeys.PoolProjectiles, GlobalKeys.PoolShells })
+		foreach (var name in new[] { GlobalKeys.PoolHumanoidAndEvents, GlobalKeys.PoolProjectileEffect, GlobalKeys.PoolProjectiles, GlobalKeys.PoolShells })
 		{
 			if (!PoolManager.Pools.ContainsKey(name))
 			{
@@ -175,11 +175,7 @@ public class GamingManager : MonoBehaviour
 		if (mapModel != null)
 		{
 			victoryType = mapModel.VictoryType;
-			GameMap parsed;
-			if (Enum.TryParse(mapModel.ID.ToString(), out parsed))
-			{
-				map = parsed;
-			}
+			map = mapModel.Map;
 		}
 
 		if (player == null)
@@ -411,11 +407,11 @@ public class GamingManager : MonoBehaviour
 	/// <summary>
 	/// Tells each listener; a listener whose object was destroyed is dropped instead.
 	/// </summary>
-	static Action<bool> Raise(Action<bool> listeners, bool value)
+	public static Action<T> Raise<T>(Action<T> listeners, T value)
 	{
 		if (listeners != null)
 		{
-			foreach (Action<bool> listener in listeners.GetInvocationList())
+			foreach (Action<T> listener in listeners.GetInvocationList())
 			{
 				if (listener.Target is UnityEngine.Object && (UnityEngine.Object)listener.Target == null)
 				{

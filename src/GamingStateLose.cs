@@ -9,8 +9,4 @@ public class GamingStateLose : SKState<GamingManager>
 	{
 		_context.OnRoundOver(false);
 	}
-
-	public override void update(float deltaTime)
-	{
-	}
 }

@@ -13,8 +13,4 @@ public class GamingStatePause : SKState<GamingManager>
 			EveryplayManager.PauseRecording(true);
 		}
 	}
-
-	public override void update(float deltaTime)
-	{
-	}
 }

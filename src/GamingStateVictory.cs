@@ -9,8 +9,4 @@ public class GamingStateVictory : SKState<GamingManager>
 	{
 		_context.OnRoundOver(true);
 	}
-
-	public override void update(float deltaTime)
-	{
-	}
 }

@@ -36,11 +36,9 @@ public class GunModel : BaseItemModel
 
 	public int NextLevelMaxAmmo { get { return NextLevelData == null ? 0 : NextLevelData.Ammo; } }
 	public float NextLevelReloadDuration { get { return NextLevelData == null ? 0f : NextLevelData.Reload; } }
-	public float NextLevelDamage { get { return NextLevelData == null ? 0f : NextLevelData.Damage; } }
 
 	public int MaxLevelMaxAmmo { get { return MaxLevelData.Ammo; } }
 	public float MaxLevelReloadDuration { get { return MaxLevelData.Reload; } }
-	public float MaxLevelDamage { get { return MaxLevelData.Damage; } }
 
 	/// <summary>
 	/// Damage per second at the current level: damage times shots per second.

@@ -19,13 +19,13 @@ public class ICT
 	bool running;
 	bool paused;
 
-	public ICT(float interval, Action action, ICTType type = default(ICTType), bool ignoreTimeScale = true)
+	public ICT(float interval, Action action, ICTType type, bool ignoreTimeScale)
 		: this(interval, type, ignoreTimeScale)
 	{
 		this.action = action;
 	}
 
-	public ICT(float interval, Func<bool> func, ICTType type = default(ICTType), bool ignoreTimeScale = true)
+	public ICT(float interval, Func<bool> func, ICTType type, bool ignoreTimeScale)
 		: this(interval, type, ignoreTimeScale)
 	{
 		this.func = func;
@@ -45,19 +45,6 @@ public class ICT
 	}
 
 	public bool IsClosed { get; private set; }
-
-	public bool IsRunning
-	{
-		get { return running && !IsClosed; }
-	}
-
-	/// <summary>
-	/// Seconds run since the timer was last rewound.
-	/// </summary>
-	public float Elapsed
-	{
-		get { return elapsed; }
-	}
 
 	public void Start()
 	{
@@ -103,7 +90,7 @@ public class ICT
 		float now = Now;
 		float delta = now - last;
 		last = now;
-		if (!IsRunning || paused)
+		if (!running || IsClosed || paused)
 		{
 			return;
 		}

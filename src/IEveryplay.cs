@@ -4,13 +4,11 @@
 /// </summary>
 public interface IEveryplay
 {
-	bool CanEnableEveryPlay { get; set; }
-	bool IsRecordingSupported { get; }
-	bool IsSupported { get; }
+	bool CanEnableEveryPlay { get; }
 	void StartRecording();
 	void StopRecording();
 	void PauseRecording(bool isPause);
 	void ShowSharingModal();
-	void Show(string path = null);
+	void Show(string path);
 	void SetMetadata(string key, object value);
 }

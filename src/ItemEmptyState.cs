@@ -5,10 +5,6 @@ using Prime31.StateKit;
 /// </summary>
 public class ItemEmptyState : SKState<SelectGunsUIState>, ItemsStateInterface
 {
-	public override void update(float deltaTime)
-	{
-	}
-
 	public void PurchaseWithCash()
 	{
 	}

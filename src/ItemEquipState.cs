@@ -15,10 +15,6 @@ public class ItemEquipState : SKState<SelectGunsUIState>
 		Show(_context.EquipButton, true);
 	}
 
-	public override void update(float deltaTime)
-	{
-	}
-
 	public override void end()
 	{
 		Show(_context.EquipButton, false);

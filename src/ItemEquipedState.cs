@@ -15,10 +15,6 @@ public class ItemEquipedState : SKState<SelectGunsUIState>
 		ItemEquipState.Show(_context.EquipedButton, true);
 	}
 
-	public override void update(float deltaTime)
-	{
-	}
-
 	public override void end()
 	{
 		ItemEquipState.Show(_context.EquipedButton, false);

@@ -14,10 +14,7 @@ public class ItemModelCameraController : MonoBehaviour
 
 	Vector3 slideFrom;
 	float slideTime;
-
-	public GameObject ShowingModel { get; private set; }
-
-	public bool IsLocked { get; private set; }
+	GameObject showingModel;
 
 	public void ShowFromLeft(GameObject model)
 	{
@@ -36,31 +33,31 @@ public class ItemModelCameraController : MonoBehaviour
 
 	public void RefreshLock(int unlockLevel, int playerLevel, bool isPurchased)
 	{
-		IsLocked = !isPurchased && unlockLevel > playerLevel;
+		bool locked = !isPurchased && unlockLevel > playerLevel;
 		if (lockObject != null)
 		{
-			lockObject.SetActive(IsLocked);
+			lockObject.SetActive(locked);
 		}
 		if (lockLabel != null)
 		{
-			lockLabel.text = IsLocked ? string.Format("Lv.{0}", unlockLevel) : string.Empty;
+			lockLabel.text = locked ? string.Format("Lv.{0}", unlockLevel) : string.Empty;
 		}
 	}
 
 	void Show(GameObject model, Vector3 from)
 	{
-		if (ShowingModel != null)
+		if (showingModel != null)
 		{
-			Destroy(ShowingModel);
-			ShowingModel = null;
+			Destroy(showingModel);
+			showingModel = null;
 		}
 		if (model == null)
 		{
 			return;
 		}
-		ShowingModel = Instantiate(model) as GameObject;
-		ShowingModel.SetActive(true);
-		Transform trans = ShowingModel.transform;
+		showingModel = Instantiate(model) as GameObject;
+		showingModel.SetActive(true);
+		Transform trans = showingModel.transform;
 		trans.parent = modelAnchor != null ? modelAnchor : transform;
 		trans.localPosition = from;
 		trans.localRotation = Quaternion.identity;
@@ -71,12 +68,12 @@ public class ItemModelCameraController : MonoBehaviour
 
 	void Update()
 	{
-		if (ShowingModel == null || slideTime >= slideDuration)
+		if (showingModel == null || slideTime >= slideDuration)
 		{
 			return;
 		}
 		slideTime += Time.deltaTime;
 		float t = slideDuration > 0f ? Mathf.Clamp01(slideTime / slideDuration) : 1f;
-		ShowingModel.transform.localPosition = Vector3.Lerp(slideFrom, Vector3.zero, t);
+		showingModel.transform.localPosition = Vector3.Lerp(slideFrom, Vector3.zero, t);
 	}
 }

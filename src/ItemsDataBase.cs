@@ -110,19 +110,6 @@ public class ItemsDataBase
 		return i >= 0 && i < GunTypesCount ? gunsByType[i] : new GunModel[0];
 	}
 
-	public GunModel GetGun(string id)
-	{
-		for (int i = 0; i < GunTypesCount; i++)
-		{
-			var gun = Array.Find(gunsByType[i], g => g.ID == id);
-			if (gun != null)
-			{
-				return gun;
-			}
-		}
-		return null;
-	}
-
 	public TulletModel[] GetAllTullets()
 	{
 		return tullets;

@@ -12,14 +12,13 @@ public class ItemsSlider : MonoBehaviour
 	public Action<int> ShowItems;
 
 	int length;
+	int shownIndex;
 	bool showing;
-
-	public int Index { get; private set; }
 
 	public void Show(int index, int length)
 	{
 		this.length = length;
-		Index = index;
+		shownIndex = index;
 		if (slider == null)
 		{
 			return;
@@ -44,9 +43,9 @@ public class ItemsSlider : MonoBehaviour
 			return;
 		}
 		int index = Mathf.Clamp(Mathf.RoundToInt(slider.value * (length - 1)), 0, length - 1);
-		if (index != Index)
+		if (index != shownIndex)
 		{
-			Index = index;
+			shownIndex = index;
 			if (ShowItems != null)
 			{
 				ShowItems(index);

@@ -18,11 +18,6 @@ public class MapUIState : UIState
 
 	public SKStateMachine<MapUIState> StateMachine { get; private set; }
 
-	/// <summary>
-	/// The stage item that CenterOn centred last.
-	/// </summary>
-	public Transform CenteredItem { get; private set; }
-
 	public override void onInitialized()
 	{
 		base.onInitialized();
@@ -124,7 +119,6 @@ public class MapUIState : UIState
 		Transform table = item.parent;
 		Vector3 position = item.localPosition;
 		table.localPosition = new Vector3(-position.x, -position.y, table.localPosition.z);
-		CenteredItem = item;
 	}
 
 	void OnMapItemClicked(GameMapModel map)

@@ -6,7 +6,7 @@ using UnityEngine;
 /// The shot of a gun, spawned from the Projectile pool: on its first frame it casts along its
 /// forward over Range and damages the first BehaviorDamageHandler hit, the defence building
 /// excepted (a head-shot when the collider's object is named as a head); after LifeTime it goes
-/// back to the pool.
+/// back to the pool (or is destroyed). FPSExplosion shares this timing with its own hit.
 /// </summary>
 public class MobileHitscanBullet : MonoBehaviour
 {
@@ -38,19 +38,19 @@ public class MobileHitscanBullet : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Damages the nearest handler along the ray; returns it, or null.
+	/// Damages the nearest handler along the ray.
 	/// </summary>
-	public BehaviorDamageHandler Hit()
+	protected virtual void Hit()
 	{
 		var gm = GamingManager.Instance;
 		if (gm == null)
 		{
-			return null;
+			return;
 		}
 		var hits = Physics.RaycastAll(transform.position, transform.forward, Range);
 		if (hits == null)
 		{
-			return null;
+			return;
 		}
 		Array.Sort(hits, (a, b) => a.distance.CompareTo(b.distance));
 		foreach (var hit in hits)
@@ -67,11 +67,10 @@ public class MobileHitscanBullet : MonoBehaviour
 				{
 					bool headShot = hit.collider.name.IndexOf("head", StringComparison.OrdinalIgnoreCase) >= 0;
 					handler.Damage(Damage, headShot);
-					return handler;
+					return;
 				}
 			}
 		}
-		return null;
 	}
 
 	void Despawn()

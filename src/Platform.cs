@@ -5,9 +5,5 @@ public enum Platform
 {
 	Android,
 	IOS,
-	WP8,
-	Editor,
-	Standalone,
-	Web,
 	Other
 }

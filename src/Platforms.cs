@@ -9,25 +9,12 @@ public static class Platforms
 	{
 		get
 		{
-			switch (Application.platform.ToString())
+			switch (Application.platform)
 			{
-			case "Android":
+			case RuntimePlatform.Android:
 				return Platform.Android;
-			case "IPhonePlayer":
+			case RuntimePlatform.IPhonePlayer:
 				return Platform.IOS;
-			case "WP8Player":
-				return Platform.WP8;
-			case "WindowsEditor":
-			case "OSXEditor":
-			case "LinuxEditor":
-				return Platform.Editor;
-			case "WindowsPlayer":
-			case "OSXPlayer":
-			case "LinuxPlayer":
-				return Platform.Standalone;
-			case "WindowsWebPlayer":
-			case "OSXWebPlayer":
-				return Platform.Web;
 			default:
 				return Platform.Other;
 			}
@@ -39,18 +26,6 @@ public static class Platforms
 	/// </summary>
 	public static bool Is(params Platform[] platforms)
 	{
-		if (platforms == null)
-		{
-			return false;
-		}
-		Platform current = Current;
-		for (int i = 0; i < platforms.Length; i++)
-		{
-			if (platforms[i] == current)
-			{
-				return true;
-			}
-		}
-		return false;
+		return System.Array.IndexOf(platforms, Current) >= 0;
 	}
 }

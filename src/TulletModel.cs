@@ -8,7 +8,6 @@ public class TulletModel : BaseItemModel
 {
 	public override ItemTypes Type { get { return ItemTypes.Tullet; } }
 
-	public float CurrentDamage { get { return CurrentLevelData.Damage; } }
 	public float FrequencyPerMin { get { return CurrentLevelData.Rate; } }
 	public float NextLevelFrequencyPerMin { get { return NextLevelData == null ? 0f : NextLevelData.Rate; } }
 	public float MaxLevelFrequencyPerMin { get { return MaxLevelData.Rate; } }

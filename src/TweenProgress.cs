@@ -61,11 +61,6 @@ public class TweenProgress : UITweener
 		TweenProgress comp = UITweener.Begin<TweenProgress>(go, duration);
 		comp.from = comp.value;
 		comp.to = value;
-		if (duration <= 0f)
-		{
-			comp.Sample(1f, true);
-			comp.enabled = false;
-		}
-		return comp;
+		return TweenLong.Finish(comp, duration);
 	}
 }

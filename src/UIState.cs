@@ -41,11 +41,6 @@ public class UIState : MonoState<UIController>
 		}
 	}
 
-	public override void onInitialized()
-	{
-		base.onInitialized();
-	}
-
 	public override void begin()
 	{
 		base.begin();

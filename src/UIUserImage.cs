@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// A Facebook picture: the player's (userId empty or the player's own) or a friend's, read from the
-/// picture cache and else fetched from pictureUrl. RefreshAll redraws every enabled one, as after
+/// picture cache and else fetched from the picture's url. RefreshAll redraws every enabled one, as after
 /// the player's picture arrives.
 /// </summary>
 public class UIUserImage : MonoBehaviour
@@ -12,7 +12,6 @@ public class UIUserImage : MonoBehaviour
 
 	public UITexture texture;
 	public string userId;
-	public string pictureUrl;
 
 	public static void RefreshAll()
 	{
@@ -25,7 +24,6 @@ public class UIUserImage : MonoBehaviour
 	public void Show(string userId, string pictureUrl)
 	{
 		this.userId = userId;
-		this.pictureUrl = pictureUrl;
 		Refresh();
 		if (texture != null && texture.mainTexture == null && !string.IsNullOrEmpty(pictureUrl))
 		{

@@ -111,16 +111,6 @@ public static class xDataPrefs
 		}
 	}
 
-	public static bool HasKey(string group, string key)
-	{
-		return PlayerPrefs.HasKey(Key(group, key));
-	}
-
-	public static void Delete(string group, string key)
-	{
-		PlayerPrefs.DeleteKey(Key(group, key));
-	}
-
 	/// <summary>
 	/// The stored instance, or default(T) when none is stored or it can't be read.
 	/// </summary>

@@ -6,7 +6,7 @@ using Xunit;
 
 public class DeveloperScriptsTests : World
 {
-	static string[] LogOf(Action run)
+	internal static string[] LogOf(Action run)
 	{
 		TextWriter saved = Console.Out;
 		var log = new StringWriter();
@@ -73,14 +73,20 @@ public class DeveloperScriptsTests : World
 		EngineHost.Step(0.1f);
 
 		button.SendMessage("OnClick");
-		Assert.Equal(1f, CameraFade.Instance.Alpha);
-		EngineHost.Run(1.2f);
-		Assert.Equal(0f, CameraFade.Instance.Alpha);
+		Assert.True(FadeCovers(0.8f));
+		Assert.False(FadeCovers(0.4f));
 
 		button.SendMessage("OnClick");
-		EngineHost.Run(0.5f);
-		Assert.InRange(CameraFade.Instance.Alpha, 0.3f, 0.7f);
-		EngineHost.Run(0.7f);
-		Assert.Equal(1f, CameraFade.Instance.Alpha);
+		Assert.True(FadeCovers(0.5f));
+		Assert.True(FadeCovers(1f));
+	}
+
+	// After that time, whether the fade's colour is still drawn over the view (its OnGUI sets the depth).
+	static bool FadeCovers(float seconds)
+	{
+		EngineHost.Run(seconds);
+		GUI.depth = 0;
+		EngineHost.Step(0.01f);
+		return GUI.depth == -1000;
 	}
 }

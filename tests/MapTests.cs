@@ -73,7 +73,7 @@ public class MapTests : World
 	[Fact]
 	public void Job7_Map_ItemsShowStarsTablesCentreOnTheNextStageAClickOpensTheShop()
 	{
-		GameController.GetGameMap(GameMap.Map01).PlayerMap.MapValue = 2;
+		System.Array.Find(GameController.GameMaps, g => g.Map == GameMap.Map01).PlayerMap.MapValue = 2;
 		OpenMap();
 		Transform table = map.chapterTables[0].transform;
 
@@ -97,7 +97,7 @@ public class MapTests : World
 		Assert.Null(GameController.CurrentPlayingGameMap);
 		Assert.IsType<MapUIState>(ui.StateMachine.currentState);
 
-		GameController.GetGameMap(GameMap.Map01).PlayerMap.MapValue = 1;
+		System.Array.Find(GameController.GameMaps, g => g.Map == GameMap.Map01).PlayerMap.MapValue = 1;
 		Restart();
 		OpenMap();
 		Assert.Equal(1f, Alpha(Stage(0, "002")));
@@ -107,7 +107,7 @@ public class MapTests : World
 	[Fact]
 	public void ModeToggles_SwitchTheModes_TheInfinityItemShowsTheBestScore()
 	{
-		GameController.CurrentPlayingGameMap = GameController.GetGameMap(GameMap.Map07);
+		GameController.CurrentPlayingGameMap = System.Array.Find(GameController.GameMaps, g => g.Map == GameMap.Map07);
 		OpenMap();
 		Assert.True(map.infinityWidget.gameObject.activeSelf);
 		Assert.False(map.normalWidget.gameObject.activeSelf);
@@ -123,7 +123,7 @@ public class MapTests : World
 		Assert.True(map.normalWidget.gameObject.activeSelf);
 		Assert.False(map.infinityWidget.gameObject.activeSelf);
 
-		GameController.GetGameMap(GameMap.Map07).PlayerMap.MapValue = 1234;
+		System.Array.Find(GameController.GameMaps, g => g.Map == GameMap.Map07).PlayerMap.MapValue = 1234;
 		Assert.Equal("1234", Field<UILabel>(Stage(2, "001"), "bestScore").text);
 		Assert.Equal(0, GameController.ChapterUnlockIndex["Infinity"].CurrentUnlockIndex);
 	}

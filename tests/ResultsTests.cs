@@ -21,7 +21,7 @@ public class ResultsTests : World
 		GameOverUIState results = Stage.Results;
 		Assert.True(results.victoryWidget.gameObject.activeSelf);
 		Assert.Equal(stars, Array.FindAll(results.resultStars, t => t.value).Length);
-		Assert.Equal(stars, GameController.GetGameMap(GameMap.Map01).PlayerMap.MapValue);
+		Assert.Equal(stars, System.Array.Find(GameController.GameMaps, g => g.Map == GameMap.Map01).PlayerMap.MapValue);
 		Assert.Equal(stars, Everyplay.Metadata["result_stars"]);
 		Assert.Contains("showInterstitial:game_result", ChartboostSDK.Chartboost.Requests);
 	}
@@ -66,8 +66,12 @@ public class ResultsTests : World
 		gm.defenceBuildingHandler.Damage(100f);
 		EngineHost.Run(6f);
 		Assert.True(Stage.Results.inifinityLoseWidget.gameObject.activeSelf);
-		Assert.Equal(10, GameController.GetGameMap(GameMap.Map07).PlayerMap.MapValue);
+		Assert.Equal(10, System.Array.Find(GameController.GameMaps, g => g.Map == GameMap.Map07).PlayerMap.MapValue);
 		Assert.Equal(10, PlayerInfo.InfinityModeBestScores);
 		Assert.Equal(0, PlayerInfo.NormalModeBestScores);
+
+		Stage.Results.OnMapButtonClicked();
+		EngineHost.Run(3f);
+		Assert.Equal(GameScene.UI.ToString(), Application.loadedLevelName);
 	}
 }

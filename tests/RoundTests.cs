@@ -10,7 +10,7 @@ static class Stage
 {
 	public static GamingManager Build(GameMap map, bool building = true)
 	{
-		GameController.CurrentPlayingGameMap = GameController.GetGameMap(map);
+		GameController.CurrentPlayingGameMap = System.Array.Find(GameController.GameMaps, g => g.Map == map);
 		Everyplay.StandInReset();
 		EveryplayManager.Instance = null;
 		GameObject player = new GameObject("Player");
@@ -87,7 +87,7 @@ public class RoundTests : World
 	[Fact]
 	public void Job12_Round_StartTheGameLoadsTheStageAndPlaysItToTheResults()
 	{
-		GameController.CurrentPlayingGameMap = GameController.GetGameMap(GameMap.Map01);
+		GameController.CurrentPlayingGameMap = System.Array.Find(GameController.GameMaps, g => g.Map == GameMap.Map01);
 		GameController.StartTheGame();
 		EngineHost.Run(2f);
 		Assert.Equal("Stage01", Application.loadedLevelName);
@@ -105,7 +105,7 @@ public class RoundTests : World
 	[Fact]
 	public void FadeTransitions_CoverTheScreenAsTheOldSceneGoesAndUncoverTheStage()
 	{
-		GameController.CurrentPlayingGameMap = GameController.GetGameMap(GameMap.Map02);
+		GameController.CurrentPlayingGameMap = System.Array.Find(GameController.GameMaps, g => g.Map == GameMap.Map02);
 		GameController.StartTheGame();
 		SMFadeTransition fade = UnityEngine.Object.FindObjectOfType<SMFadeTransition>();
 		FieldInfo progress = typeof(SMFadeTransition).GetField("progress", BindingFlags.NonPublic | BindingFlags.Instance);

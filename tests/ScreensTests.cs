@@ -15,6 +15,7 @@ public class ScreensTests : World
 		Screen<IAPUIState>(ui.transform);
 		Screen<ChatUIState>(ui.transform);
 		Screen<EmptyUIState>(ui.transform);
+		Screen<MapUIState>(ui.transform).chapterTables = new UIGrid[0];
 		EngineHost.Run(1f);
 	}
 
@@ -41,6 +42,10 @@ public class ScreensTests : World
 		Assert.Same(S<MainMenuUIState>(), ui.StateMachine.currentState);
 		Assert.False(S<IAPUIState>().gameObject.activeSelf);
 		Assert.Single(ui.StateMachine.activedState);
+
+		S<MainMenuUIState>().OnPlayButtonClicked();
+		EngineHost.Run(1f);
+		Assert.Same(S<MapUIState>(), ui.StateMachine.currentState);
 		Assert.Empty(EngineHost.Exceptions);
 	}
 

@@ -58,7 +58,7 @@ static class ShopScene
 		World.Screen<EmptyUIState>(ui);
 		ui.gameObject.AddComponent<UIController>();
 		EngineHost.Step(0.1f);
-		GameController.CurrentPlayingGameMap = GameController.GetGameMap(map);
+		GameController.CurrentPlayingGameMap = System.Array.Find(GameController.GameMaps, g => g.Map == map);
 		UIController.Instance.StateMachine.changeState<SelectGunsUIState>(true);
 		EngineHost.Run(1f);
 		return shop;
@@ -73,7 +73,9 @@ static class ShopScene
 
 	public static GunModel Gun(string id)
 	{
-		return ItemsDataBase.Instance.GetGun(id);
+		GunModel gun = null;
+		for (int i = 0; i < 3 && gun == null; i++) gun = Array.Find(ItemsDataBase.Instance.GetAllGunsByType((ItemTypes)i), g => g.ID == id);
+		return gun;
 	}
 }
 
@@ -128,7 +130,7 @@ public class ShopTests : World
 		shop.sniperRiftToggle.gameObject.SendMessage("OnClick");
 		shop.RightButton.gameObject.SendMessage("OnClick");
 		Assert.Equal("Sniper02", shop.CurrentShowingItem.ID);
-		Assert.True(shop.itemModelCameraController.IsLocked);
+		Assert.True(shop.itemModelCameraController.lockObject.activeSelf);
 
 		shop.OnPurchaseWithCash();
 		EngineHost.Run(1f);
@@ -137,7 +139,7 @@ public class ShopTests : World
 		Assert.Equal(5500u, GameController.PlayerCash);
 		Assert.Equal(10u, GameController.PlayerDiamond);
 		Assert.True(ShopScene.Gun("Sniper02").IsPurchased);
-		Assert.False(shop.itemModelCameraController.IsLocked);
+		Assert.False(shop.itemModelCameraController.lockObject.activeSelf);
 	}
 
 	[Fact]
@@ -147,14 +149,14 @@ public class ShopTests : World
 		for (int i = 0; i < 3; i++) shop.RightButton.gameObject.SendMessage("OnClick");
 		EngineHost.Run(1f);
 		Assert.Equal("Rifle03", shop.CurrentShowingItem.ID);
-		Assert.Equal(2, shop.itemsSlider.Index);
+		Assert.Equal(1f, shop.itemsSlider.slider.value);
 		Assert.Equal(0f, shop.RightButton.alpha);
 		Assert.Equal("100 >> [FFD701]120[-]", shop.AmmoSlider.label.text);
 
 		shop.itemsSlider.slider.value = 0f;
 		EngineHost.Run(1f);
 		Assert.Equal("Rifle01", shop.CurrentShowingItem.ID);
-		Assert.StartsWith("Rifle01", shop.itemModelCameraController.ShowingModel.name);
+		Assert.StartsWith("Rifle01", shop.itemModelCameraController.modelAnchor.GetChild(0).name);
 		Assert.Equal(0f, shop.LeftButton.alpha);
 		Assert.Equal(1f, shop.RightButton.alpha);
 	}
@@ -210,7 +212,7 @@ public class ShopTests : World
 		Assert.Equal(10, StaminaManager.Instance.Stamina);
 
 		StaminaManager.Instance.UseStamina(10);
-		GameController.CurrentPlayingGameMap = GameController.GetGameMap(GameMap.Map01);
+		GameController.CurrentPlayingGameMap = System.Array.Find(GameController.GameMaps, g => g.Map == GameMap.Map01);
 		shop.OnClickStartGame();
 		EngineHost.Run(1f);
 		Assert.StartsWith("Next stamina in", UIMessage.Instance.ConformLabel.text);

@@ -87,13 +87,16 @@ public class StaminaTests : World
 	public void PauseBelowFull_SchedulesOneFullStaminaNotification(int used, int scheduled)
 	{
 		StaminaManager.Instance.UseStamina(used);
-		EngineHost.Pause(true);
-		EngineHost.Quit();
+		string[] sent = Array.FindAll(DeveloperScriptsTests.LogOf(() =>
+		{
+			EngineHost.Pause(true);
+			EngineHost.Quit();
+		}), line => line.StartsWith("Notification at "));
 
-		Assert.Equal(scheduled, NotificationManager.Instance.Scheduled.Count);
+		Assert.Equal(scheduled, sent.Length);
 		if (scheduled > 0)
 		{
-			Assert.InRange((NotificationManager.Instance.Scheduled[0].Time - DateTime.Now).TotalSeconds, 3590, 3600);
+			Assert.InRange((DateTime.Parse(sent[0].Substring(16, 19)) - DateTime.Now).TotalSeconds, 3590, 3600);
 		}
 	}
 }

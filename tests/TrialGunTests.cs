@@ -92,11 +92,13 @@ public class TrialGunTests : World
 		SelectGunsUIState shop = ShopScene.Open(GameMap.Map01);
 		shop.RightButton.gameObject.SendMessage("OnClick");
 		shop.OnClickTry();
-		EngineHost.Pause(true);
-		EngineHost.Quit();
-		var sent = NotificationManager.Instance.Scheduled;
+		string[] sent = Array.FindAll(DeveloperScriptsTests.LogOf(() =>
+		{
+			EngineHost.Pause(true);
+			EngineHost.Quit();
+		}), line => line.StartsWith("Notification at "));
 		Assert.Single(sent);
-		Assert.Equal(TrialGunManager.Instance.TrialGun.Date, sent[0].Time);
+		Assert.StartsWith("Notification at " + TrialGunManager.Instance.TrialGun.Date.ToString("yyyy-MM-dd HH:mm:ss") + ":", sent[0]);
 
 		Restart();
 		Assert.True(ShopScene.Gun("Rifle02").IsEquiped);

@@ -167,7 +167,7 @@ public class WeaponsTests : World
 	[Fact]
 	public void Rocket_FliesToTheFirstHitAndItsBlastDamagesAround()
 	{
-		var shooter = Rig<RocketShooter>(ItemsDataBase.Instance.GetGun("Rocket01"), 1);
+		var shooter = Rig<RocketShooter>(ShopScene.Gun("Rocket01"), 1);
 		shooter.Activate();
 		Wall(20f);
 		var near = Zombie(new Vector3(3f, 0f, 19f));
@@ -186,7 +186,7 @@ public class WeaponsTests : World
 	[Fact]
 	public void Rocket_ExplodesOnceWhenOneCastHitsTwoThings()
 	{
-		Rig<RocketShooter>(ItemsDataBase.Instance.GetGun("Rocket01"), 1);
+		Rig<RocketShooter>(ShopScene.Gun("Rocket01"), 1);
 		Wall(20f, -0.4f);
 		Wall(20f, 0.4f);
 
@@ -199,7 +199,7 @@ public class WeaponsTests : World
 	[Fact]
 	public void Rocket_IgnoresHitsAtTheMuzzleAndExplodesAfterFiveSeconds()
 	{
-		Rig<RocketShooter>(ItemsDataBase.Instance.GetGun("Rocket01"), 1);
+		Rig<RocketShooter>(ShopScene.Gun("Rocket01"), 1);
 		Wall(0.5f);
 
 		input.Shoot(true);

@@ -11,7 +11,6 @@ namespace IAP
 		Diamonds1,
 		Diamonds2,
 		Diamonds3,
-		Diamonds4,
 		DoubleCoins,
 		RemoveAds,
 		RecoverStamina,

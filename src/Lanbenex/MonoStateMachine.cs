@@ -20,8 +20,6 @@ namespace Lanbenex
 		/// </summary>
 		public List<MonoState<T>> activedState = new List<MonoState<T>>();
 
-		public event Action onStateChanged;
-
 		public MonoStateMachine(T context)
 		{
 			_context = context;
@@ -83,7 +81,6 @@ namespace Lanbenex
 				next.previousState = currentState;
 			}
 			next.begin();
-			raiseChanged();
 			return next;
 		}
 
@@ -105,7 +102,6 @@ namespace Lanbenex
 			{
 				previous.begin();
 			}
-			raiseChanged();
 			return previous;
 		}
 
@@ -120,14 +116,6 @@ namespace Lanbenex
 			}
 			// States whose end does not unregister (an override without base.end) still leave.
 			activedState.Clear();
-		}
-
-		void raiseChanged()
-		{
-			if (onStateChanged != null)
-			{
-				onStateChanged();
-			}
 		}
 	}
 }

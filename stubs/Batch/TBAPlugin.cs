@@ -77,7 +77,6 @@ namespace Batch
 	public class Feature
 	{
 		public string Reference;
-		public string Value;
 	}
 
 	public class Resource

@@ -14,27 +14,14 @@ namespace GooglePlayGames.OurUtils
 				Debug.Log("[Play Games stand-in] " + msg);
 			}
 		}
-
-		public static void w(string msg)
-		{
-			Debug.LogWarning("[Play Games stand-in] WARNING: " + msg);
-		}
-
-		public static void e(string msg)
-		{
-			Debug.LogError("[Play Games stand-in] ERROR: " + msg);
-		}
 	}
 }
 
 namespace GooglePlayGames.BasicApi
 {
-	// The plugin's basic API namespace, named by SocialController's using; only its status codes here.
+	// The plugin's basic API namespace, named by SocialController's using (a namespace exists only with a type in it).
 	public enum CommonStatusCodes
 	{
-		Success = 0,
-		SignInRequired = 4,
-		NetworkError = 7,
-		InternalError = 8
+		Success = 0
 	}
 }

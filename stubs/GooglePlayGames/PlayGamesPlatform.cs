@@ -42,20 +42,10 @@ namespace GooglePlayGames
 			get { return user; }
 		}
 
-		public bool IsAuthenticated()
-		{
-			return user.authenticated;
-		}
-
 		public void SignOut()
 		{
 			Logger.d("SignOut");
 			user.authenticated = false;
-		}
-
-		public void Authenticate(ILocalUser who, Action<bool> callback)
-		{
-			user.Authenticate(callback);
 		}
 
 		// Kept and answered true only when signed in; otherwise answered false.
@@ -97,51 +87,6 @@ namespace GooglePlayGames
 			ShownUIs.Add("Leaderboard");
 		}
 
-		public void LoadUsers(string[] userIDs, Action<IUserProfile[]> callback)
-		{
-			if (callback != null) callback(new IUserProfile[0]);
-		}
-
-		public void LoadAchievementDescriptions(Action<IAchievementDescription[]> callback)
-		{
-			if (callback != null) callback(new IAchievementDescription[0]);
-		}
-
-		public void LoadAchievements(Action<IAchievement[]> callback)
-		{
-			if (callback != null) callback(new IAchievement[0]);
-		}
-
-		public IAchievement CreateAchievement()
-		{
-			return null;
-		}
-
-		public void LoadScores(string leaderboardID, Action<IScore[]> callback)
-		{
-			if (callback != null) callback(new IScore[0]);
-		}
-
-		public ILeaderboard CreateLeaderboard()
-		{
-			return null;
-		}
-
-		public void LoadFriends(ILocalUser who, Action<bool> callback)
-		{
-			user.LoadFriends(callback);
-		}
-
-		public void LoadScores(ILeaderboard board, Action<bool> callback)
-		{
-			if (callback != null) callback(false);
-		}
-
-		public bool GetLoading(ILeaderboard board)
-		{
-			return false;
-		}
-
 		class LocalUser : ILocalUser
 		{
 			public bool authenticated { get; set; }
@@ -155,46 +100,6 @@ namespace GooglePlayGames
 				{
 					callback(authenticated);
 				}
-			}
-
-			public void LoadFriends(Action<bool> callback)
-			{
-				if (callback != null) callback(authenticated);
-			}
-
-			public IUserProfile[] friends
-			{
-				get { return new IUserProfile[0]; }
-			}
-
-			public bool underage
-			{
-				get { return false; }
-			}
-
-			public string userName
-			{
-				get { return authenticated ? "Local Player" : ""; }
-			}
-
-			public string id
-			{
-				get { return authenticated ? "g1000" : ""; }
-			}
-
-			public bool isFriend
-			{
-				get { return false; }
-			}
-
-			public UserState state
-			{
-				get { return UserState.Online; }
-			}
-
-			public Texture2D image
-			{
-				get { return null; }
 			}
 		}
 	}

@@ -2,9 +2,6 @@
 using System;
 using System.Collections.Generic;
 
-public delegate void Callback();
-public delegate void Callback<T>(T arg1);
-public delegate void Callback<T, U>(T arg1, U arg2);
 public delegate void Callback<T, U, V>(T arg1, U arg2, V arg3);
 
 public enum MessengerMode
@@ -91,39 +88,9 @@ public static class Messenger
 		return callback;
 	}
 
-	public static void AddListener(string eventType, Callback handler) { OnAdding(eventType, handler); }
-	public static void AddListener<T>(string eventType, Callback<T> handler) { OnAdding(eventType, handler); }
-	public static void AddListener<T, U>(string eventType, Callback<T, U> handler) { OnAdding(eventType, handler); }
 	public static void AddListener<T, U, V>(string eventType, Callback<T, U, V> handler) { OnAdding(eventType, handler); }
 
-	public static void RemoveListener(string eventType, Callback handler) { OnRemoving(eventType, handler); }
-	public static void RemoveListener<T>(string eventType, Callback<T> handler) { OnRemoving(eventType, handler); }
-	public static void RemoveListener<T, U>(string eventType, Callback<T, U> handler) { OnRemoving(eventType, handler); }
 	public static void RemoveListener<T, U, V>(string eventType, Callback<T, U, V> handler) { OnRemoving(eventType, handler); }
-
-	public static void Broadcast(string eventType) { Broadcast(eventType, DEFAULT_MODE); }
-
-	public static void Broadcast(string eventType, MessengerMode mode)
-	{
-		Callback c = Get<Callback>(eventType, mode);
-		if (c != null) c();
-	}
-
-	public static void Broadcast<T>(string eventType, T arg1) { Broadcast(eventType, arg1, DEFAULT_MODE); }
-
-	public static void Broadcast<T>(string eventType, T arg1, MessengerMode mode)
-	{
-		Callback<T> c = Get<Callback<T>>(eventType, mode);
-		if (c != null) c(arg1);
-	}
-
-	public static void Broadcast<T, U>(string eventType, T arg1, U arg2) { Broadcast(eventType, arg1, arg2, DEFAULT_MODE); }
-
-	public static void Broadcast<T, U>(string eventType, T arg1, U arg2, MessengerMode mode)
-	{
-		Callback<T, U> c = Get<Callback<T, U>>(eventType, mode);
-		if (c != null) c(arg1, arg2);
-	}
 
 	public static void Broadcast<T, U, V>(string eventType, T arg1, U arg2, V arg3) { Broadcast(eventType, arg1, arg2, arg3, DEFAULT_MODE); }
 

@@ -15,8 +15,6 @@ public class EventDelegate
 	/// <summary>Removed from its list after it has run once.</summary>
 	public bool oneShot;
 
-	public EventDelegate() { }
-
 	public EventDelegate(Callback call)
 	{
 		Set(call);
@@ -178,15 +176,6 @@ public class EventDelegate
 		return del;
 	}
 
-	public static void Set(List<EventDelegate> list, EventDelegate del)
-	{
-		if (list != null)
-		{
-			list.Clear();
-			list.Add(del);
-		}
-	}
-
 	public static EventDelegate Add(List<EventDelegate> list, Callback callback)
 	{
 		return Add(list, callback, false);
@@ -213,11 +202,6 @@ public class EventDelegate
 		return del;
 	}
 
-	public static void Add(List<EventDelegate> list, EventDelegate ev)
-	{
-		Add(list, ev, ev.oneShot);
-	}
-
 	public static void Add(List<EventDelegate> list, EventDelegate ev, bool oneShot)
 	{
 		if (ev.mCallback != null)
@@ -239,26 +223,5 @@ public class EventDelegate
 		EventDelegate copy = new EventDelegate(ev.target, ev.methodName);
 		copy.oneShot = oneShot;
 		list.Add(copy);
-	}
-
-	public static bool Remove(List<EventDelegate> list, Callback callback)
-	{
-		if (list != null)
-		{
-			for (int i = 0; i < list.Count; ++i)
-			{
-				if (list[i] != null && list[i].Equals(callback))
-				{
-					list.RemoveAt(i);
-					return true;
-				}
-			}
-		}
-		return false;
-	}
-
-	public static bool Remove(List<EventDelegate> list, EventDelegate ev)
-	{
-		return list != null && list.Remove(ev);
 	}
 }

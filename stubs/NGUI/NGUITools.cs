@@ -9,16 +9,6 @@ public static class NGUITools
 	/// <summary>No sound is played: the clip's name is logged.</summary>
 	public static AudioSource PlaySound(AudioClip clip)
 	{
-		return PlaySound(clip, 1f, 1f);
-	}
-
-	public static AudioSource PlaySound(AudioClip clip, float volume)
-	{
-		return PlaySound(clip, volume, 1f);
-	}
-
-	public static AudioSource PlaySound(AudioClip clip, float volume, float pitch)
-	{
 		if (clip != null)
 		{
 			Debug.Log("NGUITools.PlaySound: " + clip.name);
@@ -55,32 +45,12 @@ public static class NGUITools
 
 /// <summary>
 /// Text by key from Resources "Localization" (CSV: a header "KEY,English,..." then "key,text,...";
-/// quoted cells may hold commas, and \n stands for a new line). A key not in the table reads as itself.
+/// quoted cells may hold commas, and \n stands for a new line); the first language's text is used.
+/// A key not in the table reads as itself.
 /// </summary>
 public static class Localization
 {
 	static Dictionary<string, string[]> mDictionary;
-	static string[] mLanguages = new string[0];
-	static int mLanguageIndex;
-
-	/// <summary>The language column in use: the first one by default.</summary>
-	public static string language
-	{
-		get
-		{
-			Load();
-			return mLanguageIndex < mLanguages.Length ? mLanguages[mLanguageIndex] : "";
-		}
-		set
-		{
-			Load();
-			int i = Array.IndexOf(mLanguages, value);
-			if (i >= 0)
-			{
-				mLanguageIndex = i;
-			}
-		}
-	}
 
 	public static string Get(string key)
 	{
@@ -90,17 +60,11 @@ public static class Localization
 		}
 		Load();
 		string[] vals;
-		if (mDictionary.TryGetValue(key, out vals) && mLanguageIndex < vals.Length)
+		if (mDictionary.TryGetValue(key, out vals) && vals.Length > 0)
 		{
-			return vals[mLanguageIndex];
+			return vals[0];
 		}
 		return key;
-	}
-
-	public static bool Exists(string key)
-	{
-		Load();
-		return key != null && mDictionary.ContainsKey(key);
 	}
 
 	static void Load()
@@ -133,7 +97,6 @@ public static class Localization
 			if (header)
 			{
 				header = false;
-				mLanguages = vals;
 			}
 			else
 			{

@@ -3,26 +3,20 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Base of the tweens. While enabled it moves tweenFactor by Time.deltaTime / duration each Update
-/// (the unscaled frame time when ignoreTimeScale) after delay; a play of style Once ends at 1
-/// (forward) or 0 (reverse): the tween disables itself and runs onFinished once, with
-/// UITweener.current set (one-shot entries are dropped), then eventReceiver.callWhenFinished.
+/// Base of the tweens. While enabled it moves its factor by the unscaled frame time / duration each
+/// Update after delay; a play of style Once ends at 1 (forward) or 0 (reverse): the tween disables
+/// itself and runs onFinished once, with UITweener.current set (one-shot entries are dropped).
 /// </summary>
 public abstract class UITweener : MonoBehaviour
 {
-	public enum Method { Linear, EaseIn, EaseOut, EaseInOut }
-	public enum Style { Once, Loop, PingPong }
+	public enum Style { Once, Loop }
 
 	public static UITweener current;
 
-	public Method method = Method.Linear;
 	public Style style = Style.Once;
-	public bool ignoreTimeScale = true;
 	public float delay;
 	public float duration = 1f;
 	public List<EventDelegate> onFinished = new List<EventDelegate>();
-	public GameObject eventReceiver;
-	public string callWhenFinished;
 
 	bool mStarted;
 	float mStartTime;
@@ -34,7 +28,7 @@ public abstract class UITweener : MonoBehaviour
 
 	public Transform cachedTransform { get { if (mTrans == null) mTrans = transform; return mTrans; } }
 
-	public float amountPerDelta
+	float amountPerDelta
 	{
 		get
 		{
@@ -46,8 +40,6 @@ public abstract class UITweener : MonoBehaviour
 			return mAmountPerDelta;
 		}
 	}
-
-	public float tweenFactor { get { return mFactor; } set { mFactor = Mathf.Clamp01(value); } }
 
 	protected virtual void Start()
 	{
@@ -61,8 +53,8 @@ public abstract class UITweener : MonoBehaviour
 
 	protected void Update()
 	{
-		float delta = ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
-		float time = ignoreTimeScale ? Time.unscaledTime : Time.time;
+		float delta = Time.unscaledDeltaTime;
+		float time = Time.unscaledTime;
 		if (!mStarted)
 		{
 			mStarted = true;
@@ -78,20 +70,6 @@ public abstract class UITweener : MonoBehaviour
 			if (mFactor > 1f)
 			{
 				mFactor -= Mathf.Floor(mFactor);
-			}
-		}
-		else if (style == Style.PingPong)
-		{
-			if (mFactor > 1f)
-			{
-				mFactor = 1f - (mFactor - Mathf.Floor(mFactor));
-				mAmountPerDelta = -mAmountPerDelta;
-			}
-			else if (mFactor < 0f)
-			{
-				mFactor = -mFactor;
-				mFactor -= Mathf.Floor(mFactor);
-				mAmountPerDelta = -mAmountPerDelta;
 			}
 		}
 		if (style == Style.Once && (duration == 0f || mFactor > 1f || mFactor < 0f))
@@ -119,10 +97,6 @@ public abstract class UITweener : MonoBehaviour
 						}
 					}
 					mTemp = null;
-					if (eventReceiver != null && !string.IsNullOrEmpty(callWhenFinished))
-					{
-						eventReceiver.SendMessage(callWhenFinished, this, SendMessageOptions.DontRequireReceiver);
-					}
 				}
 				finally
 				{
@@ -137,22 +111,7 @@ public abstract class UITweener : MonoBehaviour
 		}
 	}
 
-	public void SetOnFinished(EventDelegate.Callback del)
-	{
-		EventDelegate.Set(onFinished, del);
-	}
-
-	public void SetOnFinished(EventDelegate del)
-	{
-		EventDelegate.Set(onFinished, del);
-	}
-
 	public void AddOnFinished(EventDelegate.Callback del)
-	{
-		EventDelegate.Add(onFinished, del);
-	}
-
-	public void AddOnFinished(EventDelegate del)
 	{
 		EventDelegate.Add(onFinished, del);
 	}
@@ -170,24 +129,10 @@ public abstract class UITweener : MonoBehaviour
 		}
 	}
 
-	/// <summary>Applies the tween at the factor (0 = from, 1 = to), eased by method.</summary>
+	/// <summary>Applies the tween at the factor (0 = from, 1 = to), linearly.</summary>
 	public void Sample(float factor, bool isFinished)
 	{
-		float val = Mathf.Clamp01(factor);
-		if (method == Method.EaseIn)
-		{
-			val = 1f - Mathf.Sin(0.5f * Mathf.PI * (1f - val));
-		}
-		else if (method == Method.EaseOut)
-		{
-			val = Mathf.Sin(0.5f * Mathf.PI * val);
-		}
-		else if (method == Method.EaseInOut)
-		{
-			const float pi2 = Mathf.PI * 2f;
-			val = val - Mathf.Sin(val * pi2) / pi2;
-		}
-		OnUpdate(val, isFinished);
+		OnUpdate(Mathf.Clamp01(factor), isFinished);
 	}
 
 	public void PlayForward()
@@ -220,19 +165,6 @@ public abstract class UITweener : MonoBehaviour
 		Sample(mFactor, false);
 	}
 
-	public void Toggle()
-	{
-		if (mFactor > 0f)
-		{
-			mAmountPerDelta = -amountPerDelta;
-		}
-		else
-		{
-			mAmountPerDelta = Mathf.Abs(amountPerDelta);
-		}
-		enabled = true;
-	}
-
 	protected abstract void OnUpdate(float factor, bool isFinished);
 
 	/// <summary>Gets (or adds) the tween of type T on go and starts it forward from 0 over duration.</summary>
@@ -248,8 +180,6 @@ public abstract class UITweener : MonoBehaviour
 		comp.mFactor = 0f;
 		comp.mAmountPerDelta = Mathf.Abs(comp.amountPerDelta);
 		comp.style = Style.Once;
-		comp.eventReceiver = null;
-		comp.callWhenFinished = null;
 		comp.enabled = true;
 		return comp;
 	}
@@ -352,7 +282,6 @@ public class TweenRotation : UITweener
 {
 	public Vector3 from;
 	public Vector3 to;
-	public bool quaternionLerp;
 
 	public Quaternion value
 	{
@@ -362,24 +291,17 @@ public class TweenRotation : UITweener
 
 	protected override void OnUpdate(float factor, bool isFinished)
 	{
-		value = quaternionLerp
-			? Quaternion.Slerp(Quaternion.Euler(from), Quaternion.Euler(to), factor)
-			: Quaternion.Euler(new Vector3(Mathf.Lerp(from.x, to.x, factor), Mathf.Lerp(from.y, to.y, factor), Mathf.Lerp(from.z, to.z, factor)));
+		value = Quaternion.Euler(new Vector3(Mathf.Lerp(from.x, to.x, factor), Mathf.Lerp(from.y, to.y, factor), Mathf.Lerp(from.z, to.z, factor)));
 	}
 }
 
 /// <summary>
-/// Reveals the UILabel's text on the object a character at a time (charsPerSecond, unscaled time);
-/// colour tags such as [FF0000] and [-] appear whole. When all is shown, onFinished runs once with
-/// TypewriterEffect.current set. It starts on enable and on ResetToBeginning; Finish shows all now.
+/// Reveals the UILabel's text on the object a character at a time (20 a second, unscaled time);
+/// colour tags such as [FF0000] and [-] appear whole. When all is shown, onFinished runs once.
+/// It starts on enable and on ResetToBeginning; Finish shows all now.
 /// </summary>
 public class TypewriterEffect : MonoBehaviour
 {
-	public static TypewriterEffect current;
-
-	public int charsPerSecond = 20;
-	public float delayOnPeriod;
-	public float delayOnNewLine;
 	public List<EventDelegate> onFinished = new List<EventDelegate>();
 
 	UILabel mLabel;
@@ -388,8 +310,6 @@ public class TypewriterEffect : MonoBehaviour
 	float mNextChar;
 	bool mReset = true;
 	bool mActive;
-
-	public bool isActive { get { return mActive; } }
 
 	void OnEnable()
 	{
@@ -418,15 +338,7 @@ public class TypewriterEffect : MonoBehaviour
 			mCurrentOffset = mFullText.Length;
 			mLabel.text = mFullText;
 		}
-		current = this;
-		try
-		{
-			EventDelegate.Execute(onFinished);
-		}
-		finally
-		{
-			current = null;
-		}
+		EventDelegate.Execute(onFinished);
 	}
 
 	void Update()
@@ -452,18 +364,8 @@ public class TypewriterEffect : MonoBehaviour
 		mCurrentOffset = SkipTags(mFullText, mCurrentOffset);
 		while (mCurrentOffset < mFullText.Length && mNextChar <= time)
 		{
-			char c = mFullText[mCurrentOffset];
 			mCurrentOffset = SkipTags(mFullText, mCurrentOffset + 1);
-			float delay = 1f / Mathf.Max(1, charsPerSecond);
-			if (c == '\n')
-			{
-				delay += delayOnNewLine;
-			}
-			else if (c == '.' || c == '!' || c == '?')
-			{
-				delay += delayOnPeriod;
-			}
-			mNextChar += delay;
+			mNextChar += 1f / 20f;
 		}
 		mLabel.text = mFullText.Substring(0, mCurrentOffset);
 		if (mCurrentOffset >= mFullText.Length)

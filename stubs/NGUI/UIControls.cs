@@ -12,25 +12,17 @@ public class UICamera : MonoBehaviour
 {
 	public class MouseOrTouch
 	{
-		public Vector2 pos;
-		public Vector2 lastPos;
-		public Vector2 delta;
 		public Vector2 totalDelta;
-		public GameObject current;
-		public GameObject pressed;
-		public bool dragStarted;
 	}
 
 	static readonly List<UICamera> list = new List<UICamera>();
 	static GameObject mSelected;
 
 	/// <summary>Movement past this many pixels turns a touch into a drag with no click.</summary>
-	public static float touchDragThreshold = 40f;
+	const float touchDragThreshold = 40f;
 
 	public static UICamera current;
 	public static MouseOrTouch currentTouch;
-	public static GameObject hoveredObject;
-	public static bool isDragging;
 
 	/// <summary>Changing it sends OnSelect(false) to the old object and OnSelect(true) to the new one.</summary>
 	public static GameObject selectedObject
@@ -127,9 +119,6 @@ public class UICamera : MonoBehaviour
 		}
 		current = eventHandler;
 		currentTouch = new MouseOrTouch();
-		currentTouch.current = go;
-		currentTouch.pressed = go;
-		hoveredObject = go;
 		try
 		{
 			Notify(go, "OnPress", true);
@@ -137,13 +126,8 @@ public class UICamera : MonoBehaviour
 			bool drag = move.x * move.x + move.y * move.y > touchDragThreshold * touchDragThreshold;
 			if (move.x != 0f || move.y != 0f)
 			{
-				currentTouch.dragStarted = drag;
-				isDragging = drag;
-				currentTouch.delta = move;
 				currentTouch.totalDelta = move;
-				currentTouch.pos = move;
 				Notify(go, "OnDrag", move);
-				isDragging = false;
 			}
 			Notify(go, "OnPress", false);
 			if (!drag)
@@ -165,30 +149,17 @@ public class UIEventListener : MonoBehaviour
 {
 	public delegate void VoidDelegate(GameObject go);
 	public delegate void BoolDelegate(GameObject go, bool state);
-	public delegate void FloatDelegate(GameObject go, float delta);
 	public delegate void VectorDelegate(GameObject go, Vector2 delta);
-	public delegate void ObjectDelegate(GameObject go, GameObject obj);
 
-	public object parameter;
-	public VoidDelegate onSubmit;
 	public VoidDelegate onClick;
-	public VoidDelegate onDoubleClick;
-	public BoolDelegate onHover;
 	public BoolDelegate onPress;
 	public BoolDelegate onSelect;
-	public FloatDelegate onScroll;
 	public VectorDelegate onDrag;
-	public ObjectDelegate onDrop;
 
-	void OnSubmit() { if (onSubmit != null) onSubmit(gameObject); }
 	void OnClick() { if (onClick != null) onClick(gameObject); }
-	void OnDoubleClick() { if (onDoubleClick != null) onDoubleClick(gameObject); }
-	void OnHover(bool isOver) { if (onHover != null) onHover(gameObject, isOver); }
 	void OnPress(bool isPressed) { if (onPress != null) onPress(gameObject, isPressed); }
 	void OnSelect(bool selected) { if (onSelect != null) onSelect(gameObject, selected); }
-	void OnScroll(float delta) { if (onScroll != null) onScroll(gameObject, delta); }
 	void OnDrag(Vector2 delta) { if (onDrag != null) onDrag(gameObject, delta); }
-	void OnDrop(GameObject go) { if (onDrop != null) onDrop(gameObject, go); }
 
 	public static UIEventListener Get(GameObject go)
 	{
@@ -286,7 +257,6 @@ public class UIToggle : MonoBehaviour
 
 	public int group;
 	public bool startsActive;
-	public bool optionCanBeNone;
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 
 	bool mIsActive = true;
@@ -301,7 +271,7 @@ public class UIToggle : MonoBehaviour
 			{
 				startsActive = value;
 			}
-			else if (group == 0 || value || optionCanBeNone)
+			else if (group == 0 || value)
 			{
 				Set(value);
 			}
@@ -376,17 +346,14 @@ public class UIToggle : MonoBehaviour
 }
 
 /// <summary>
-/// A text field. Setting value runs onChange (with UIInput.current set) when it changes; Submit runs
-/// onSubmit. The label shows the value, or defaultText when it is empty and the field not selected.
+/// A text field. Setting value runs onChange when it changes. The label shows the value, or
+/// defaultText when it is empty and the field not selected.
 /// </summary>
 public class UIInput : MonoBehaviour
 {
-	public static UIInput current;
 	public static UIInput selection;
 
 	public UILabel label;
-	public int characterLimit;
-	public List<EventDelegate> onSubmit = new List<EventDelegate>();
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 
 	string mValue = "";
@@ -406,27 +373,11 @@ public class UIInput : MonoBehaviour
 		{
 			Init();
 			value = value ?? "";
-			if (characterLimit > 0 && value.Length > characterLimit)
-			{
-				value = value.Substring(0, characterLimit);
-			}
 			if (mValue != value)
 			{
 				mValue = value;
 				UpdateLabel();
-				if (EventDelegate.IsValid(onChange))
-				{
-					UIInput old = current;
-					current = this;
-					try
-					{
-						EventDelegate.Execute(onChange);
-					}
-					finally
-					{
-						current = old;
-					}
-				}
+				EventDelegate.Execute(onChange);
 			}
 		}
 	}
@@ -469,22 +420,6 @@ public class UIInput : MonoBehaviour
 		UpdateLabel();
 	}
 
-	public void Submit()
-	{
-		if (current == null)
-		{
-			current = this;
-			try
-			{
-				EventDelegate.Execute(onSubmit);
-			}
-			finally
-			{
-				current = null;
-			}
-		}
-	}
-
 	void UpdateLabel()
 	{
 		if (label != null)
@@ -500,7 +435,6 @@ public class UIProgressBar : MonoBehaviour
 	public static UIProgressBar current;
 
 	public List<EventDelegate> onChange = new List<EventDelegate>();
-	public UIWidget foregroundWidget;
 
 	/// <summary>When above 1, value snaps to that many evenly spaced steps.</summary>
 	public int numberOfSteps;
@@ -550,62 +484,25 @@ public class UISlider : UIProgressBar
 {
 }
 
-/// <summary>Lays its children out in cells on Start, on Reposition, and when repositionNow is set.</summary>
+/// <summary>Lays its children out in cells on Start and on Reposition.</summary>
 public class UIGrid : MonoBehaviour
 {
-	public enum Arrangement { Horizontal, Vertical }
-
-	public Arrangement arrangement = Arrangement.Horizontal;
-	public int maxPerLine;
-	public float cellWidth = 200f;
-	public float cellHeight = 200f;
-	public bool sorted;
-	public bool hideInactive = true;
-	public bool repositionNow;
-
 	void Start()
 	{
 		Reposition();
 	}
 
-	void Update()
-	{
-		if (repositionNow)
-		{
-			repositionNow = false;
-			Reposition();
-		}
-	}
-
-	/// <summary>Children (active ones when hideInactive), by name when sorted, placed row by row.</summary>
+	/// <summary>Active children, in order, placed in one row of cells 200 wide.</summary>
 	public void Reposition()
 	{
 		Transform t = transform;
-		List<Transform> children = new List<Transform>();
+		int x = 0;
 		for (int i = 0; i < t.childCount; ++i)
 		{
 			Transform c = t.GetChild(i);
-			if (c != null && (!hideInactive || c.gameObject.activeSelf))
+			if (c != null && c.gameObject.activeSelf)
 			{
-				children.Add(c);
-			}
-		}
-		if (sorted)
-		{
-			children.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
-		}
-		int x = 0;
-		int y = 0;
-		foreach (Transform c in children)
-		{
-			float z = c.localPosition.z;
-			c.localPosition = arrangement == Arrangement.Horizontal
-				? new Vector3(cellWidth * x, -cellHeight * y, z)
-				: new Vector3(cellWidth * y, -cellHeight * x, z);
-			if (++x >= maxPerLine && maxPerLine > 0)
-			{
-				x = 0;
-				++y;
+				c.localPosition = new Vector3(200f * x++, 0f, c.localPosition.z);
 			}
 		}
 	}
@@ -617,8 +514,6 @@ public class UIScrollView : MonoBehaviour
 	bool mInit;
 	Vector3 mStartPos;
 	UIPanel mPanel;
-
-	public UIPanel panel { get { Init(); return mPanel; } }
 
 	void Awake()
 	{

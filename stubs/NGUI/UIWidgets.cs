@@ -18,8 +18,6 @@ public class UIWidget : UIRect
 {
 	public Color color = Color.white;
 	public int width = 100;
-	public int height = 100;
-	public int depth;
 
 	UIPanel mPanel;
 
@@ -64,7 +62,6 @@ public class UITexture : UIWidget
 public class UIPanel : UIRect
 {
 	float mAlpha = 1f;
-	public int depth;
 	public Vector2 clipOffset;
 
 	public override float alpha
@@ -96,40 +93,13 @@ public class UIPanel : UIRect
 
 public class UIRoot : MonoBehaviour
 {
-	public enum Scaling { PixelPerfect, FixedSize, FixedSizeOnMobiles }
-
-	public Scaling scalingStyle = Scaling.FixedSize;
+	/// <summary>Height of the UI in its own units (a fixed-size root).</summary>
 	public int manualHeight = 720;
-	public int minimumHeight = 320;
-	public int maximumHeight = 1536;
-
-	/// <summary>Height of the UI in its own units.</summary>
-	public int activeHeight
-	{
-		get
-		{
-			if (scalingStyle != Scaling.PixelPerfect)
-			{
-				return manualHeight;
-			}
-			return Mathf.Clamp(Screen.height, minimumHeight, maximumHeight);
-		}
-	}
 
 	/// <summary>UI units per screen pixel.</summary>
 	public float pixelSizeAdjustment
 	{
-		get { return GetPixelSizeAdjustment(Screen.height); }
-	}
-
-	public float GetPixelSizeAdjustment(int height)
-	{
-		height = Mathf.Max(2, height);
-		if (scalingStyle == Scaling.PixelPerfect && height >= minimumHeight && height <= maximumHeight)
-		{
-			return 1f;
-		}
-		return (float)activeHeight / height;
+		get { return (float)manualHeight / Mathf.Max(2, Screen.height); }
 	}
 
 	/// <summary>The adjustment of the root above the object, or 1 when there is none.</summary>

@@ -38,11 +38,6 @@ namespace OnePF
 			Debug.Log("[OpenIAB stand-in] unbindService");
 		}
 
-		public static void queryInventory()
-		{
-			queryInventory(null);
-		}
-
 		public static void queryInventory(string[] skus)
 		{
 			Debug.Log("[OpenIAB stand-in] queryInventory");
@@ -91,20 +86,6 @@ namespace OnePF
 				{
 					Fire(OpenIABEventManager.consumePurchaseFailedEvent, "not owned: " + purchase.Sku);
 				}
-			});
-		}
-
-		// Every unconsumed purchase is reported by its store sku, then the restore succeeds.
-		public static void restoreTransactions()
-		{
-			Debug.Log("[OpenIAB stand-in] restoreTransactions");
-			OpenIABEventManager.Post(() =>
-			{
-				foreach (string sku in new List<string>(StandInStore.owned.Keys))
-				{
-					Fire(OpenIABEventManager.transactionRestoredEvent, StoreSku(sku));
-				}
-				Fire(OpenIABEventManager.restoreSucceededEvent);
 			});
 		}
 

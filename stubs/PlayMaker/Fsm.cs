@@ -11,7 +11,6 @@ namespace HutongGames.PlayMaker
 	/// </summary>
 	public class Fsm
 	{
-		public string Name = "FSM";
 		public readonly List<FsmEvent> SentEvents = new List<FsmEvent>();
 
 		public Fsm(GameObject owner)
@@ -72,11 +71,6 @@ namespace HutongGames.PlayMaker
 	public class FsmStateAction
 	{
 		public Fsm Fsm { get; internal set; }
-
-		public GameObject Owner
-		{
-			get { return Fsm == null ? null : Fsm.GameObject; }
-		}
 
 		public bool Finished { get; internal set; }
 

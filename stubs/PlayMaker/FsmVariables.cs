@@ -6,48 +6,17 @@ namespace HutongGames.PlayMaker
 	/// <summary>A variable slot; IsNone marks one set to "None" in an editor (nothing to read or write).</summary>
 	public abstract class NamedVariable
 	{
-		public string Name;
 		public bool IsNone { get; set; }
 	}
 
 	public class FsmFloat : NamedVariable
 	{
 		public float Value { get; set; }
-
-		public static implicit operator FsmFloat(float value)
-		{
-			return new FsmFloat { Value = value };
-		}
-	}
-
-	public class FsmInt : NamedVariable
-	{
-		public int Value { get; set; }
-
-		public static implicit operator FsmInt(int value)
-		{
-			return new FsmInt { Value = value };
-		}
-	}
-
-	public class FsmBool : NamedVariable
-	{
-		public bool Value { get; set; }
-
-		public static implicit operator FsmBool(bool value)
-		{
-			return new FsmBool { Value = value };
-		}
 	}
 
 	public class FsmString : NamedVariable
 	{
 		public string Value { get; set; }
-
-		public static implicit operator FsmString(string value)
-		{
-			return new FsmString { Value = value };
-		}
 	}
 
 	public class FsmVector3 : NamedVariable
@@ -73,11 +42,6 @@ namespace HutongGames.PlayMaker
 	public class FsmGameObject : NamedVariable
 	{
 		public GameObject Value { get; set; }
-
-		public static implicit operator FsmGameObject(GameObject value)
-		{
-			return new FsmGameObject { Value = value };
-		}
 	}
 
 	public enum OwnerDefaultOption

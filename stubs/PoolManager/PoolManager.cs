@@ -72,16 +72,13 @@ namespace PathologicalGames
 	/// A pool on a GameObject; in Awake it registers in PoolManager.Pools under poolName (by default
 	/// the object's name without its trailing "Pool"), and leaves on destroy. Spawn reuses a despawned instance of
 	/// the prefab or makes a new one (named prefab name + number), sets its position and rotation,
-	/// puts it under parent (or under the pool unless dontReparent), activates it and sends OnSpawned
-	/// to it and its children; Despawn sends OnDespawned, deactivates it and keeps it for reuse.
+	/// puts it under parent (or under the pool unless dontReparent) and activates it; Despawn
+	/// deactivates it and keeps it for reuse.
 	/// </summary>
 	public class SpawnPool : MonoBehaviour
 	{
 		public string poolName = "";
 		public bool dontReparent;
-
-		/// <summary>Known prefabs by name, for Spawn(string); Spawn(Transform) adds its prefab.</summary>
-		public readonly Dictionary<string, Transform> prefabs = new Dictionary<string, Transform>();
 
 		readonly Dictionary<Transform, List<Transform>> despawned = new Dictionary<Transform, List<Transform>>();
 		readonly Dictionary<Transform, Transform> spawned = new Dictionary<Transform, Transform>();
@@ -121,7 +118,6 @@ namespace PathologicalGames
 			if (!despawned.TryGetValue(prefab, out free))
 			{
 				despawned[prefab] = free = new List<Transform>();
-				prefabs[prefab.name] = prefab;
 			}
 			Transform inst = null;
 			while (free.Count > 0 && inst == null)
@@ -149,18 +145,7 @@ namespace PathologicalGames
 				inst.parent = group;
 			}
 			inst.gameObject.SetActive(true);
-			inst.gameObject.BroadcastMessage("OnSpawned", SendMessageOptions.DontRequireReceiver);
 			return inst;
-		}
-
-		public Transform Spawn(string prefabName, Vector3 pos, Quaternion rot)
-		{
-			Transform prefab;
-			if (!prefabs.TryGetValue(prefabName, out prefab))
-			{
-				throw new KeyNotFoundException("SpawnPool " + poolName + ": no prefab named '" + prefabName + "'");
-			}
-			return Spawn(prefab, pos, rot, null);
 		}
 
 		public bool IsSpawned(Transform instance)
@@ -168,7 +153,7 @@ namespace PathologicalGames
 			return instance != null && spawned.ContainsKey(instance);
 		}
 
-		/// <summary>Sends OnDespawned, deactivates the instance and keeps it for reuse.</summary>
+		/// <summary>Deactivates the instance and keeps it for reuse.</summary>
 		public void Despawn(Transform instance)
 		{
 			Transform prefab;
@@ -179,26 +164,10 @@ namespace PathologicalGames
 			}
 			spawned.Remove(instance);
 			despawned[prefab].Add(instance);
-			instance.gameObject.BroadcastMessage("OnDespawned", SendMessageOptions.DontRequireReceiver);
 			instance.gameObject.SetActive(false);
 			if (!dontReparent && instance.parent != group)
 			{
 				instance.parent = group;
-			}
-		}
-
-		/// <summary>Despawns the instance after seconds of game time.</summary>
-		public void Despawn(Transform instance, float seconds)
-		{
-			StartCoroutine(DespawnLater(instance, seconds));
-		}
-
-		IEnumerator DespawnLater(Transform instance, float seconds)
-		{
-			yield return new WaitForSeconds(seconds);
-			if (IsSpawned(instance))
-			{
-				Despawn(instance);
 			}
 		}
 	}

@@ -16,11 +16,6 @@ public class SMLevelProgress
 		set { PlayerPrefs.SetString(prefix + "current", value); }
 	}
 
-	public bool HasPlayed(string levelId)
-	{
-		return PlayerPrefs.GetInt(prefix + "played." + levelId, 0) == 1;
-	}
-
 	public void LevelStarted(string levelId)
 	{
 		CurrentLevelId = levelId;

@@ -21,11 +21,6 @@ public class SMSceneManager
 	// Resources path of a prefab holding an SMTransition; without one the scene loads at once.
 	public string TransitionPrefab { get; set; }
 
-	public string[] Levels
-	{
-		get { return configuration.levels; }
-	}
-
 	public void LoadScreen(string screenId)
 	{
 		if (Array.IndexOf(configuration.levels, screenId) >= 0)
@@ -47,25 +42,6 @@ public class SMSceneManager
 			LevelProgress.LevelStarted(levelId);
 		}
 		Load(levelId);
-	}
-
-	public void LoadFirstLevel()
-	{
-		LoadLevel(string.IsNullOrEmpty(configuration.firstLevel) ? configuration.levels[0] : configuration.firstLevel);
-	}
-
-	// After the last level (or with no current one known) goes to the first screen.
-	public void LoadNextLevel()
-	{
-		int index = LevelProgress == null ? -1 : Array.IndexOf(configuration.levels, LevelProgress.CurrentLevelId);
-		if (index >= 0 && index + 1 < configuration.levels.Length)
-		{
-			LoadLevel(configuration.levels[index + 1]);
-		}
-		else
-		{
-			LoadScreen(configuration.firstScreen);
-		}
 	}
 
 	void Load(string sceneName)

@@ -46,9 +46,6 @@ namespace Prime31.StateKit
 
 		public event Action onStateChanged;
 
-		public SKState<T> previousState;
-		public float elapsedTimeInState;
-
 		public SKState<T> currentState { get { return _currentState; } }
 
 		/// <summary>Adds initialState and begins it.</summary>
@@ -66,10 +63,9 @@ namespace Prime31.StateKit
 			_states[state.GetType()] = state;
 		}
 
-		/// <summary>Adds time, then runs the current state's reason and update.</summary>
+		/// <summary>Runs the current state's reason and update.</summary>
 		public void update(float deltaTime)
 		{
-			elapsedTimeInState += deltaTime;
 			_currentState.reason();
 			_currentState.update(deltaTime);
 		}
@@ -94,8 +90,6 @@ namespace Prime31.StateKit
 			{
 				_currentState.end();
 			}
-			elapsedTimeInState = 0f;
-			previousState = _currentState;
 			_currentState = next;
 			_currentState.begin();
 			if (onStateChanged != null)

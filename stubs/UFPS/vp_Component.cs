@@ -28,8 +28,6 @@ public class vp_Component : MonoBehaviour
 		}
 	}
 
-	public Transform Parent { get { return Transform.parent; } }
-
 	public Transform Root { get { return Transform.root; } }
 
 	public vp_EventHandler EventHandler
@@ -85,12 +83,8 @@ public class vp_Component : MonoBehaviour
 		gameObject.SetActive(true);
 	}
 
-	public virtual void Deactivate()
-	{
-		gameObject.SetActive(false);
-	}
-
-	public void SetState(string state, bool enabled = true, bool recursive = false, bool includeDisabled = false)
+	/// <summary>Only this component's state is set (the callers ask for no recursion).</summary>
+	public void SetState(string state, bool enabled, bool recursive, bool includeDisabled)
 	{
 		vp_State s = States.Find(x => x.Name == state);
 		if (s == null)
@@ -100,19 +94,6 @@ public class vp_Component : MonoBehaviour
 		}
 		s.Enabled = enabled;
 		ApplyStates();
-		if (!recursive)
-			return;
-		foreach (vp_Component c in GetComponentsInChildren<vp_Component>(includeDisabled))
-		{
-			if (c != this)
-				c.SetState(state, enabled, false, includeDisabled);
-		}
-	}
-
-	public bool StateEnabled(string state)
-	{
-		vp_State s = States.Find(x => x.Name == state);
-		return s != null && s.Enabled;
 	}
 
 	/// <summary>Puts back the values from before any preset, then applies the enabled states' presets in list order.</summary>

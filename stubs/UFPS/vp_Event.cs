@@ -100,7 +100,6 @@ public class vp_Activity : vp_Event
 	public float MinDuration;
 	public float MinPause;
 	public float AutoDuration;
-	public object Argument;
 
 	private bool m_Active;
 	private float m_NextAllowedStartTime;
@@ -190,18 +189,6 @@ public class vp_Attempt<T1, T2> : vp_Event
 	public vp_Attempt() : base("OnAttempt_")
 	{
 		Try = (a, b) => AllTrue("OnAttempt_", new object[] { a, b });
-	}
-}
-
-/// <summary>Sends to every registrant's OnMessage_X.</summary>
-public class vp_Message : vp_Event
-{
-	public delegate void Sender();
-	public Sender Send;
-
-	public vp_Message() : base("OnMessage_")
-	{
-		Send = () => CallAll("OnMessage_", null);
 	}
 }
 

@@ -74,7 +74,6 @@ public class vp_FPPlayerEventHandler : vp_EventHandler
 	public vp_Attempt DepleteAmmo;
 	public vp_Attempt SetNextWeapon;
 	public vp_Attempt NextScopeMagnification;
-	public vp_Attempt HaveMultiScopeMagnifications;
 	public vp_Attempt<string> SetWeaponByName;
 	public vp_Attempt<string, int> AddItem;
 	public vp_Attempt<string, int> RemoveItem;
@@ -86,7 +85,6 @@ public class vp_FPPlayerEventHandler : vp_EventHandler
 	public vp_Value<int> CurrentWeaponIndex;
 	public vp_Value<int> CurrentWeaponAmmoCount;
 	public vp_Value<int> CurrentWeaponMaxAmmoCount;
-	public vp_Value<int> ScopeMagnification;
 	public vp_Value<float> FPSCameraRenderingFieldOfView;
 	public vp_Value<float> FPSCameraRenderingZoomDamping;
 	public vp_Value<Vector2> MouseSensitivity;

@@ -27,8 +27,6 @@ public class vp_FPCamera : vp_Component
 
 	public float Yaw { get { return m_Yaw; } set { m_Yaw = value; } }
 
-	public float Pitch { get { return m_Pitch; } set { m_Pitch = value; } }
-
 	protected override void Awake()
 	{
 		base.Awake();

@@ -114,17 +114,6 @@ public class vp_Timer : MonoBehaviour
 			}
 		}
 
-		/// <summary>Seconds left before the timer fires (0 when not active).</summary>
-		public float TimeLeft
-		{
-			get
-			{
-				if (!Active)
-					return 0f;
-				return Mathf.Max(0f, m_Event.Paused ? m_Event.LeftWhenPaused : m_Event.Due - Time.time);
-			}
-		}
-
 		public void Cancel()
 		{
 			if (m_Event != null)

@@ -11,20 +11,11 @@ namespace UnityEngine
 	{
 		internal static readonly List<GameObject> s_objects = new List<GameObject>();
 		internal static readonly List<Coroutine> s_coroutines = new List<Coroutine>();
-		internal static readonly List<Invoker> s_invokes = new List<Invoker>();
 		internal static readonly List<KeyValuePair<Object, float>> s_destroys = new List<KeyValuePair<Object, float>>();
 		internal static readonly List<KeyValuePair<int, Action>> s_ops = new List<KeyValuePair<int, Action>>();
 		internal static readonly List<Action> s_endOfFrame = new List<Action>();
-		internal static float s_levelLoadTime;
 		internal static bool s_inFrame;
 		static readonly Dictionary<string, MethodInfo[]> s_methods = new Dictionary<string, MethodInfo[]>();
-
-		internal class Invoker
-		{
-			public MonoBehaviour target;
-			public string method;
-			public float time, repeat;
-		}
 
 		/// <summary>(url, post body or null) -> response bytes, or null for a network error.</summary>
 		public static Func<string, byte[], byte[]> WebHandler;
@@ -61,13 +52,7 @@ namespace UnityEngine
 				while (Time.s_fixed > 0f && Time.s_fixedTime + Time.s_fixed <= Time.s_time + 1e-6f)
 				{
 					Time.s_fixedTime += Time.s_fixed;
-					Time.s_inFixed = true;
-					try
-					{
-						foreach (MonoBehaviour mb in Running()) if (mb.m_running && mb.m_started) Message(mb, "FixedUpdate");
-						Physics.Integrate(Time.s_fixed);
-					}
-					finally { Time.s_inFixed = false; }
+					Physics.Integrate(Time.s_fixed);
 					if (++n >= 100) { Time.s_fixedTime = Time.s_time; break; }
 				}
 				Physics.Triggers();
@@ -81,7 +66,6 @@ namespace UnityEngine
 					if (mb.m_running && !mb.m_started) { mb.m_started = true; Message(mb, "Start"); }
 				}
 				foreach (MonoBehaviour mb in Running()) if (mb.m_running && mb.m_started) Message(mb, "Update");
-				RunInvokes();
 				RunCoroutines(false);
 				foreach (MonoBehaviour mb in Running()) if (mb.m_running && mb.m_started) Message(mb, "LateUpdate");
 				foreach (MonoBehaviour mb in Running()) if (mb.m_running && mb.m_started) Message(mb, "OnGUI");
@@ -123,8 +107,7 @@ namespace UnityEngine
 				g.m_destroyed = true;
 				foreach (Component c in g.m_components) c.m_destroyed = true;
 			}
-			s_objects.Clear(); s_coroutines.Clear(); s_invokes.Clear(); s_destroys.Clear(); s_ops.Clear(); s_endOfFrame.Clear();
-			s_levelLoadTime = 0f;
+			s_objects.Clear(); s_coroutines.Clear(); s_destroys.Clear(); s_ops.Clear(); s_endOfFrame.Clear();
 			WebHandler = null;
 			InternetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 			Platform = RuntimePlatform.Android;
@@ -132,8 +115,8 @@ namespace UnityEngine
 			Levels.Clear(); Exceptions.Clear();
 			RethrowExceptions = false; QuitRequested = false;
 			Time.Reset(); Random.Reset(); Application.Reset(); PlayerPrefs.Reset(); Resources.Reset(); Physics.Reset();
-			Screen.Reset(); QualitySettings.Reset(); RenderSettings.Reset(); Shader.globalMaximumLOD = int.MaxValue;
-			Input.Reset(); GUI.Reset(); Social.Reset();
+			Screen.Reset(); QualitySettings.Reset(); Shader.globalMaximumLOD = int.MaxValue;
+			GUI.Reset(); Social.Reset();
 		}
 
 		// ---- lookups ----
@@ -160,22 +143,6 @@ namespace UnityEngine
 				foreach (Component c in g.m_components) if (!c.m_destroyed && type.IsInstanceOfType(c)) r.Add(c);
 			}
 			return r;
-		}
-
-		internal static GameObject FindByName(string name)
-		{
-			if (name == null) return null;
-			bool rootOnly = name.StartsWith("/");
-			string[] parts = name.TrimStart('/').Split(new[] { '/' }, 2);
-			foreach (GameObject g in s_objects)
-			{
-				if (!g.activeInHierarchy || g.name != parts[0]) continue;
-				if (rootOnly && g.m_transform.m_parent != null) continue;
-				if (parts.Length == 1) return g;
-				Transform t = g.m_transform.Find(parts[1]);
-				if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
-			}
-			return null;
 		}
 
 		internal static Type FindType(string name)
@@ -284,10 +251,10 @@ namespace UnityEngine
 			foreach (Transform t in g.m_transform.m_children.ToArray()) RefreshTree(t.gameObject);
 		}
 
-		// ---- coroutines and invokes ----
+		// ---- coroutines ----
 		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string method)
 		{
-			Coroutine c = new Coroutine { m_owner = owner, m_root = routine, m_method = method };
+			Coroutine c = new Coroutine { m_owner = owner, m_method = method };
 			if (routine == null) { c.m_done = true; return c; }
 			if (owner.m_destroyed || !owner.gameObject.activeInHierarchy)
 			{
@@ -364,23 +331,6 @@ namespace UnityEngine
 			}
 		}
 
-		internal static void AddInvoke(MonoBehaviour target, string method, float time, float repeat)
-		{
-			s_invokes.Add(new Invoker { target = target, method = method, time = Time.s_time + time, repeat = repeat });
-		}
-
-		static void RunInvokes()
-		{
-			foreach (Invoker i in s_invokes.ToArray())
-			{
-				if (!s_invokes.Contains(i)) continue;
-				if (i.target.m_destroyed) { s_invokes.Remove(i); continue; }
-				if (Time.s_time + 1e-5f < i.time || !i.target.gameObject.activeInHierarchy) continue;
-				if (i.repeat >= 0f) i.time = i.repeat > 0f ? i.time + i.repeat : Time.s_time; else s_invokes.Remove(i);
-				Message(i.target, i.method);
-			}
-		}
-
 		// ---- destroy ----
 		internal static void ScheduleDestroy(Object obj, float t)
 		{
@@ -430,7 +380,6 @@ namespace UnityEngine
 			if (c is MonoBehaviour mb)
 			{
 				StopCoroutines(mb, null);
-				s_invokes.RemoveAll(i => i.target == (object)mb);
 				if (mb.m_awoken) Message(mb, "OnDestroy");
 			}
 			c.m_destroyed = true;
@@ -564,16 +513,13 @@ namespace UnityEngine
 		}
 
 		// ---- levels ----
-		internal static void LoadLevelNow(int index, string name)
+		internal static void LoadLevelNow(string name)
 		{
 			foreach (GameObject g in s_objects.ToArray())
 			{
 				if (!g.m_destroyed && g.m_transform.m_parent == null && !g.m_keep) DestroyNow(g);
 			}
-			Application.s_level = index;
 			Application.s_levelName = name;
-			s_levelLoadTime = Time.s_time;
-			foreach (MonoBehaviour mb in Running()) if (mb.m_running) Message(mb, "OnLevelWasLoaded", index, true);
 		}
 
 		// Runs at the end of the current frame, or of the next one when called between frames.

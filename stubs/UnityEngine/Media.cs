@@ -7,10 +7,8 @@ using System.IO.Compression;
 
 namespace UnityEngine
 {
-	public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
-	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+	public enum WrapMode { Default = 0, Loop = 2, PingPong = 4, ClampForever = 8 }
 	public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
-	public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
 
 	public class Texture : Object
 	{
@@ -23,8 +21,6 @@ namespace UnityEngine
 		byte[] m_image;
 		internal Texture2D() : this(2, 2) { }
 		public Texture2D(int width, int height) { this.width = width; this.height = height; }
-		public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { }
-		public void Apply() { }
 
 		// Keeps the image bytes and reads the size from a PNG header (pixels are not decoded).
 		public bool LoadImage(byte[] data)
@@ -69,91 +65,11 @@ namespace UnityEngine
 	public class Shader : Object
 	{
 		public static int globalMaximumLOD = int.MaxValue;
-		public int maximumLOD = int.MaxValue;
-		public static Shader Find(string name) { return new Shader { name = name }; }
 	}
-
-	public class Material : Object
-	{
-		readonly Dictionary<string, object> m_props = new Dictionary<string, object>();
-		public Shader shader;
-		internal Material() : this(Shader.Find("Diffuse")) { }
-		public Material(Shader shader) { this.shader = shader; }
-		public Material(Material source) { shader = source.shader; m_props = new Dictionary<string, object>(source.m_props); name = source.name; }
-		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
-		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
-		T Get<T>(string n, T def) { object v; return m_props.TryGetValue(n, out v) && v is T t ? t : def; }
-		public bool HasProperty(string n) { return true; }
-		public void SetColor(string n, Color c) { m_props[n] = c; }
-		public Color GetColor(string n) { return Get(n, Color.white); }
-		public void SetFloat(string n, float f) { m_props[n] = f; }
-		public float GetFloat(string n) { return Get(n, 0f); }
-		public void SetTexture(string n, Texture t) { m_props[n] = t; }
-		public Texture GetTexture(string n) { return Get<Texture>(n, null); }
-	}
-
-	public class Renderer : Component
-	{
-		public bool enabled = true, castShadows = true, receiveShadows = true;
-		public Material sharedMaterial;
-		public Material material
-		{
-			get { if (sharedMaterial == null) sharedMaterial = new Material(Shader.Find("Diffuse")); return sharedMaterial; }
-			set { sharedMaterial = value; }
-		}
-		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
-	}
-	public class MeshRenderer : Renderer { }
-	public class SkinnedMeshRenderer : Renderer { }
 
 	public class Camera : Behaviour
 	{
-		public float fieldOfView = 60f, nearClipPlane = 0.3f, farClipPlane = 1000f, orthographicSize = 5f, depth;
-		public bool orthographic;
-		public int cullingMask = -1;
-		public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
-		public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
-
-		/// <summary>The enabled camera tagged MainCamera, else the first enabled one.</summary>
-		public static Camera main
-		{
-			get
-			{
-				Camera[] all = allCameras;
-				foreach (Camera c in all) if (c.CompareTag("MainCamera")) return c;
-				return all.Length > 0 ? all[0] : null;
-			}
-		}
-		public static Camera[] allCameras
-		{
-			get
-			{
-				List<Camera> r = new List<Camera>();
-				foreach (Object o in EngineHost.FindAll(typeof(Camera))) if (((Camera)o).enabled) r.Add((Camera)o);
-				return r.ToArray();
-			}
-		}
-		public float aspect { get { return (float)Screen.width / Screen.height; } }
-
-		// Screen points: pixels from the lower left, z the distance along the view.
-		public Vector3 WorldToScreenPoint(Vector3 position)
-		{
-			Vector3 l = Quaternion.Inverse(transform.rotation) * (position - transform.position);
-			float hy = orthographic ? orthographicSize : Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad) * l.z;
-			if (Mathf.Abs(hy) < 1e-6f) hy = 1e-6f;
-			return new Vector3((0.5f + l.x / (hy * aspect) * 0.5f) * Screen.width, (0.5f + l.y / hy * 0.5f) * Screen.height, l.z);
-		}
-		public Vector3 ScreenToWorldPoint(Vector3 p)
-		{
-			float hy = orthographic ? orthographicSize : Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad) * p.z;
-			Vector3 l = new Vector3((p.x / Screen.width - 0.5f) * 2f * hy * aspect, (p.y / Screen.height - 0.5f) * 2f * hy, p.z);
-			return transform.position + transform.rotation * l;
-		}
-		public Ray ScreenPointToRay(Vector3 p)
-		{
-			Vector3 a = ScreenToWorldPoint(new Vector3(p.x, p.y, nearClipPlane)), b = ScreenToWorldPoint(new Vector3(p.x, p.y, nearClipPlane + 1f));
-			return new Ray(a, b - a);
-		}
+		public float fieldOfView = 60f;
 	}
 
 	public class AudioClip : Object
@@ -165,10 +81,9 @@ namespace UnityEngine
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
-		public float volume = 1f, pitch = 1f;
-		public bool mute, loop, playOnAwake = true;
+		public float pitch = 1f;
+		public bool loop, playOnAwake = true;
 		float m_start = -1f, m_pausedAt = -1f;
-		public float time { get { return m_start < 0f ? 0f : (m_pausedAt >= 0f ? m_pausedAt : Time.time) - m_start; } }
 		// Playing from Play until the clip's length has passed (at its pitch), or Stop, when not looping.
 		public bool isPlaying
 		{
@@ -181,12 +96,9 @@ namespace UnityEngine
 		internal override void OnEngineEnable() { if (playOnAwake && clip != null) Play(); }
 		internal override void OnEngineDisable() { Stop(); }
 		public void Play() { if (clip != null) { m_start = Time.time; m_pausedAt = -1f; } }
-		public void Play(ulong delay) { Play(); }
 		public void Stop() { m_start = -1f; m_pausedAt = -1f; }
 		public void Pause() { if (m_start >= 0f && m_pausedAt < 0f) m_pausedAt = Time.time; }
 		public void PlayOneShot(AudioClip clip) { }
-		public void PlayOneShot(AudioClip clip, float volumeScale) { }
-		public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
 	}
 
 	public class AnimationClip : Object
@@ -201,7 +113,7 @@ namespace UnityEngine
 		public AnimationClip clip;
 		public string name;
 		public bool enabled;
-		public float speed = 1f, weight, time;
+		public float speed = 1f, time;
 		public int layer;
 		public WrapMode wrapMode;
 		public float length { get { return clip == null ? 0f : clip.length; } }
@@ -237,40 +149,26 @@ namespace UnityEngine
 			m_states.Add(n);
 			return n;
 		}
-		// A name not added yet gets a blank one-second clip, as no animation data exists here.
-		public AnimationState this[string name] { get { return State(name, true); } }
 		public IEnumerator GetEnumerator()
 		{
 			if (clip != null) State(clip.name, true);
 			return new List<AnimationState>(m_states).GetEnumerator();
 		}
-		public bool isPlaying { get { return m_states.Exists(s => s.enabled); } }
-		public bool IsPlaying(string name) { AnimationState s = State(name, false); return s != null && s.enabled; }
 		public bool Play() { return clip != null && Play(clip.name); }
 		public bool Play(string animation) { return Play(animation, PlayMode.StopSameLayer); }
 		public bool Play(string animation, PlayMode mode)
 		{
 			AnimationState st = State(animation, true);
 			foreach (AnimationState s in m_states) if (s != st && (mode == PlayMode.StopAll || s.layer == st.layer)) { s.enabled = false; s.time = 0f; }
-			st.enabled = true; st.weight = 1f;
+			st.enabled = true;
 			if (st.speed < 0f && st.time == 0f) st.time = st.length;
 			return true;
 		}
-		public void CrossFade(string animation) { Play(animation); }
-		public void CrossFade(string animation, float fadeLength) { Play(animation); }
-		public void CrossFade(string animation, float fadeLength, PlayMode mode) { Play(animation, mode); }
-		public void Stop() { foreach (AnimationState s in m_states) { s.enabled = false; s.time = 0f; } }
-		public void Stop(string name) { AnimationState s = State(name, false); if (s != null) { s.enabled = false; s.time = 0f; } }
-		public void AddClip(AnimationClip clip, string newName) { State(newName, true).clip = clip; }
-		public int GetClipCount() { return m_states.Count; }
 	}
 
 	/// <summary>Keeps the parameters set on it; no state machine runs.</summary>
 	public class Animator : Behaviour
 	{
-		readonly Dictionary<int, object> m_params = new Dictionary<int, object>();
-		public float speed = 1f;
-
 		// CRC-32 of the name, as Unity hashes animator names.
 		public static int StringToHash(string name)
 		{
@@ -282,36 +180,17 @@ namespace UnityEngine
 			}
 			return (int)~crc;
 		}
-		T Get<T>(int id) { object v; return m_params.TryGetValue(id, out v) && v is T t ? t : default(T); }
-		public void SetBool(string name, bool value) { m_params[StringToHash(name)] = value; }
-		public void SetBool(int id, bool value) { m_params[id] = value; }
-		public bool GetBool(string name) { return Get<bool>(StringToHash(name)); }
-		public bool GetBool(int id) { return Get<bool>(id); }
-		public void SetFloat(string name, float value) { m_params[StringToHash(name)] = value; }
-		public void SetFloat(int id, float value) { m_params[id] = value; }
-		public float GetFloat(string name) { return Get<float>(StringToHash(name)); }
-		public float GetFloat(int id) { return Get<float>(id); }
-		public void SetInteger(string name, int value) { m_params[StringToHash(name)] = value; }
-		public void SetInteger(int id, int value) { m_params[id] = value; }
-		public int GetInteger(string name) { return Get<int>(StringToHash(name)); }
-		public int GetInteger(int id) { return Get<int>(id); }
-		public void SetTrigger(string name) { m_params[StringToHash(name)] = true; }
-		public void SetTrigger(int id) { m_params[id] = true; }
-		public void ResetTrigger(string name) { m_params[StringToHash(name)] = false; }
-		public void ResetTrigger(int id) { m_params[id] = false; }
 	}
 
 	public class TerrainData : Object
 	{
 		public int baseMapResolution = 1024;
-		public int detailResolution { get; private set; } = 1024;
-		public int detailResolutionPerPatch { get; private set; } = 8;
-		public void SetDetailResolution(int detailResolution, int resolutionPerPatch) { this.detailResolution = detailResolution; detailResolutionPerPatch = resolutionPerPatch; }
+		public void SetDetailResolution(int detailResolution, int resolutionPerPatch) { }
 	}
 
 	public class Terrain : Behaviour
 	{
 		public TerrainData terrainData = new TerrainData();
-		public float basemapDistance = 1000f, heightmapPixelError = 5f, detailObjectDistance = 80f, treeDistance = 5000f;
+		public float basemapDistance = 1000f, heightmapPixelError = 5f;
 	}
 }

@@ -19,7 +19,6 @@ namespace UnityEngine
 		internal virtual string GetName() { return m_name; }
 		internal virtual void SetName(string value) { m_name = value ?? ""; }
 
-		public int GetInstanceID() { return m_id; }
 		public override int GetHashCode() { return m_id; }
 		public override bool Equals(object other)
 		{
@@ -42,14 +41,12 @@ namespace UnityEngine
 		public static void Destroy(Object obj) { Destroy(obj, 0f); }
 		public static void Destroy(Object obj, float t) { EngineHost.ScheduleDestroy(obj, t); }
 		public static void DestroyImmediate(Object obj) { EngineHost.DestroyNow(obj); }
-		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { EngineHost.DestroyNow(obj); }
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject go = target as GameObject ?? (target is Component c ? c.gameObject : null);
 			if (go != null) go.transform.root.gameObject.m_keep = true;
 		}
 
-		public static Object Instantiate(Object original) { return EngineHost.Clone(original, null, null); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return EngineHost.Clone(original, position, rotation); }
 		public static T Instantiate<T>(T original) where T : Object { return (T)EngineHost.Clone(original, null, null); }
 
@@ -83,39 +80,13 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
 	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
 	[AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
-	[AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
 	[AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute
 	{
 		public AddComponentMenu(string menuName) { }
-		public AddComponentMenu(string menuName, int order) { }
 	}
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public sealed class RequireComponent : Attribute
 	{
-		public Type m_Type0, m_Type1, m_Type2;
+		public Type m_Type0;
 		public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-		public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
-		public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; m_Type2 = requiredComponent3; }
-	}
-	public abstract class PropertyAttribute : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class RangeAttribute : PropertyAttribute
-	{
-		public readonly float min, max;
-		public RangeAttribute(float min, float max) { this.min = min; this.max = max; }
-	}
-	[AttributeUsage(AttributeTargets.Field)] public sealed class TooltipAttribute : PropertyAttribute
-	{
-		public readonly string tooltip;
-		public TooltipAttribute(string tooltip) { this.tooltip = tooltip; }
-	}
-	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public sealed class HeaderAttribute : PropertyAttribute
-	{
-		public readonly string header;
-		public HeaderAttribute(string header) { this.header = header; }
-	}
-	[AttributeUsage(AttributeTargets.Field)] public sealed class SpaceAttribute : PropertyAttribute
-	{
-		public readonly float height;
-		public SpaceAttribute() { height = 8; }
-		public SpaceAttribute(float height) { this.height = height; }
 	}
 }

@@ -4,33 +4,20 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
-	[Flags] public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
+	public enum ForceMode { Impulse = 1, VelocityChange = 2 }
 
 	public struct RaycastHit
 	{
 		internal Collider m_Collider;
 		public Vector3 point { get; set; }
-		public Vector3 normal { get; set; }
 		public float distance { get; set; }
 		public Collider collider { get { return m_Collider; } }
-		public Transform transform { get { return m_Collider == null ? null : m_Collider.transform; } }
-		public Rigidbody rigidbody { get { return m_Collider == null ? null : m_Collider.attachedRigidbody; } }
 	}
 
 	public class Collider : Component
 	{
 		public bool enabled = true;
 		public bool isTrigger;
-		public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
-		public bool Raycast(Ray ray, out RaycastHit hitInfo, float distance)
-		{
-			hitInfo = new RaycastHit();
-			float d; Vector3 n;
-			if (!Physics.Cast(this, ray.origin, ray.direction, 0f, out d, out n) || d > distance) return false;
-			hitInfo = new RaycastHit { m_Collider = this, distance = d, normal = n, point = ray.GetPoint(d) };
-			return true;
-		}
 	}
 
 	public class SphereCollider : Collider
@@ -45,108 +32,40 @@ namespace UnityEngine
 		public Vector3 size = Vector3.one;
 	}
 
-	public class CapsuleCollider : Collider
-	{
-		public Vector3 center;
-		public float radius = 0.5f, height = 2f;
-		public int direction = 1;
-	}
-
+	// Nothing moves a controller here: it stands still.
 	public class CharacterController : Collider
 	{
-		public float radius = 0.5f, height = 2f;
-		public Vector3 center;
-		public Vector3 velocity { get; private set; }
-		public bool isGrounded { get; private set; }
-		public CollisionFlags collisionFlags { get; private set; }
-
-		// Moves the transform; a downward move stops on a collider's top found by a ray from the foot.
-		public CollisionFlags Move(Vector3 motion)
-		{
-			Vector3 start = transform.position;
-			Vector3 foot = start + center - Vector3.up * (height * 0.5f - radius);
-			collisionFlags = CollisionFlags.None;
-			if (motion.y < 0f)
-			{
-				RaycastHit hit;
-				bool was = enabled; enabled = false;
-				bool found = Physics.Raycast(foot + Vector3.up * 0.01f, Vector3.down, out hit, -motion.y + radius + 0.01f);
-				enabled = was;
-				if (found && hit.distance - 0.01f <= -motion.y + radius)
-				{
-					motion.y = -(hit.distance - 0.01f - radius);
-					if (motion.y > 0f) motion.y = 0f;
-					collisionFlags = CollisionFlags.Below;
-				}
-			}
-			transform.position = start + motion;
-			isGrounded = collisionFlags == CollisionFlags.Below;
-			float dt = Time.deltaTime;
-			velocity = dt > 0f ? motion / dt : Vector3.zero;
-			return collisionFlags;
-		}
-		public bool SimpleMove(Vector3 speed)
-		{
-			Move(new Vector3(speed.x, Physics.gravity.y, speed.z) * Time.deltaTime);
-			return isGrounded;
-		}
+		public Vector3 velocity { get; }
 	}
 
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity, angularVelocity;
-		public float mass = 1f, drag, angularDrag = 0.05f, maxAngularVelocity = 7f;
-		public bool useGravity = true, isKinematic, freezeRotation, detectCollisions = true;
-		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-		public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
+		public float drag, angularDrag = 0.05f, maxAngularVelocity = 7f;
+		public bool useGravity = true;
 
-		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
-		public void AddForce(float x, float y, float z) { AddForce(new Vector3(x, y, z), ForceMode.Force); }
-		public void AddForce(float x, float y, float z, ForceMode mode) { AddForce(new Vector3(x, y, z), mode); }
-		public void AddForce(Vector3 force, ForceMode mode) { velocity += Change(force, mode); }
-		public void AddRelativeForce(Vector3 force) { AddForce(transform.TransformDirection(force), ForceMode.Force); }
-		public void AddRelativeForce(Vector3 force, ForceMode mode) { AddForce(transform.TransformDirection(force), mode); }
-		public void AddTorque(Vector3 torque) { AddTorque(torque, ForceMode.Force); }
-		public void AddTorque(Vector3 torque, ForceMode mode) { angularVelocity = Vector3.ClampMagnitude(angularVelocity + Change(torque, mode), maxAngularVelocity); }
-		public void AddRelativeTorque(Vector3 torque) { AddTorque(transform.TransformDirection(torque), ForceMode.Force); }
-		public void AddRelativeTorque(Vector3 torque, ForceMode mode) { AddTorque(transform.TransformDirection(torque), mode); }
-		Vector3 Change(Vector3 f, ForceMode mode)
-		{
-			if (isKinematic) return Vector3.zero;
-			switch (mode)
-			{
-				case ForceMode.Force: return f / mass * Time.fixedDeltaTime;
-				case ForceMode.Acceleration: return f * Time.fixedDeltaTime;
-				case ForceMode.Impulse: return f / mass;
-				default: return f;
-			}
-		}
-		public void MovePosition(Vector3 position) { transform.position = position; }
-		public void MoveRotation(Quaternion rot) { transform.rotation = rot; }
-		public void Sleep() { velocity = angularVelocity = Vector3.zero; }
+		// A mass of 1, as Unity's default: an impulse and a velocity change both add the force as it is.
+		public void AddForce(Vector3 force, ForceMode mode) { velocity += force; }
+		public void AddRelativeTorque(Vector3 torque) { angularVelocity = Vector3.ClampMagnitude(angularVelocity + transform.TransformDirection(torque) * Time.fixedDeltaTime, maxAngularVelocity); }
 
 		internal void Integrate(float dt)
 		{
-			if (isKinematic) return;
-			if (useGravity) velocity += Physics.gravity * dt;
+			if (useGravity) velocity.y -= 9.81f * dt;
 			velocity *= Mathf.Clamp01(1f - drag * dt);
 			angularVelocity *= Mathf.Clamp01(1f - angularDrag * dt);
 			transform.position += velocity * dt;
-			if (!freezeRotation && angularVelocity.sqrMagnitude > 1e-12f)
+			if (angularVelocity.sqrMagnitude > 1e-12f)
 				transform.rotation = Quaternion.AngleAxis(angularVelocity.magnitude * dt * Mathf.Rad2Deg, angularVelocity) * transform.rotation;
 		}
 	}
 
 	public static class Physics
 	{
-		public const int IgnoreRaycastLayer = 4;
 		public const int DefaultRaycastLayers = -5;
 		public const int AllLayers = -1;
-		public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
-		public static bool queriesHitTriggers = true;
 		static Dictionary<long, Collider[]> s_pairs = new Dictionary<long, Collider[]>();
 
-		internal static void Reset() { gravity = new Vector3(0f, -9.81f, 0f); queriesHitTriggers = true; s_pairs.Clear(); }
+		internal static void Reset() { s_pairs.Clear(); }
 
 		static List<Collider> Colliders(int mask)
 		{
@@ -221,11 +140,10 @@ namespace UnityEngine
 			List<RaycastHit> hits = new List<RaycastHit>();
 			foreach (Collider c in Colliders(mask))
 			{
-				if (c.isTrigger && !queriesHitTriggers) continue;
 				float d; Vector3 n;
 				if (!Cast(c, origin, dir, r, out d, out n) || d > maxDistance) continue;
 				Vector3 at = origin + dir.normalized * d;
-				hits.Add(new RaycastHit { m_Collider = c, distance = d, normal = n, point = at - n * r });
+				hits.Add(new RaycastHit { m_Collider = c, distance = d, point = at - n * r });
 			}
 			hits.Sort((a, b) => a.distance.CompareTo(b.distance));
 			return hits;
@@ -237,66 +155,18 @@ namespace UnityEngine
 			return hits.Count > 0;
 		}
 
-		public static bool Raycast(Vector3 origin, Vector3 direction, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
-		{
-			return CastAll(origin, direction, 0f, distance, layerMask).Count > 0;
-		}
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
-		{
-			return First(CastAll(origin, direction, 0f, distance, layerMask), out hitInfo);
-		}
-		public static bool Raycast(Ray ray, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
-		{
-			return Raycast(ray.origin, ray.direction, distance, layerMask);
-		}
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
-		{
-			return Raycast(ray.origin, ray.direction, out hitInfo, distance, layerMask);
-		}
-		public static RaycastHit[] RaycastAll(Ray ray, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
-		{
-			return CastAll(ray.origin, ray.direction, 0f, distance, layerMask).ToArray();
-		}
 		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
 		{
 			return CastAll(origin, direction, 0f, distance, layerMask).ToArray();
-		}
-		public static bool Linecast(Vector3 start, Vector3 end, int layerMask = DefaultRaycastLayers)
-		{
-			return Raycast(start, end - start, (end - start).magnitude, layerMask);
-		}
-		public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask = DefaultRaycastLayers)
-		{
-			return Raycast(start, end - start, out hitInfo, (end - start).magnitude, layerMask);
 		}
 		public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
 		{
 			return First(CastAll(origin, direction, radius, distance, layerMask), out hitInfo);
 		}
-		public static bool SphereCast(Ray ray, float radius, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
-		{
-			return CastAll(ray.origin, ray.direction, radius, distance, layerMask).Count > 0;
-		}
-		public static bool SphereCast(Ray ray, float radius, out RaycastHit hitInfo, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
-		{
-			return First(CastAll(ray.origin, ray.direction, radius, distance, layerMask), out hitInfo);
-		}
 		public static RaycastHit[] SphereCastAll(Vector3 origin, float radius, Vector3 direction, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
 		{
 			return CastAll(origin, direction, radius, distance, layerMask).ToArray();
 		}
-		public static RaycastHit[] SphereCastAll(Ray ray, float radius, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
-		{
-			return CastAll(ray.origin, ray.direction, radius, distance, layerMask).ToArray();
-		}
-		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers)
-		{
-			List<Collider> r = new List<Collider>();
-			foreach (Collider c in Colliders(layerMask)) if (Distance(c, position) <= radius) r.Add(c);
-			return r.ToArray();
-		}
-		public static void IgnoreCollision(Collider a, Collider b) { }
-		public static void IgnoreCollision(Collider a, Collider b, bool ignore) { }
 
 		// World distance from a point to a collider's surface (0 inside).
 		static float Distance(Collider c, Vector3 p)

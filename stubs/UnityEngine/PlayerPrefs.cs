@@ -7,11 +7,6 @@ using System.Text;
 
 namespace UnityEngine
 {
-	public sealed class PlayerPrefsException : Exception
-	{
-		public PlayerPrefsException(string error) : base(error) { }
-	}
-
 	public static class PlayerPrefs
 	{
 		// key -> (kind 'i', 'f' or 's', value text)

@@ -8,14 +8,11 @@ namespace UnityEngine
 	{
 		internal static float s_time, s_unscaled, s_real, s_delta, s_unscaledDelta, s_scale = 1f, s_fixed = 0.02f, s_fixedTime;
 		internal static int s_frame;
-		internal static bool s_inFixed;
-		public static float time { get { return s_inFixed ? s_fixedTime : s_time; } }
-		public static float deltaTime { get { return s_inFixed ? s_fixed : s_delta; } }
+		public static float time { get { return s_time; } }
+		public static float deltaTime { get { return s_delta; } }
 		public static float unscaledTime { get { return s_unscaled; } }
 		public static float unscaledDeltaTime { get { return s_unscaledDelta; } }
-		public static float timeSinceLevelLoad { get { return s_time - EngineHost.s_levelLoadTime; } }
 		public static float realtimeSinceStartup { get { return s_real; } }
-		public static float fixedTime { get { return s_fixedTime; } }
 		public static float fixedDeltaTime { get { return s_fixed; } set { s_fixed = value; } }
 		public static int frameCount { get { return s_frame; } }
 		public static float timeScale
@@ -26,7 +23,7 @@ namespace UnityEngine
 		internal static void Reset()
 		{
 			s_time = s_unscaled = s_real = s_delta = s_unscaledDelta = s_fixedTime = 0f;
-			s_scale = 1f; s_fixed = 0.02f; s_frame = 0; s_inFixed = false;
+			s_scale = 1f; s_fixed = 0.02f; s_frame = 0;
 		}
 	}
 
@@ -38,12 +35,10 @@ namespace UnityEngine
 		public WaitForSeconds(float seconds) { m_Seconds = seconds; }
 	}
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
 
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour m_owner;
-		internal IEnumerator m_root;
 		internal string m_method;
 		internal readonly Stack<IEnumerator> m_stack = new Stack<IEnumerator>();
 		internal object m_wait;
@@ -57,15 +52,8 @@ namespace UnityEngine
 	{
 		internal bool m_done;
 		internal float m_progress;
-		internal System.Action m_complete;
 		public bool isDone { get { return m_done; } }
 		public float progress { get { return m_progress; } }
 		public bool allowSceneActivation { get; set; } = true;
-	}
-
-	public sealed class ResourceRequest : AsyncOperation
-	{
-		internal Object m_asset;
-		public Object asset { get { return m_asset; } }
 	}
 }

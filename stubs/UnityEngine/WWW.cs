@@ -14,12 +14,8 @@ namespace UnityEngine
 		string m_error;
 		bool m_done;
 		Texture2D m_texture;
-		public Dictionary<string, string> responseHeaders = new Dictionary<string, string>();
 
 		public WWW(string url) : this(url, (byte[])null, (Dictionary<string, string>)null) { }
-		public WWW(string url, WWWForm form) : this(url, form == null ? null : form.data, (Dictionary<string, string>)null) { }
-		public WWW(string url, byte[] postData) : this(url, postData, (Dictionary<string, string>)null) { }
-		public WWW(string url, byte[] postData, Hashtable headers) : this(url, postData, (Dictionary<string, string>)null) { }
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
 			m_url = url ?? "";
@@ -44,9 +40,7 @@ namespace UnityEngine
 			m_bytes = File.ReadAllBytes(u);
 		}
 
-		public string url { get { return m_url; } }
 		public bool isDone { get { return m_done; } }
-		public float progress { get { return m_done ? 1f : 0f; } }
 		public string error { get { return m_done ? m_error : null; } }
 		public byte[] bytes { get { return m_done && m_bytes != null ? m_bytes : new byte[0]; } }
 		public string text
@@ -68,9 +62,6 @@ namespace UnityEngine
 			}
 		}
 		public void Dispose() { }
-
-		public static string EscapeURL(string s) { return Uri.EscapeDataString(s ?? "").Replace("%20", "+"); }
-		public static string UnEscapeURL(string s) { return Uri.UnescapeDataString((s ?? "").Replace("+", " ")); }
 	}
 
 	public sealed class WWWForm
@@ -80,53 +71,15 @@ namespace UnityEngine
 		readonly List<string> m_files = new List<string>();
 		readonly List<string> m_types = new List<string>();
 		bool m_multipart;
-		const string Boundary = "----StandInFormBoundary";
 
 		public void AddField(string fieldName, string value) { AddField(fieldName, value, Encoding.UTF8); }
 		public void AddField(string fieldName, string value, Encoding e) { Add(fieldName, e.GetBytes(value ?? ""), null, null); }
-		public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
 		public void AddBinaryData(string fieldName, byte[] contents) { AddBinaryData(fieldName, contents, null, null); }
-		public void AddBinaryData(string fieldName, byte[] contents, string fileName) { AddBinaryData(fieldName, contents, fileName, null); }
 		public void AddBinaryData(string fieldName, byte[] contents, string fileName, string mimeType)
 		{
 			m_multipart = true;
 			Add(fieldName, contents ?? new byte[0], fileName ?? fieldName + ".dat", mimeType ?? "application/octet-stream");
 		}
 		void Add(string n, byte[] v, string f, string t) { m_names.Add(n); m_values.Add(v); m_files.Add(f); m_types.Add(t); }
-
-		public Dictionary<string, string> headers
-		{
-			get
-			{
-				Dictionary<string, string> h = new Dictionary<string, string>();
-				h["Content-Type"] = m_multipart ? "multipart/form-data; boundary=\"" + Boundary + "\"" : "application/x-www-form-urlencoded";
-				return h;
-			}
-		}
-
-		public byte[] data
-		{
-			get
-			{
-				MemoryStream ms = new MemoryStream();
-				for (int i = 0; i < m_names.Count; i++)
-				{
-					if (m_multipart)
-					{
-						string head = "--" + Boundary + "\r\nContent-Disposition: form-data; name=\"" + m_names[i] + "\"" +
-							(m_files[i] != null ? "; filename=\"" + m_files[i] + "\"\r\nContent-Type: " + m_types[i] : "") + "\r\n\r\n";
-						Write(ms, head); ms.Write(m_values[i], 0, m_values[i].Length); Write(ms, "\r\n");
-					}
-					else
-					{
-						if (i > 0) Write(ms, "&");
-						Write(ms, WWW.EscapeURL(m_names[i]) + "=" + WWW.EscapeURL(Encoding.UTF8.GetString(m_values[i])));
-					}
-				}
-				if (m_multipart) Write(ms, "--" + Boundary + "--\r\n");
-				return ms.ToArray();
-			}
-		}
-		static void Write(MemoryStream ms, string s) { byte[] b = Encoding.UTF8.GetBytes(s); ms.Write(b, 0, b.Length); }
 	}
 }

@@ -41,7 +41,7 @@ public static class AdColony
 	}
 
 	// Not available: OnVideoFinished(false) at once, and false.
-	public static bool ShowVideoAd(string zone_id = null)
+	public static bool ShowVideoAd(string zone_id)
 	{
 		Request("ShowVideoAd:" + zone_id);
 		if (OnVideoFinished != null)
@@ -52,7 +52,7 @@ public static class AdColony
 	}
 
 	// Not available: OnV4VCResult(false, "", 0) at once, and false.
-	public static bool ShowV4VC(bool popup_result, string zone_id = null)
+	public static bool ShowV4VC(bool popup_result, string zone_id)
 	{
 		Request("ShowV4VC:" + zone_id);
 		if (OnV4VCResult != null)
@@ -62,7 +62,7 @@ public static class AdColony
 		return false;
 	}
 
-	public static void OfferV4VC(bool popup_result, string zone_id = null)
+	public static void OfferV4VC(bool popup_result, string zone_id)
 	{
 		ShowV4VC(popup_result, zone_id);
 	}

@@ -44,16 +44,13 @@ namespace Batch
 	public enum FailReason
 	{
 		NETWORK_ERROR,
-		INVALID_CODE,
-		UNEXPECTED_ERROR
+		INVALID_CODE
 	}
 
 	public enum CodeErrorType
 	{
 		UNKNOWN,
-		ALREADY_CONSUMED,
-		NOT_FOUND,
-		EXPIRED
+		NOT_FOUND
 	}
 
 	public class CodeErrorInfo

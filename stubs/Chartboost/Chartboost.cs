@@ -39,11 +39,6 @@ namespace ChartboostSDK
 
 	public enum CBImpressionError
 	{
-		Internal,
-		InternetUnavailable,
-		NetworkFailure,
-		NoAdFound,
-		SessionNotStarted
 	}
 
 	public static class Chartboost

@@ -26,7 +26,7 @@ public static class FB
 	}
 
 	// Callbacks run at once, inside the call (synchronous).
-	public static void Init(InitDelegate onInitComplete, HideUnityDelegate onHideUnity = null, string authResponse = null)
+	public static void Init(InitDelegate onInitComplete, HideUnityDelegate onHideUnity, string authResponse = null)
 	{
 		Debug.Log("[FB stand-in] Init");
 		IsInitialized = true;
@@ -36,7 +36,7 @@ public static class FB
 		}
 	}
 
-	public static void Login(string scope = "", FacebookDelegate callback = null)
+	public static void Login(string scope, FacebookDelegate callback)
 	{
 		Debug.Log("[FB stand-in] Login: " + scope);
 		FBResult result;
@@ -65,7 +65,7 @@ public static class FB
 		AccessToken = "";
 	}
 
-	public static void API(string query, HttpMethod method, FacebookDelegate callback = null, Dictionary<string, string> formData = null)
+	public static void API(string query, HttpMethod method, FacebookDelegate callback, Dictionary<string, string> formData)
 	{
 		Send(query, method, formData, callback);
 	}
@@ -76,7 +76,7 @@ public static class FB
 		Send(query, method, null, callback);
 	}
 
-	public static void AppRequest(string message, string[] to = null, string filters = "", string[] excludeIds = null, int? maxRecipients = null, string data = "", string title = "", FacebookDelegate callback = null)
+	public static void AppRequest(string message, string[] to, string filters = "", string[] excludeIds = null, int? maxRecipients = null, string data = "", string title = "", FacebookDelegate callback = null)
 	{
 		Dictionary<string, string> form = new Dictionary<string, string>();
 		form["message"] = message;
@@ -89,7 +89,7 @@ public static class FB
 		Send("/dialog/apprequests", HttpMethod.POST, form, callback);
 	}
 
-	public static void Feed(string toId = "", string link = "", string linkName = "", string linkCaption = "", string linkDescription = "", string picture = "", string mediaSource = "", string actionName = "", string actionLink = "", string reference = "", Dictionary<string, string[]> properties = null, FacebookDelegate callback = null)
+	public static void Feed(string toId, string link, string linkName, string linkCaption, string linkDescription, string picture, string mediaSource, string actionName, string actionLink, string reference, Dictionary<string, string[]> properties, FacebookDelegate callback)
 	{
 		Dictionary<string, string> form = new Dictionary<string, string>();
 		form["to"] = toId;

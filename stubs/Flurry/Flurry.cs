@@ -7,7 +7,7 @@ public static class Flurry
 	// Test hook: every event logged, in order.
 	public static readonly List<KeyValuePair<string, Dictionary<string, string>>> Events = new List<KeyValuePair<string, Dictionary<string, string>>>();
 
-	public static void logEvent(string eventName, Dictionary<string, string> parameters = null)
+	public static void logEvent(string eventName, Dictionary<string, string> parameters)
 	{
 		Events.Add(new KeyValuePair<string, Dictionary<string, string>>(eventName, parameters));
 		string text = eventName;

@@ -5,14 +5,9 @@ namespace GooglePlayGames.OurUtils
 {
 	public class Logger
 	{
-		public static bool DebugLogEnabled = true;
-
 		public static void d(string msg)
 		{
-			if (DebugLogEnabled)
-			{
-				Debug.Log("[Play Games stand-in] " + msg);
-			}
+			Debug.Log("[Play Games stand-in] " + msg);
 		}
 	}
 }

@@ -4,12 +4,6 @@ using System.Collections.Generic;
 
 public delegate void Callback<T, U, V>(T arg1, U arg2, V arg3);
 
-public enum MessengerMode
-{
-	DONT_REQUIRE_LISTENER,
-	REQUIRE_LISTENER,
-}
-
 public class BroadcastException : Exception
 {
 	public BroadcastException(string msg) : base(msg) { }
@@ -23,13 +17,11 @@ public class ListenerException : Exception
 /// <summary>
 /// Listeners are kept per event name, each name with one signature (a listener of another signature
 /// throws ListenerException). Broadcast calls them in order; as in the original, a broadcast that no
-/// listener hears throws BroadcastException unless MessengerMode.DONT_REQUIRE_LISTENER is given.
+/// listener hears throws BroadcastException.
 /// Cleanup removes every listener.
 /// </summary>
 public static class Messenger
 {
-	public static MessengerMode DEFAULT_MODE = MessengerMode.REQUIRE_LISTENER;
-
 	static readonly Dictionary<string, Delegate> eventTable = new Dictionary<string, Delegate>();
 
 	public static void Cleanup()
@@ -69,16 +61,12 @@ public static class Messenger
 		}
 	}
 
-	static T Get<T>(string eventType, MessengerMode mode) where T : class
+	static T Get<T>(string eventType) where T : class
 	{
 		Delegate d;
 		if (!eventTable.TryGetValue(eventType, out d) || d == null)
 		{
-			if (mode == MessengerMode.REQUIRE_LISTENER)
-			{
-				throw new BroadcastException("Broadcasting message " + eventType + " but no listener found.");
-			}
-			return null;
+			throw new BroadcastException("Broadcasting message " + eventType + " but no listener found.");
 		}
 		T callback = d as T;
 		if (callback == null)
@@ -92,11 +80,8 @@ public static class Messenger
 
 	public static void RemoveListener<T, U, V>(string eventType, Callback<T, U, V> handler) { OnRemoving(eventType, handler); }
 
-	public static void Broadcast<T, U, V>(string eventType, T arg1, U arg2, V arg3) { Broadcast(eventType, arg1, arg2, arg3, DEFAULT_MODE); }
-
-	public static void Broadcast<T, U, V>(string eventType, T arg1, U arg2, V arg3, MessengerMode mode)
+	public static void Broadcast<T, U, V>(string eventType, T arg1, U arg2, V arg3)
 	{
-		Callback<T, U, V> c = Get<Callback<T, U, V>>(eventType, mode);
-		if (c != null) c(arg1, arg2, arg3);
+		Get<Callback<T, U, V>>(eventType)(arg1, arg2, arg3);
 	}
 }

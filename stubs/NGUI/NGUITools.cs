@@ -1,5 +1,4 @@
 // Replacement for NGUI's helpers and text table (NGUITools, Localization).
-using System;
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;

@@ -447,7 +447,6 @@ public class UIProgressBar : MonoBehaviour
 	public UIWidget backgroundWidget
 	{
 		get { if (mBG == null) mBG = GetComponent<UIWidget>(); return mBG; }
-		set { mBG = value; }
 	}
 
 	public float value

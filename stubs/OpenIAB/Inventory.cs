@@ -107,9 +107,6 @@ namespace OnePF
 
 		public string OrderId { get; private set; }
 		public string Sku { get; private set; }
-		public long PurchaseTime { get; private set; }
-		public string DeveloperPayload { get; private set; }
-		public string Token { get; private set; }
 
 		private Purchase()
 		{
@@ -120,25 +117,15 @@ namespace OnePF
 			JsonNode n = JsonNode.Parse(json);
 			Sku = SkuDetails.Str(n, "sku");
 			OrderId = SkuDetails.Str(n, "orderId");
-			DeveloperPayload = SkuDetails.Str(n, "developerPayload");
-			Token = SkuDetails.Str(n, "token");
 		}
 
 		public static Purchase CreateFromSku(string sku)
-		{
-			return CreateFromSku(sku, "");
-		}
-
-		public static Purchase CreateFromSku(string sku, string developerPayload)
 		{
 			orders++;
 			return new Purchase
 			{
 				Sku = sku,
-				OrderId = "stand-in-order-" + orders,
-				Token = "stand-in-token-" + orders,
-				DeveloperPayload = developerPayload,
-				PurchaseTime = System.DateTimeOffset.UtcNow.ToUnixTimeMilliseconds()
+				OrderId = "stand-in-order-" + orders
 			};
 		}
 

@@ -65,10 +65,10 @@ namespace OnePF
 		public static void purchaseProduct(string sku, string developerPayload = "")
 		{
 			Debug.Log("[OpenIAB stand-in] purchaseProduct " + sku);
-			OpenIABEventManager.Post(() => StandInStore.Buy(sku, developerPayload));
+			OpenIABEventManager.Post(() => StandInStore.Buy(sku));
 		}
 
-		public static void purchaseSubscription(string sku, string developerPayload = "")
+		public static void purchaseSubscription(string sku, string developerPayload)
 		{
 			purchaseProduct(sku, developerPayload);
 		}
@@ -156,7 +156,7 @@ namespace OnePF
 				return null;
 			}
 
-			internal static void Buy(string sku, string payload)
+			internal static void Buy(string sku)
 			{
 				Product p = Find(sku);
 				if (p == null)
@@ -174,7 +174,7 @@ namespace OnePF
 				else
 				{
 					p.paid--;
-					Purchase purchase = Purchase.CreateFromSku(sku, payload);
+					Purchase purchase = Purchase.CreateFromSku(sku);
 					owned[sku] = purchase;
 					Fire(OpenIABEventManager.purchaseSucceededEvent, purchase);
 				}

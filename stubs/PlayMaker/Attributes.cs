@@ -8,10 +8,7 @@ namespace HutongGames.PlayMaker
 	{
 		public ActionCategoryAttribute(string category)
 		{
-			Category = category;
 		}
-
-		public string Category { get; private set; }
 	}
 
 	[AttributeUsage(AttributeTargets.All)]
@@ -19,10 +16,7 @@ namespace HutongGames.PlayMaker
 	{
 		public TooltipAttribute(string text)
 		{
-			Text = text;
 		}
-
-		public string Text { get; private set; }
 	}
 
 	[AttributeUsage(AttributeTargets.Field)]
@@ -32,11 +26,7 @@ namespace HutongGames.PlayMaker
 
 	public enum UIHint
 	{
-		None,
-		TextArea,
-		Variable,
-		Tag,
-		Layer
+		Variable
 	}
 
 	[AttributeUsage(AttributeTargets.Field)]
@@ -44,10 +34,7 @@ namespace HutongGames.PlayMaker
 	{
 		public UIHintAttribute(UIHint hint)
 		{
-			Hint = hint;
 		}
-
-		public UIHint Hint { get; private set; }
 	}
 
 	[AttributeUsage(AttributeTargets.Field)]
@@ -55,9 +42,6 @@ namespace HutongGames.PlayMaker
 	{
 		public ObjectTypeAttribute(Type objectType)
 		{
-			ObjectType = objectType;
 		}
-
-		public Type ObjectType { get; private set; }
 	}
 }

@@ -62,9 +62,7 @@ namespace HutongGames.PlayMaker
 
 		public GameObject GetOwnerDefaultTarget(FsmOwnerDefault ownerDefault)
 		{
-			if (ownerDefault == null || ownerDefault.OwnerOption == OwnerDefaultOption.UseOwner)
-				return GameObject;
-			return ownerDefault.GameObject == null ? null : ownerDefault.GameObject.Value;
+			return GameObject;
 		}
 	}
 

@@ -1,12 +1,12 @@
-// Replacement for PlayMaker's Fsm variables (FsmFloat, FsmInt, FsmBool, FsmString, FsmVector3, FsmObject, FsmGameObject, FsmOwnerDefault).
+// Replacement for PlayMaker's Fsm variables (FsmFloat, FsmString, FsmVector3, FsmObject, FsmOwnerDefault).
 using UnityEngine;
 
 namespace HutongGames.PlayMaker
 {
-	/// <summary>A variable slot; IsNone marks one set to "None" in an editor (nothing to read or write).</summary>
+	/// <summary>A variable slot; IsNone marks one set to "None" in an editor (none is here, so it stays false).</summary>
 	public abstract class NamedVariable
 	{
-		public bool IsNone { get; set; }
+		public bool IsNone { get; }
 	}
 
 	public class FsmFloat : NamedVariable
@@ -39,21 +39,8 @@ namespace HutongGames.PlayMaker
 		}
 	}
 
-	public class FsmGameObject : NamedVariable
-	{
-		public GameObject Value { get; set; }
-	}
-
-	public enum OwnerDefaultOption
-	{
-		UseOwner,
-		SpecifyGameObject
-	}
-
-	/// <summary>The action's owner, or (SpecifyGameObject) the given GameObject.</summary>
+	/// <summary>The action's owner (no other GameObject is ever specified here).</summary>
 	public class FsmOwnerDefault
 	{
-		public OwnerDefaultOption OwnerOption;
-		public FsmGameObject GameObject;
 	}
 }

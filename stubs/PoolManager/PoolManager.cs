@@ -1,5 +1,4 @@
 // Replacement for PathologicalGames' PoolManager (PoolManager, SpawnPool): pools of reusable instances.
-using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 

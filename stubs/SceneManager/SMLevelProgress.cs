@@ -10,15 +10,9 @@ public class SMLevelProgress
 		prefix = "SMLevelProgress." + configurationName + ".";
 	}
 
-	public string CurrentLevelId
-	{
-		get { return PlayerPrefs.GetString(prefix + "current", ""); }
-		set { PlayerPrefs.SetString(prefix + "current", value); }
-	}
-
 	public void LevelStarted(string levelId)
 	{
-		CurrentLevelId = levelId;
+		PlayerPrefs.SetString(prefix + "current", levelId);
 		PlayerPrefs.SetInt(prefix + "played." + levelId, 1);
 	}
 }

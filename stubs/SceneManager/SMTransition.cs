@@ -68,40 +68,17 @@ public abstract class SMTransition : MonoBehaviour
 	}
 }
 
-// Blinds: horizontal stripes of the overlay texture close during Out and open during In.
+// Blinds: Out and In each last duration seconds; with no overlay texture here, nothing is drawn.
 public class SMBlindsTransition : SMTransition
 {
 	public float duration = 1.0f;
-	public int blinds = 8;
-	public Texture overlayTexture;
-	protected float progress;
 
 	protected override bool Process(float elapsedTime)
 	{
-		float t = state == SMTransitionState.In ? duration - elapsedTime : elapsedTime;
-		progress = Mathf.SmoothStep(0, 1, Mathf.Clamp01(t / duration));
 		return elapsedTime < duration;
-	}
-
-	protected override void Prepare()
-	{
-		if (state == SMTransitionState.Hold)
-		{
-			progress = 1;
-		}
 	}
 
 	public virtual void OnGUI()
 	{
-		if (overlayTexture == null || blinds <= 0)
-		{
-			return;
-		}
-		GUI.depth = 0;
-		float band = (float)Screen.height / blinds;
-		for (int i = 0; i < blinds; i++)
-		{
-			GUI.DrawTexture(new Rect(0, i * band, Screen.width, band * progress), overlayTexture);
-		}
 	}
 }

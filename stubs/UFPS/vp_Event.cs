@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
-using UnityEngine;
 
 /// <summary>
 /// One named event of a vp_EventHandler. Registering an object binds its members named
@@ -92,18 +91,13 @@ public abstract class vp_Event
 /// <summary>
 /// Something that starts and stops. TryStart asks CanStart_X of every registrant and, if all
 /// agree and the activity is not running, starts it (OnStart_X). AutoDuration (which OnStart_X
-/// may set) stops it after that many seconds; MinDuration and MinPause bound the running and
-/// resting times.
+/// may set) stops it after that many seconds.
 /// </summary>
 public class vp_Activity : vp_Event
 {
-	public float MinDuration;
-	public float MinPause;
 	public float AutoDuration;
 
 	private bool m_Active;
-	private float m_NextAllowedStartTime;
-	private float m_NextAllowedStopTime;
 	private readonly vp_Timer.Handle m_AutoStopTimer = new vp_Timer.Handle();
 
 	public vp_Activity() : base("OnStart_", "OnStop_", "CanStart_", "CanStop_")
@@ -115,39 +109,35 @@ public class vp_Activity : vp_Event
 		get { return m_Active; }
 	}
 
+	// The callers always ask to start (stop) when allowed.
 	public bool TryStart(bool startIfAllowed = true)
 	{
-		if (m_Active || Time.time < m_NextAllowedStartTime || !AllTrue("CanStart_", null))
+		if (m_Active || !AllTrue("CanStart_", null))
 			return false;
-		if (startIfAllowed)
-			Start();
+		Start();
 		return true;
 	}
 
 	public bool TryStop(bool stopIfAllowed = true)
 	{
-		if (!m_Active || Time.time < m_NextAllowedStopTime || !AllTrue("CanStop_", null))
+		if (!m_Active || !AllTrue("CanStop_", null))
 			return false;
-		if (stopIfAllowed)
-			Stop();
+		Stop();
 		return true;
 	}
 
-	public void Start(float forcedActiveDuration = 0f)
+	private void Start()
 	{
 		m_Active = true;
-		m_NextAllowedStopTime = Time.time + MinDuration;
 		CallAll("OnStart_", null);
-		float duration = forcedActiveDuration > 0f ? forcedActiveDuration : AutoDuration;
-		if (m_Active && duration > 0f)
-			vp_Timer.In(duration, StopByTimer, m_AutoStopTimer);
+		if (m_Active && AutoDuration > 0f)
+			vp_Timer.In(AutoDuration, StopByTimer, m_AutoStopTimer);
 	}
 
-	public void Stop(float forcedPauseDuration = 0f)
+	private void Stop()
 	{
 		m_AutoStopTimer.Cancel();
 		m_Active = false;
-		m_NextAllowedStartTime = Time.time + (forcedPauseDuration > 0f ? forcedPauseDuration : MinPause);
 		CallAll("OnStop_", null);
 	}
 

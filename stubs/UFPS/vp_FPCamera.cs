@@ -3,9 +3,9 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Each frame: UpdateMouseLook turns m_MouseMove (set by the input) into m_Yaw and m_Pitch,
-/// the camera's local rotation becomes (pitch, yaw, 0), and the camera's field of view eases
-/// to RenderingFieldOfView, arriving at m_FinalZoomTime.
+/// Each frame: UpdateMouseLook (given by the game's camera) turns m_MouseMove (set by the input)
+/// into m_Yaw and m_Pitch, the camera's local rotation becomes (pitch, yaw, 0), and the camera's
+/// field of view eases to RenderingFieldOfView, arriving at m_FinalZoomTime.
 /// </summary>
 public class vp_FPCamera : vp_Component
 {
@@ -25,7 +25,7 @@ public class vp_FPCamera : vp_Component
 	protected float m_Pitch;
 	protected float m_FinalZoomTime;
 
-	public float Yaw { get { return m_Yaw; } set { m_Yaw = value; } }
+	public float Yaw { get { return m_Yaw; } }
 
 	protected override void Awake()
 	{
@@ -46,10 +46,6 @@ public class vp_FPCamera : vp_Component
 
 	protected virtual void UpdateMouseLook()
 	{
-		m_Yaw += m_MouseMove.x * MouseSensitivity.x;
-		m_Pitch -= m_MouseMove.y * MouseSensitivity.y;
-		m_Yaw = Mathf.Clamp(m_Yaw, RotationYawLimit.x, RotationYawLimit.y);
-		m_Pitch = Mathf.Clamp(m_Pitch, -RotationPitchLimit.x, -RotationPitchLimit.y);
 	}
 
 	protected virtual void UpdateZoom()

@@ -21,7 +21,7 @@ public class vp_Timer : MonoBehaviour
 		Schedule(delay, callback, null, null, timerHandle);
 	}
 
-	public static void In(float delay, ArgCallback callback, object arguments, Handle timerHandle = null)
+	public static void In(float delay, ArgCallback callback, object arguments, Handle timerHandle)
 	{
 		Schedule(delay, null, callback, arguments, timerHandle);
 	}

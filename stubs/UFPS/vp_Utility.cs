@@ -42,7 +42,6 @@ public static class vp_TimeUtility
 	public static float TimeScale
 	{
 		get { return Time.timeScale; }
-		set { Time.timeScale = Mathf.Max(0f, value); }
 	}
 
 	/// <summary>Paused means a time scale of zero; unpausing brings back the scale from before.</summary>

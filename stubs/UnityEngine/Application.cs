@@ -6,10 +6,10 @@ namespace UnityEngine
 {
 	public enum RuntimePlatform
 	{
-		OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, WP8Player = 18
+		IPhonePlayer = 8, Android = 11
 	}
-	public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
-	public enum AndroidActivityIndicatorStyle { DontShow = -1, Large = 0, InversedLarge = 1, Small = 2, InversedSmall = 3 }
+	public enum NetworkReachability { NotReachable = 0, ReachableViaLocalAreaNetwork = 2 }
+	public enum AndroidActivityIndicatorStyle { Large = 0, InversedLarge = 1 }
 
 	public static class Application
 	{
@@ -56,16 +56,13 @@ namespace UnityEngine
 		{
 			Listed(name);
 			AsyncOperation op = new AsyncOperation();
-			Action finish = null;
-			finish = () =>
+			op.m_progress = 0.5f;
+			EngineHost.AfterFrame(() =>
 			{
-				if (!op.allowSceneActivation) { op.m_progress = 0.9f; EngineHost.AfterFrame(finish); return; }
 				EngineHost.LoadLevelNow(name);
 				op.m_progress = 1f;
 				op.m_done = true;
-			};
-			op.m_progress = 0.5f;
-			EngineHost.AfterFrame(finish);
+			});
 			return op;
 		}
 
@@ -82,7 +79,6 @@ namespace UnityEngine
 	public static class Screen
 	{
 		public static int width = 1280, height = 720;
-		internal static void Reset() { width = 1280; height = 720; }
 	}
 
 	public static class SystemInfo

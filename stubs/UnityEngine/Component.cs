@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine's Component, Behaviour and MonoBehaviour (not the real engine).
 using System;
 using System.Collections;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -88,10 +87,9 @@ namespace UnityEngine
 		public static void print(object message) { Debug.Log(message); }
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return EngineHost.StartCoroutine(this, routine, null); }
-		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-		public Coroutine StartCoroutine(string methodName, object value)
+		public Coroutine StartCoroutine(string methodName)
 		{
-			IEnumerator e = EngineHost.Call(this, methodName, value, value != null) as IEnumerator;
+			IEnumerator e = EngineHost.Call(this, methodName, null, false) as IEnumerator;
 			if (e == null)
 			{
 				Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");

@@ -115,7 +115,7 @@ namespace UnityEngine
 			Levels.Clear(); Exceptions.Clear();
 			RethrowExceptions = false; QuitRequested = false;
 			Time.Reset(); Random.Reset(); Application.Reset(); PlayerPrefs.Reset(); Resources.Reset(); Physics.Reset();
-			Screen.Reset(); QualitySettings.Reset(); Shader.globalMaximumLOD = int.MaxValue;
+			QualitySettings.Reset(); Shader.globalMaximumLOD = int.MaxValue;
 			GUI.Reset(); Social.Reset();
 		}
 

@@ -31,7 +31,6 @@ namespace UnityEngine
 		}
 
 		public Transform transform { get { return m_transform; } }
-		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 
 		public bool activeSelf { get { return m_activeSelf; } }
 		public bool activeInHierarchy

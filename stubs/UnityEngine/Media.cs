@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's media and scene components: textures, audio, animation, cameras, renderers, terrain (not the real engine; nothing is drawn or heard).
+// Stand-in for the Unity engine's media and scene components: textures, audio, animation, cameras, terrain (not the real engine; nothing is drawn or heard).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -7,9 +7,6 @@ using System.IO.Compression;
 
 namespace UnityEngine
 {
-	public enum WrapMode { Default = 0, Loop = 2, PingPong = 4, ClampForever = 8 }
-	public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
-
 	public class Texture : Object
 	{
 		public int width { get; set; }
@@ -75,14 +72,14 @@ namespace UnityEngine
 	public class AudioClip : Object
 	{
 		/// <summary>Blank clips here last one second.</summary>
-		public float length { get; internal set; } = 1f;
+		public float length { get; } = 1f;
 	}
 
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
 		public float pitch = 1f;
-		public bool loop, playOnAwake = true;
+		public bool loop;
 		float m_start = -1f, m_pausedAt = -1f;
 		// Playing from Play until the clip's length has passed (at its pitch), or Stop, when not looping.
 		public bool isPlaying
@@ -93,7 +90,7 @@ namespace UnityEngine
 				return loop || Time.time - m_start < clip.length / Mathf.Max(Mathf.Abs(pitch), 0.01f);
 			}
 		}
-		internal override void OnEngineEnable() { if (playOnAwake && clip != null) Play(); }
+		internal override void OnEngineEnable() { if (clip != null) Play(); }
 		internal override void OnEngineDisable() { Stop(); }
 		public void Play() { if (clip != null) { m_start = Time.time; m_pausedAt = -1f; } }
 		public void Stop() { m_start = -1f; m_pausedAt = -1f; }
@@ -104,7 +101,6 @@ namespace UnityEngine
 	public class AnimationClip : Object
 	{
 		public float length = 1f;
-		public WrapMode wrapMode;
 	}
 
 	[Serializable]
@@ -114,17 +110,14 @@ namespace UnityEngine
 		public string name;
 		public bool enabled;
 		public float speed = 1f, time;
-		public int layer;
-		public WrapMode wrapMode;
 		public float length { get { return clip == null ? 0f : clip.length; } }
 		public float normalizedTime { get { return length > 0f ? time / length : 0f; } set { time = value * length; } }
 	}
 
+	// The clip's state plays once and stops at its end (no clip here loops).
 	public class Animation : Behaviour, IEnumerable
 	{
 		public AnimationClip clip;
-		public bool playAutomatically = true;
-		public WrapMode wrapMode;
 		readonly List<AnimationState> m_states = new List<AnimationState>();
 
 		internal override bool Ticks { get { return true; } }
@@ -135,38 +128,36 @@ namespace UnityEngine
 			{
 				if (!s.enabled) continue;
 				s.time += dt * s.speed;
-				WrapMode w = s.wrapMode != WrapMode.Default ? s.wrapMode : wrapMode != WrapMode.Default ? wrapMode : s.clip != null ? s.clip.wrapMode : WrapMode.Default;
-				if (w != WrapMode.Loop && w != WrapMode.PingPong && w != WrapMode.ClampForever && (s.speed >= 0f ? s.time >= s.length : s.time <= 0f)) { s.enabled = false; s.time = 0f; }
+				if (s.speed >= 0f ? s.time >= s.length : s.time <= 0f) { s.enabled = false; s.time = 0f; }
 			}
 		}
-		internal override void OnEngineEnable() { if (playAutomatically && clip != null) Play(); }
+		internal override void OnEngineEnable() { if (clip != null) Play(); }
 
-		AnimationState State(string name, bool create)
+		// The state of the clip, made on first use.
+		AnimationState State()
 		{
-			foreach (AnimationState s in m_states) if (s.name == name) return s;
-			if (!create) return null;
-			AnimationState n = new AnimationState { name = name, clip = clip != null && clip.name == name ? clip : new AnimationClip { name = name } };
+			foreach (AnimationState s in m_states) if (s.name == clip.name) return s;
+			AnimationState n = new AnimationState { name = clip.name, clip = clip };
 			m_states.Add(n);
 			return n;
 		}
 		public IEnumerator GetEnumerator()
 		{
-			if (clip != null) State(clip.name, true);
+			if (clip != null) State();
 			return new List<AnimationState>(m_states).GetEnumerator();
 		}
-		public bool Play() { return clip != null && Play(clip.name); }
-		public bool Play(string animation) { return Play(animation, PlayMode.StopSameLayer); }
-		public bool Play(string animation, PlayMode mode)
+		public bool Play()
 		{
-			AnimationState st = State(animation, true);
-			foreach (AnimationState s in m_states) if (s != st && (mode == PlayMode.StopAll || s.layer == st.layer)) { s.enabled = false; s.time = 0f; }
+			if (clip == null) return false;
+			AnimationState st = State();
+			foreach (AnimationState s in m_states) if (s != st) { s.enabled = false; s.time = 0f; }
 			st.enabled = true;
 			if (st.speed < 0f && st.time == 0f) st.time = st.length;
 			return true;
 		}
 	}
 
-	/// <summary>Keeps the parameters set on it; no state machine runs.</summary>
+	/// <summary>No state machine runs; only names are hashed.</summary>
 	public class Animator : Behaviour
 	{
 		// CRC-32 of the name, as Unity hashes animator names.

@@ -1,6 +1,5 @@
-// Stand-in for the Unity engine's Debug, Input, GUI/GUILayout (no-ops) and the Android Java bridge (logs only) (not the real engine).
+// Stand-in for the Unity engine's Debug, GUI/GUILayout (no-ops) and the Android Java bridge (logs only) (not the real engine).
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {

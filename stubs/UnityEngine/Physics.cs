@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine's physics: casts against sphere and box colliders, triggers, simple rigidbodies (not the real engine).
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -41,12 +40,13 @@ namespace UnityEngine
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity, angularVelocity;
-		public float drag, angularDrag = 0.05f, maxAngularVelocity = 7f;
+		public float drag, angularDrag = 0.05f;
 		public bool useGravity = true;
 
-		// A mass of 1, as Unity's default: an impulse and a velocity change both add the force as it is.
+		// A mass of 1 and a top spin of 7 radians a second, as Unity's defaults: an impulse and a
+		// velocity change both add the force as it is.
 		public void AddForce(Vector3 force, ForceMode mode) { velocity += force; }
-		public void AddRelativeTorque(Vector3 torque) { angularVelocity = Vector3.ClampMagnitude(angularVelocity + transform.TransformDirection(torque) * Time.fixedDeltaTime, maxAngularVelocity); }
+		public void AddRelativeTorque(Vector3 torque) { angularVelocity = Vector3.ClampMagnitude(angularVelocity + transform.TransformDirection(torque) * Time.fixedDeltaTime, 7f); }
 
 		internal void Integrate(float dt)
 		{
@@ -155,15 +155,15 @@ namespace UnityEngine
 			return hits.Count > 0;
 		}
 
-		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
+		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float distance, int layerMask = DefaultRaycastLayers)
 		{
 			return CastAll(origin, direction, 0f, distance, layerMask).ToArray();
 		}
-		public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
+		public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float distance, int layerMask)
 		{
 			return First(CastAll(origin, direction, radius, distance, layerMask), out hitInfo);
 		}
-		public static RaycastHit[] SphereCastAll(Vector3 origin, float radius, Vector3 direction, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
+		public static RaycastHit[] SphereCastAll(Vector3 origin, float radius, Vector3 direction, float distance, int layerMask)
 		{
 			return CastAll(origin, direction, radius, distance, layerMask).ToArray();
 		}

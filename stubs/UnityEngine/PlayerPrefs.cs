@@ -13,7 +13,7 @@ namespace UnityEngine
 		static Dictionary<string, KeyValuePair<char, string>> s_values;
 		static string s_path;
 
-		public static string FilePath { get { return Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt"); } }
+		static string FilePath { get { return Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt"); } }
 
 		internal static void Reset() { s_values = null; }
 

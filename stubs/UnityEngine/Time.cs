@@ -13,7 +13,7 @@ namespace UnityEngine
 		public static float unscaledTime { get { return s_unscaled; } }
 		public static float unscaledDeltaTime { get { return s_unscaledDelta; } }
 		public static float realtimeSinceStartup { get { return s_real; } }
-		public static float fixedDeltaTime { get { return s_fixed; } set { s_fixed = value; } }
+		public static float fixedDeltaTime { get { return s_fixed; } }
 		public static int frameCount { get { return s_frame; } }
 		public static float timeScale
 		{
@@ -23,7 +23,7 @@ namespace UnityEngine
 		internal static void Reset()
 		{
 			s_time = s_unscaled = s_real = s_delta = s_unscaledDelta = s_fixedTime = 0f;
-			s_scale = 1f; s_fixed = 0.02f; s_frame = 0;
+			s_scale = 1f; s_frame = 0;
 		}
 	}
 
@@ -54,6 +54,5 @@ namespace UnityEngine
 		internal float m_progress;
 		public bool isDone { get { return m_done; } }
 		public float progress { get { return m_progress; } }
-		public bool allowSceneActivation { get; set; } = true;
 	}
 }

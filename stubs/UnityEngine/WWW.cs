@@ -1,13 +1,11 @@
 // Stand-in for the Unity engine's WWW and WWWForm: files are read, http(s) goes to EngineHost.WebHandler (not the real engine).
 using System;
-using System.Collections;
-using System.Collections.Generic;
 using System.IO;
 using System.Text;
 
 namespace UnityEngine
 {
-	public sealed class WWW : IDisposable
+	public sealed class WWW
 	{
 		readonly string m_url;
 		byte[] m_bytes;
@@ -15,22 +13,22 @@ namespace UnityEngine
 		bool m_done;
 		Texture2D m_texture;
 
-		public WWW(string url) : this(url, (byte[])null, (Dictionary<string, string>)null) { }
-		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
+		// A GET: the handler gets no post body.
+		public WWW(string url)
 		{
 			m_url = url ?? "";
-			try { Fetch(postData); }
+			try { Fetch(); }
 			catch (Exception e) { m_bytes = null; m_error = e.Message; }
 			EngineHost.AfterFrame(() => m_done = true);
 		}
 
-		void Fetch(byte[] post)
+		void Fetch()
 		{
 			string u = m_url;
 			if (u.StartsWith("http://", StringComparison.OrdinalIgnoreCase) || u.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
 			{
 				Func<string, byte[], byte[]> h = EngineHost.WebHandler;
-				m_bytes = h == null || Application.internetReachability == NetworkReachability.NotReachable ? null : h(u, post);
+				m_bytes = h == null || Application.internetReachability == NetworkReachability.NotReachable ? null : h(u, null);
 				if (m_bytes == null) m_error = "network error";
 				return;
 			}
@@ -61,25 +59,12 @@ namespace UnityEngine
 				return t;
 			}
 		}
-		public void Dispose() { }
 	}
 
+	// The fields are not kept: FB.API, the only receiver of a form here, does not hand them on.
 	public sealed class WWWForm
 	{
-		readonly List<string> m_names = new List<string>();
-		readonly List<byte[]> m_values = new List<byte[]>();
-		readonly List<string> m_files = new List<string>();
-		readonly List<string> m_types = new List<string>();
-		bool m_multipart;
-
-		public void AddField(string fieldName, string value) { AddField(fieldName, value, Encoding.UTF8); }
-		public void AddField(string fieldName, string value, Encoding e) { Add(fieldName, e.GetBytes(value ?? ""), null, null); }
-		public void AddBinaryData(string fieldName, byte[] contents) { AddBinaryData(fieldName, contents, null, null); }
-		public void AddBinaryData(string fieldName, byte[] contents, string fileName, string mimeType)
-		{
-			m_multipart = true;
-			Add(fieldName, contents ?? new byte[0], fileName ?? fieldName + ".dat", mimeType ?? "application/octet-stream");
-		}
-		void Add(string n, byte[] v, string f, string t) { m_names.Add(n); m_values.Add(v); m_files.Add(f); m_types.Add(t); }
+		public void AddField(string fieldName, string value) { }
+		public void AddBinaryData(string fieldName, byte[] contents) { }
 	}
 }

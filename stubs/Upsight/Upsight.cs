@@ -7,7 +7,7 @@ public static class Upsight
 	// Test hook: the placement of every content request, in order.
 	public static readonly List<string> Requests = new List<string>();
 
-	public static void sendContentRequest(string placementID, bool showsOverlayImmediately, bool shouldAnimate, Dictionary<string, object> dimensions = null)
+	public static void sendContentRequest(string placementID, bool showsOverlayImmediately, bool shouldAnimate, Dictionary<string, object> dimensions)
 	{
 		Requests.Add(placementID);
 		Debug.Log("[Upsight stand-in] sendContentRequest " + placementID + " (no content available)");

@@ -5,20 +5,19 @@ using UnityEngine;
 
 /// <summary>
 /// Each call adds an iTween component to the target that waits "delay" seconds, then runs for "time"
-/// seconds (Time.deltaTime, or unscaled when "ignoretimescale"), eased by "easetype", and removes
-/// itself. "onstart", "onupdate" and "oncomplete" name methods called by SendMessage on their
-/// "...target" object (default the target) with "...params". A tween of the same kind on the object
-/// is stopped when a new one starts. "orienttopath" and "looptype" are not followed.
+/// seconds (Time.deltaTime), eased in and out (easeInOutSine, the only ease asked for), and removes
+/// itself. A tween of the same kind on the object is stopped when a new one starts. "orienttopath"
+/// and "looptype" are not followed.
 /// </summary>
 public class iTween : MonoBehaviour
 {
 	public enum EaseType
 	{
-		linear, easeInQuad, easeOutQuad, easeInOutQuad, easeInSine, easeOutSine, easeInOutSine, easeOutExpo
+		easeInOutSine
 	}
 
-	public string type;
-	public bool isRunning;
+	string type;
+	bool isRunning;
 
 	Hashtable args;
 	float time;
@@ -26,8 +25,6 @@ public class iTween : MonoBehaviour
 	float elapsed;
 	float waited;
 	bool local;
-	bool realTime;
-	EaseType ease;
 	Vector3 from;
 	Vector3 to;
 
@@ -41,13 +38,13 @@ public class iTween : MonoBehaviour
 		return table;
 	}
 
-	/// <summary>Moves to "position" (Vector3 or Transform) or "x"/"y"/"z", local when "islocal".</summary>
+	/// <summary>Moves to "position" (a Vector3), local when "islocal".</summary>
 	public static void MoveTo(GameObject target, Hashtable args)
 	{
 		Launch(target, args, "move");
 	}
 
-	/// <summary>Turns to the Euler angles "rotation" (Vector3 or Transform) or "x"/"y"/"z", by the shortest way.</summary>
+	/// <summary>Turns to the Euler angles "rotation" (a Vector3), by the shortest way.</summary>
 	public static void RotateTo(GameObject target, Hashtable args)
 	{
 		Launch(target, args, "rotate");
@@ -61,9 +58,6 @@ public class iTween : MonoBehaviour
 		t.time = args.Contains("time") ? Convert.ToSingle(args["time"]) : 1f;
 		t.delay = args.Contains("delay") ? Convert.ToSingle(args["delay"]) : 0f;
 		t.local = args.Contains("islocal") ? (bool)args["islocal"] : false;
-		t.realTime = args.Contains("ignoretimescale") && (bool)args["ignoretimescale"];
-		object e = args["easetype"];
-		t.ease = e is EaseType ? (EaseType)e : e is string ? (EaseType)Enum.Parse(typeof(EaseType), (string)e, true) : EaseType.easeOutExpo;
 	}
 
 	void Update()
@@ -72,7 +66,7 @@ public class iTween : MonoBehaviour
 		{
 			return;
 		}
-		float dt = realTime ? Time.unscaledDeltaTime : Time.deltaTime;
+		float dt = Time.deltaTime;
 		if (!isRunning)
 		{
 			waited += dt;
@@ -85,13 +79,11 @@ public class iTween : MonoBehaviour
 		}
 		elapsed += dt;
 		float p = time > 0f ? Mathf.Clamp01(elapsed / time) : 1f;
-		Apply(Ease(p));
-		Call("onupdate");
+		Apply(-0.5f * (Mathf.Cos(Mathf.PI * p) - 1f));
 		if (p >= 1f)
 		{
 			isRunning = false;
 			enabled = false;
-			Call("oncomplete");
 			Destroy(this);
 		}
 	}
@@ -112,34 +104,20 @@ public class iTween : MonoBehaviour
 		if (type == "move")
 		{
 			from = local ? tr.localPosition : tr.position;
-			to = Target("position", from, false);
+			to = Target("position", from);
 		}
 		else
 		{
 			from = local ? tr.localEulerAngles : tr.eulerAngles;
-			to = Target("rotation", from, true);
+			to = Target("rotation", from);
 			to = new Vector3(Clerp(from.x, to.x), Clerp(from.y, to.y), Clerp(from.z, to.z));
 		}
-		Call("onstart");
 	}
 
-	Vector3 Target(string key, Vector3 current, bool angles)
+	Vector3 Target(string key, Vector3 current)
 	{
-		Vector3 v = current;
 		object o = args[key];
-		if (o is Transform)
-		{
-			Transform t = (Transform)o;
-			v = angles ? (local ? t.localEulerAngles : t.eulerAngles) : (local ? t.localPosition : t.position);
-		}
-		else if (o is Vector3)
-		{
-			v = (Vector3)o;
-		}
-		if (args.Contains("x")) v.x = Convert.ToSingle(args["x"]);
-		if (args.Contains("y")) v.y = Convert.ToSingle(args["y"]);
-		if (args.Contains("z")) v.z = Convert.ToSingle(args["z"]);
-		return v;
+		return o is Vector3 ? (Vector3)o : current;
 	}
 
 	/// <summary>The end angle nearest to start, so the turn takes the short way.</summary>
@@ -160,40 +138,6 @@ public class iTween : MonoBehaviour
 		else
 		{
 			if (local) tr.localEulerAngles = v; else tr.eulerAngles = v;
-		}
-	}
-
-	void Call(string key)
-	{
-		string method = args[key] as string;
-		if (string.IsNullOrEmpty(method))
-		{
-			return;
-		}
-		GameObject receiver = args[key + "target"] as GameObject ?? gameObject;
-		object param = args[key + "params"];
-		if (param != null)
-		{
-			receiver.SendMessage(method, param, SendMessageOptions.DontRequireReceiver);
-		}
-		else
-		{
-			receiver.SendMessage(method, SendMessageOptions.DontRequireReceiver);
-		}
-	}
-
-	float Ease(float p)
-	{
-		switch (ease)
-		{
-			case EaseType.easeInQuad: return p * p;
-			case EaseType.easeOutQuad: return -p * (p - 2f);
-			case EaseType.easeInOutQuad: return p < 0.5f ? 2f * p * p : -2f * p * p + 4f * p - 1f;
-			case EaseType.easeInSine: return 1f - Mathf.Cos(p * Mathf.PI / 2f);
-			case EaseType.easeOutSine: return Mathf.Sin(p * Mathf.PI / 2f);
-			case EaseType.easeInOutSine: return -0.5f * (Mathf.Cos(Mathf.PI * p) - 1f);
-			case EaseType.easeOutExpo: return p >= 1f ? 1f : 1f - Mathf.Pow(2f, -10f * p);
-			default: return p;
 		}
 	}
 }

@@ -189,12 +189,12 @@ public class ShopTests : World
 	[InlineData(GameMap.Map07, true, 8)]
 	public void StartGameWarnsOfAWeakGunThenTakesStamina(GameMap map, bool warned, int stamina)
 	{
-		Action play = null;
-		Messenger.AddListener<string, Action, Action>("2ButtonMessage", (text, yes, no) => play = yes);
 		SelectGunsUIState shop = ShopScene.Open(map);
 		shop.OnClickStartGame();
-		Assert.Equal(warned, play != null);
-		if (warned) play();
+		EngineHost.Run(1f);
+		// The warning is the shop's 2ButtonMessage, answered by UIMessage's two-button prompt.
+		Assert.Equal(warned, UIMessage.Instance.WemonConform.activeSelf);
+		if (warned) UIMessage.Instance.OnWemonConform();
 		Assert.Equal(stamina, StaminaManager.Instance.Stamina);
 		Assert.True(UIController.Instance.StateMachine.getState<ChatUIState>().isActived);
 		Assert.False(shop.isActived);
@@ -203,11 +203,10 @@ public class ShopTests : World
 	[Fact]
 	public void TheWarningShowsTheRecommendedGunAndShortStaminaOffersMore()
 	{
-		Action view = null;
-		Messenger.AddListener<string, Action, Action>("2ButtonMessage", (text, yes, no) => view = no);
 		SelectGunsUIState shop = ShopScene.Open(GameMap.Map02);
 		shop.OnClickStartGame();
-		view();
+		EngineHost.Run(1f);
+		UIMessage.Instance.OnWemonCancel();
 		Assert.Equal("Rifle02", shop.CurrentShowingItem.ID);
 		Assert.Equal(10, StaminaManager.Instance.Stamina);
 

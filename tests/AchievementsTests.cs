@@ -8,7 +8,7 @@ public class AchievementsTests : World
 	public AchievementsTests()
 	{
 		MissionManager.mIsDirty = true;
-		MissionsTests.Messages();
+		Messages();
 		PlayGamesPlatform.ReportedProgress.Clear();
 		SignIn();
 	}

@@ -16,7 +16,7 @@ public class AdsTests : World
 		Chartboost.Requests.Clear();
 		Upsight.Requests.Clear();
 		TBAPlugin.RedeemHandler = null;
-		StoreScene.Messages();
+		Messages();
 	}
 
 	static CBPHAdButton Button(ADPlaceMent place)

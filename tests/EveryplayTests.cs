@@ -37,14 +37,7 @@ public class EveryplayTests : World
 	[Fact]
 	public void ShareButton_AlertsWhenEveryplayIsOff()
 	{
-		GameObject go = new GameObject("Messages");
-		go.SetActive(false);
-		UIMessage message = go.AddComponent<UIMessage>();
-		message.DropDownMessageTweener = go.AddComponent<TweenPosition>();
-		Fill(message);
-		message.Alert.AddComponent<UIPanel>();
-		message.Alert.SetActive(false);
-		go.SetActive(true);
+		UIMessage message = Messages();
 		GameController.EnableEveryplay = false;
 		Click<EveryplayShareButton>();
 		Assert.Equal(Localization.Get("msg-everyplay-disabled"), message.AlertLabel.text);

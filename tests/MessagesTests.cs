@@ -4,25 +4,6 @@ using Xunit;
 
 public class MessagesTests : World
 {
-	/// <summary>The message layer as its scene holds it: panels hidden, a drop-down tween on its panel.</summary>
-	static UIMessage Messages()
-	{
-		GameObject go = new GameObject("Messages");
-		go.SetActive(false);
-		UIMessage m = go.AddComponent<UIMessage>();
-		m.DropDownMessagePanel = new GameObject("DropDown").AddComponent<UIPanel>();
-		m.DropDownMessagePanel.transform.parent = go.transform;
-		m.DropDownMessageTweener = m.DropDownMessagePanel.gameObject.AddComponent<TweenPosition>();
-		Fill(m);
-		foreach (GameObject panel in new[] { m.Alert, m.Conform, m.WemonConform, m.Progressing, m.DropDownMessagePanel.gameObject })
-		{
-			if (panel.GetComponent<UIPanel>() == null) panel.AddComponent<UIPanel>();
-			panel.SetActive(false);
-		}
-		go.SetActive(true);
-		return m;
-	}
-
 	static GameObject Button(UIMessage m, string handler)
 	{
 		GameObject b = new GameObject(handler);

@@ -23,18 +23,6 @@ public class MissionsTests : World
 		foreach (string m in missions) xDataPrefs.Set("Missions", map + m + "Active", true);
 	}
 
-	internal static UIMessage Messages()
-	{
-		GameObject go = new GameObject("UIMessage");
-		go.SetActive(false);
-		UIMessage m = go.AddComponent<UIMessage>();
-		m.DropDownMessageTweener = go.AddComponent<TweenAlpha>();
-		Fill(m);
-		m.DropDownMessagePanel.gameObject.SetActive(false);
-		go.SetActive(true);
-		return m;
-	}
-
 	static IEnumerable<FacebookMissionModel> Friends()
 	{
 		return GameController.GameMaps.SelectMany(m => MissionManager.GetGameMapFacebookMissions(m.Map));

@@ -43,7 +43,7 @@ public class SettingsTests : World
 	[Fact]
 	public void QualityToggles_ConfirmThenSaveAndQuit_OrSyncBack()
 	{
-		UIMessage msg = WalletScene.Messages();
+		UIMessage msg = Messages();
 		QualitySettingToogles q = new GameObject("Toggles").AddComponent<QualitySettingToogles>();
 		EventDelegate.Callback[] handlers = { q.OnLowQualityToogleValueChanged, q.OnMediumQualityToogleValueChanged, q.OnHighQualityToogleValueChanged };
 		UIToggle[] toggles = new UIToggle[3];

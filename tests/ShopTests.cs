@@ -13,15 +13,7 @@ static class ShopScene
 
 	public static SelectGunsUIState Open(GameMap map)
 	{
-		GameObject m = new GameObject("UIMessage");
-		m.SetActive(false);
-		UIMessage msg = m.AddComponent<UIMessage>();
-		msg.DropDownMessageTweener = m.AddComponent<TweenPosition>();
-		msg.DropDownMessageTweener.enabled = false;
-		World.Fill(msg);
-		foreach (GameObject panel in new[] { msg.Alert, msg.Conform, msg.WemonConform })
-			panel.AddComponent<UIPanel>().gameObject.SetActive(false);
-		m.SetActive(true);
+		World.Messages();
 
 		// Fill also fills a screen's _context; the scene's controller is made last so it is the one.
 		Transform ui = new GameObject("UI").transform;

@@ -48,7 +48,7 @@ public class StaminaTests : World
 	[Fact]
 	public void StaminaItem_RefillsFor200DiamondsExactly()
 	{
-		UIMessage msg = WalletScene.Messages();
+		UIMessage msg = Messages();
 		GameController.PlusOrMinusPlayerDiamond(240);
 		StaminaManager.Instance.UseStamina(4);
 		StaminaItem item = Screen<StaminaItem>();
@@ -66,7 +66,7 @@ public class StaminaTests : World
 	[InlineData(true)]
 	public void RefillThroughTheStore_FillsOnlyWhenPaid(bool paid)
 	{
-		UIMessage msg = WalletScene.Messages();
+		UIMessage msg = Messages();
 		// The product is sold only through this offer's own purchase (with a callback), not listed.
 		global::Start.Boot().GetComponent<IAPInitialize>().iapList.Find(p => p.SKU == IAPSKU.RecoverStamina).Invisible = true;
 		EngineHost.Run(3f);

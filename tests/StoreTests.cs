@@ -49,7 +49,7 @@ static class StoreScene
 	// The store's list: an IAPItems with one IAPItem per product, and the messages.
 	public static IAPItems Items(params IAPSKU[] skus)
 	{
-		Messages();
+		World.Messages();
 		GameObject go = new GameObject("IAPItems");
 		go.SetActive(false);
 		foreach (IAPSKU sku in skus)
@@ -66,22 +66,6 @@ static class StoreScene
 		return items;
 	}
 
-	public static UIMessage Messages()
-	{
-		GameObject go = new GameObject("UIMessage");
-		go.SetActive(false);
-		UIMessage m = go.AddComponent<UIMessage>();
-		m.DropDownMessageTweener = go.AddComponent<TweenPosition>();
-		m.DropDownMessageTweener.enabled = false;
-		World.Fill(m);
-		foreach (GameObject panel in new[] { m.Alert, m.Conform, m.Progressing, m.WemonConform })
-		{
-			panel.AddComponent<UIPanel>().gameObject.SetActive(false);
-		}
-		m.DropDownMessagePanel.gameObject.SetActive(false);
-		go.SetActive(true);
-		return m;
-	}
 
 	public static IAPItem Item(IAPItems items, IAPSKU sku)
 	{

@@ -6,24 +6,6 @@ using Xunit;
 /// <summary>Test helper of the wallet, stamina and settings tests: screens as the scene holds them.</summary>
 static class WalletScene
 {
-	/// <summary>UIMessage with its panels hidden until shown.</summary>
-	public static UIMessage Messages()
-	{
-		GameObject go = new GameObject("UIMessage");
-		go.SetActive(false);
-		UIMessage m = go.AddComponent<UIMessage>();
-		m.DropDownMessageTweener = go.AddComponent<TweenAlpha>();
-		m.DropDownMessageTweener.enabled = false;
-		World.Fill(m);
-		foreach (GameObject panel in new[] { m.Alert, m.Conform, m.Progressing, m.WemonConform })
-		{
-			panel.AddComponent<UIPanel>();
-			panel.SetActive(false);
-		}
-		go.SetActive(true);
-		return m;
-	}
-
 	/// <summary>UIController holding the store screen, started (made last: filling the screen's context makes one).</summary>
 	public static IAPUIState Store()
 	{
@@ -39,7 +21,7 @@ public class WalletTests : World
 	[Fact]
 	public void Job2_Wallet_PurchaseConfirmsThenTakesThePriceAndRuns()
 	{
-		UIMessage msg = WalletScene.Messages();
+		UIMessage msg = Messages();
 		int ran = 0;
 		GameController.PurchaseActionWithCash("Buy it?", 300, () => ran++);
 		Assert.Equal("Buy it?", msg.ConformLabel.text);
@@ -58,7 +40,7 @@ public class WalletTests : World
 	[InlineData(false)]
 	public void PurchaseShortOfBalance_KeepsItRunsNothingAndThePromptOpensTheStore(bool cash)
 	{
-		UIMessage msg = WalletScene.Messages();
+		UIMessage msg = Messages();
 		IAPUIState store = WalletScene.Store();
 		bool ran = false;
 		if (cash) GameController.PurchaseActionWithCash("Buy it?", 501, () => ran = true);
@@ -136,7 +118,7 @@ public class WalletTests : World
 	[Fact]
 	public void PlayerInfoWidget_ButtonsOpenTheStoreAndTheStaminaOffer()
 	{
-		UIMessage msg = WalletScene.Messages();
+		UIMessage msg = Messages();
 		IAPUIState store = WalletScene.Store();
 		PlayerInfoWidget w = Widget();
 		w.OnDiamondButtonClick();

@@ -38,6 +38,25 @@ public abstract class World : IDisposable
 		ItemsDataBase.Reset();
 	}
 
+	/// <summary>The message layer as its scene holds it: panels hidden, a drop-down tween on its panel.</summary>
+	public static UIMessage Messages()
+	{
+		GameObject go = new GameObject("Messages");
+		go.SetActive(false);
+		UIMessage m = go.AddComponent<UIMessage>();
+		m.DropDownMessagePanel = new GameObject("DropDown").AddComponent<UIPanel>();
+		m.DropDownMessagePanel.transform.parent = go.transform;
+		m.DropDownMessageTweener = m.DropDownMessagePanel.gameObject.AddComponent<TweenPosition>();
+		Fill(m);
+		foreach (GameObject panel in new[] { m.Alert, m.Conform, m.WemonConform, m.Progressing, m.DropDownMessagePanel.gameObject })
+		{
+			if (panel.GetComponent<UIPanel>() == null) panel.AddComponent<UIPanel>();
+			panel.SetActive(false);
+		}
+		go.SetActive(true);
+		return m;
+	}
+
 	/// <summary>A screen's GameObject with T, its widget fields filled with blank widgets before Awake.</summary>
 	public static T Screen<T>(Transform parent = null) where T : Component
 	{

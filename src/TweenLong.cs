@@ -60,17 +60,6 @@ public class TweenLong : UITweener
 		}
 		comp.from = comp.value;
 		comp.to = value;
-		return Finish(comp, duration);
-	}
-
-	// A tween begun over 0 s shows its end at once; TweenProgress.Begin uses it too.
-	internal static T Finish<T>(T comp, float duration) where T : UITweener
-	{
-		if (duration <= 0f)
-		{
-			comp.Sample(1f, true);
-			comp.enabled = false;
-		}
-		return comp;
+		return UITweener.Finish(comp, duration);
 	}
 }

@@ -61,6 +61,6 @@ public class TweenProgress : UITweener
 		TweenProgress comp = UITweener.Begin<TweenProgress>(go, duration);
 		comp.from = comp.value;
 		comp.to = value;
-		return TweenLong.Finish(comp, duration);
+		return UITweener.Finish(comp, duration);
 	}
 }

@@ -183,6 +183,17 @@ public abstract class UITweener : MonoBehaviour
 		comp.enabled = true;
 		return comp;
 	}
+
+	/// <summary>Ends a tween begun over 0 s at once, with no onFinished; each Begin calls it once from and to are set.</summary>
+	public static T Finish<T>(T comp, float duration) where T : UITweener
+	{
+		if (duration <= 0f)
+		{
+			comp.Sample(1f, true);
+			comp.enabled = false;
+		}
+		return comp;
+	}
 }
 
 /// <summary>Fades the UIWidget or UIPanel (UIRect) on the object, or in a child; value is its alpha.</summary>
@@ -237,12 +248,7 @@ public class TweenAlpha : UITweener
 		TweenAlpha comp = UITweener.Begin<TweenAlpha>(go, duration);
 		comp.from = comp.value;
 		comp.to = alpha;
-		if (duration <= 0f)
-		{
-			comp.Sample(1f, true);
-			comp.enabled = false;
-		}
-		return comp;
+		return Finish(comp, duration);
 	}
 }
 
@@ -268,12 +274,7 @@ public class TweenPosition : UITweener
 		TweenPosition comp = UITweener.Begin<TweenPosition>(go, duration);
 		comp.from = comp.value;
 		comp.to = pos;
-		if (duration <= 0f)
-		{
-			comp.Sample(1f, true);
-			comp.enabled = false;
-		}
-		return comp;
+		return Finish(comp, duration);
 	}
 }
 

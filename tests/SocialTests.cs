@@ -31,13 +31,20 @@ public class SocialTests : World
 		Assert.Single(PlayGamesPlatform.ShownUIs);
 	}
 
-	[Fact]
-	public void SignedOut_ReportsAreNotSentAndResumeDoesNotSignIn()
+	/// <summary>The game started while its sign-in failed; later sign-ins succeed.</summary>
+	static SocialController StartSignedOut()
 	{
 		PlayGamesPlatform.StandInSignInSucceeds = false;
 		SocialController social = Singleton<SocialController>.Instance;
 		EngineHost.Step(0.1f);
 		PlayGamesPlatform.StandInSignInSucceeds = true;
+		return social;
+	}
+
+	[Fact]
+	public void SignedOut_ReportsAreNotSentAndResumeDoesNotSignIn()
+	{
+		SocialController social = StartSignedOut();
 
 		social.ReportLeaderBoardScores("board", 42);
 		EngineHost.Pause(true);
@@ -50,10 +57,7 @@ public class SocialTests : World
 	[Fact]
 	public void ShowScreens_SignInFirstWhenAsked()
 	{
-		PlayGamesPlatform.StandInSignInSucceeds = false;
-		SocialController social = Singleton<SocialController>.Instance;
-		EngineHost.Step(0.1f);
-		PlayGamesPlatform.StandInSignInSucceeds = true;
+		SocialController social = StartSignedOut();
 
 		social.ShowLeaderBoardUI();
 

@@ -304,20 +304,44 @@ public class GamingManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Called as play begins or resumes: the first time it starts the round (one-game mission
-	/// counts reset, recording started), later it resumes the recording.
+	/// Called as play begins or resumes: the first time it starts the round (the player's weapons
+	/// get the equipped guns, one-game mission counts reset, recording started), later it resumes
+	/// the recording.
 	/// </summary>
 	public void OnPlayingBegin()
 	{
 		if (!RoundStarted)
 		{
 			RoundStarted = true;
+			GiveEquipedGuns();
 			MissionManager.ResetInOneGameMission(map);
 			EveryplayManager.StartRecording();
 		}
 		else
 		{
 			EveryplayManager.PauseRecording(false);
+		}
+	}
+
+	/// <summary>
+	/// The player's weapons in name order, as UFPS orders them, take the equipped guns by gun type
+	/// (the three gun types come first in ItemTypes); a weapon past them (the gatling gun) keeps its own.
+	/// </summary>
+	void GiveEquipedGuns()
+	{
+		if (player == null)
+		{
+			return;
+		}
+		var weapons = player.GetComponentsInChildren<FPSWeaponShooter>(true);
+		Array.Sort(weapons, (a, b) => string.CompareOrdinal(a.name, b.name));
+		var guns = ItemsDataBase.Instance.GetEquipedGuns();
+		for (int i = 0; i < weapons.Length && i < guns.Length; i++)
+		{
+			if (guns[i] != null)
+			{
+				weapons[i].SetGun(guns[i]);
+			}
 		}
 	}
 

@@ -167,6 +167,8 @@ public  class RocketBullet : MonoBehaviour
 		// The explosion is spawned at the despawned rocket's last position.
 		PathologicalGames.PoolManager.Pools["Projectile"].Despawn(m_transform);
 
+		// The blast takes this rocket's range (the gun's AOE, which RocketShooter.Activate sets).
+		Explosion.Range = Range;
 		vp_Utility.Instantiate(ExplosionSpawnItem, m_transform.position, m_transform.rotation);
 
 		isFired = false;

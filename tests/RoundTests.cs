@@ -15,7 +15,14 @@ static class Stage
 		EveryplayManager.Instance = null;
 		GameObject player = new GameObject("Player");
 		player.AddComponent<vp_FPPlayerEventHandler>();
-		new GameObject("Camera", typeof(Camera), typeof(FPSCamera)).transform.parent = player.transform;
+		GameObject camera = new GameObject("Camera", typeof(Camera), typeof(FPSCamera));
+		camera.transform.parent = player.transform;
+		camera.transform.position = Vector3.up;
+		Weapon<FPSWeaponShooter>("1SniperRifle", camera);
+		Weapon<FPSWeaponShooter>("2SecondaryGun", camera);
+		new GameObject("hjt_tou").transform.parent = Weapon<RocketShooter>("3RPG", camera).transform;
+		Weapon<FPSWeaponShooter>("4GatlingGun", camera);
+		player.AddComponent<vp_FPWeaponHandler>().ItemWeapons.Add("4GatlingGun");
 		MobileFPSInput input = player.AddComponent<MobileFPSInput>();
 		GamingManager gm = new GameObject("GamingManager").AddComponent<GamingManager>();
 		if (building) Handler(GlobalKeys.DefenceBuildingTag, "DefenceBuilding");
@@ -31,6 +38,42 @@ static class Stage
 		over.resultStars = new[] { stars.AddComponent<UIToggle>(), stars.AddComponent<UIToggle>(), stars.AddComponent<UIToggle>() };
 		ui.SetActive(true);
 		return gm;
+	}
+
+	/// <summary>The player equips a gun in the shop (buying it first when it isn't theirs), starts the game and goes on past the chat; then the stage as its scene holds it.</summary>
+	public static GamingManager PlayWith(string id)
+	{
+		GameController.PlusOrMinusPlayerCash(5000);
+		GameController.PlusOrMinusPlayerDiamond(100);
+		SelectGunsUIState shop = ShopScene.Open(GameMap.Map01);
+		GunModel gun = ShopScene.Gun(id);
+		new[] { shop.sniperRiftToggle, shop.secondaryToggle, shop.rpgToggle }[(int)gun.Type].gameObject.SendMessage("OnClick");
+		while (shop.CurrentShowingItem.ID != id) shop.RightButton.gameObject.SendMessage("OnClick");
+		if (!gun.IsPurchased)
+		{
+			shop.OnPurchaseWithCash();
+			ShopScene.Yes();
+		}
+		shop.OnClickEquip();
+		shop.OnClickStartGame();
+		EngineHost.Run(1f);
+		UIController.Instance.StateMachine.getState<ChatUIState>().OnContinueButtonClicked();
+		EngineHost.Run(2f);
+		return Build(GameMap.Map01);
+	}
+
+	/// <summary>One of the player's weapons under its camera: its magazine, scope, shooter and shot.</summary>
+	static T Weapon<T>(string name, GameObject camera) where T : FPSWeaponShooter
+	{
+		GameObject gun = new GameObject(name);
+		gun.transform.parent = camera.transform;
+		gun.AddComponent<vp_FPWeapon>().AmmoCount = gun.GetComponent<vp_FPWeapon>().MaxAmmoCount = 30;
+		gun.AddComponent<FPSWeaponSniperScope>();
+		T shooter = gun.AddComponent<T>();
+		shooter.ProjectilePrefab = new GameObject(name + "Shot");
+		shooter.ProjectilePrefab.SetActive(false);
+		shooter.ProjectilePrefab.AddComponent<MobileHitscanBullet>();
+		return shooter;
 	}
 
 	public static BehaviorDamageHandler Handler(string tag, string health)
@@ -204,6 +247,26 @@ public class RoundTests : World
 		EngineHost.Run(6f);
 		Assert.Equal(won, Stage.Results.victoryWidget.gameObject.activeSelf);
 		Assert.Equal(!won, Stage.Results.loseWidget.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void TheGatlingGunIsWieldedWhileHeldAndTheSwitchPassesItOtherwise()
+	{
+		Stage.Build(GameMap.Map01);
+		EngineHost.Run(1f);
+		vp_FPPlayerEventHandler player = GamingManager.Player;
+		MobileFPSInput input = player.GetComponent<MobileFPSInput>();
+		GameObject gatling = player.transform.Find("Camera/4GatlingGun").gameObject;
+		Assert.Equal(1, player.CurrentWeaponIndex.Get());
+		for (int i = 0; i < 3; i++) input.ChangeToNextWeapon();
+		Assert.Equal(1, player.CurrentWeaponIndex.Get());
+
+		UIController.Instance.StateMachine.getState<GamingUIState>().gatlingGunButton.SendMessage("OnClick");
+		Assert.Equal(4, player.CurrentWeaponIndex.Get());
+		Assert.True(gatling.activeSelf);
+		EngineHost.Run(20.5f);
+		Assert.Equal(1, player.CurrentWeaponIndex.Get());
+		Assert.False(gatling.activeSelf);
 	}
 
 	class Belt

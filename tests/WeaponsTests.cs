@@ -165,6 +165,43 @@ public class WeaponsTests : World
 	}
 
 	[Fact]
+	public void TheRoundFiresOnlyTheWieldedWeaponWithTheEquippedGun()
+	{
+		Stage.PlayWith("Sniper02");
+		var zombie = Zombie(new Vector3(0f, 0f, 10f));
+		EngineHost.Run(1f);
+
+		GamingManager.Player.GetComponent<MobileFPSInput>().Shoot(true);
+		EngineHost.Run(1f);
+
+		var weapons = GamingManager.Player.GetComponentsInChildren<vp_FPWeapon>(true);
+		Assert.Equal(new[] { 29, 30, 30, 30 }, System.Array.ConvertAll(weapons, w => w.AmmoCount));
+		Assert.False(zombie.IsAlive);
+	}
+
+	[Theory]
+	[InlineData("Rocket02", true)]
+	[InlineData("Rocket01", false)]
+	public void TheRocketsBlastReachesAsFarAsTheEquippedGunsAOE(string id, bool damaged)
+	{
+		Stage.PlayWith(id);
+		Wall(20f);
+		var zombie = Zombie(new Vector3(6.5f, 1f, 19.9f));
+		EngineHost.Run(1f);
+		var input = GamingManager.Player.GetComponent<MobileFPSInput>();
+		input.ChangeToNextWeapon();
+		input.ChangeToNextWeapon();
+		EngineHost.Run(1f);
+
+		input.Shoot(true);
+		EngineHost.Run(0.25f);
+
+		Assert.Single(Object.FindObjectsOfType<FPSExplosion>());
+		Assert.Equal(damaged, zombie.CurrentHealth < 100f);
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	[Fact]
 	public void Rocket_FliesToTheFirstHitAndItsBlastDamagesAround()
 	{
 		var shooter = Rig<RocketShooter>(ShopScene.Gun("Rocket01"), 1);

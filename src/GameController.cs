@@ -78,11 +78,12 @@ public static class GameController
 
 	/// <summary>
 	/// Adds change to the cash. A change that would leave it below zero is refused: false, and the
-	/// cash stays as it was.
+	/// cash stays as it was. Once Double Coins is bought a gain counts double: the game's gains of
+	/// cash are its rewards (a completed mission's coins, AdColony's V4VC coins).
 	/// </summary>
 	public static bool PlusOrMinusPlayerCash(int change)
 	{
-		return PlusOrMinus("PlayerCash", PlayerCash, change);
+		return PlusOrMinus("PlayerCash", PlayerCash, change > 0 && DoubleCoins ? change * 2 : change);
 	}
 
 	/// <summary>

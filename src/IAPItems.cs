@@ -117,6 +117,10 @@ public class IAPItems : IAPItemsBase
             SaleAddition.IsPaid = true;
         }
 
+        if (item.SKU == IAPSKU.SaleAWPPack) SaleAddition.AWPPack = SaleAddition.SoldOut;
+        if (item.SKU == IAPSKU.SaleNewPack) SaleAddition.NewPack = SaleAddition.SoldOut;
+        if (item.SKU == IAPSKU.SaleEpicPack) SaleAddition.EpicPack = SaleAddition.SoldOut;
+
         RePosition();
     }
 

@@ -212,8 +212,8 @@ public class StoreTests : World, System.IDisposable
 		Assert.Equal("IAP Failed", LastEvent);
 	}
 
-	[Fact]
-	public void SaleButtons_ShowWhileTheStoreIsReadyAndTheirPackIsOffered()
+	// The sale banner over the original title, as the main menu holds it.
+	static SaleMonitor SaleBanner()
 	{
 		GameObject go = new GameObject("Sale");
 		go.SetActive(false);
@@ -222,10 +222,64 @@ public class StoreTests : World, System.IDisposable
 		World.Fill(all);
 		all.goSale.AddComponent<TweenAlpha>();
 		go.SetActive(true);
-		SaleMonitor2 awp = World.Screen<SaleMonitor2>();
-		awp.salePack = IAPSKU.SaleAWPPack;
-		SaleMonitor2 epic = World.Screen<SaleMonitor2>();
-		epic.salePack = IAPSKU.SaleEpicPack;
+		return all;
+	}
+
+	static SaleMonitor2 SaleButton(IAPSKU pack)
+	{
+		SaleMonitor2 button = World.Screen<SaleMonitor2>();
+		button.salePack = pack;
+		return button;
+	}
+
+	[Fact]
+	public void DoubleCoins_DoublesMissionAndVideoCoins_AfterARestartToo()
+	{
+		Boot(Product(IAPSKU.DoubleCoins, "Double Coins", true));
+		Click(Items(IAPSKU.DoubleCoins), IAPSKU.DoubleCoins, true);
+		Restart();
+		MissionManager.mIsDirty = true;
+		World.Messages();
+		new GameObject("AdColony").AddComponent<AdColonyInit>().Android_appId = "app";
+		EngineHost.Step(0.1f);
+
+		// The 200-coin mission that Job10's test completes for 200, with the two beside it.
+		foreach (string m in new[] { "KillAnyZombiesCountInOneGame", "KillAnyZombiesCountInInAllGame", "ProtectAnySurvivorsCountInAllGame" })
+			xDataPrefs.Set("Missions", "Map01" + m + "Active", true);
+		MissionManager.Complete(MissionManager.Instance[GameMap.Map01][0]);
+		AdColony.OnV4VCResult(true, "Coins", 25);
+		Assert.Equal(GameController.StartCash + 400 + 50, GameController.PlayerCash);
+	}
+
+	[Fact]
+	public void BoughtSalePacks_HideTheirButtons_AfterARestartToo_AndAllThreeTheBanner()
+	{
+		IAPSKU[] skus = { IAPSKU.SaleNewPack, IAPSKU.SaleAWPPack, IAPSKU.SaleEpicPack };
+		IAPObject[] packs = System.Array.ConvertAll(skus, sku => Product(sku, sku + " 100 Diamonds"));
+		Boot(packs);
+		Click(Items(skus), IAPSKU.SaleNewPack, true);
+
+		Restart();
+		Boot(packs);
+		IAPItems items = Items(skus);
+		SaleMonitor banner = SaleBanner();
+		SaleMonitor2 newPack = SaleButton(IAPSKU.SaleNewPack), awp = SaleButton(IAPSKU.SaleAWPPack);
+		EngineHost.Run(1f);
+		Assert.False(newPack.btnSale.activeSelf);
+		Assert.True(awp.btnSale.activeSelf);
+		Assert.False(banner.orginTitle.activeSelf);
+		Click(items, IAPSKU.SaleAWPPack, true);
+		Click(items, IAPSKU.SaleEpicPack, true);
+		Assert.False(awp.btnSale.activeSelf);
+		Assert.True(banner.orginTitle.activeSelf);
+	}
+
+	[Fact]
+	public void SaleButtons_ShowWhileTheStoreIsReadyAndTheirPackIsOffered()
+	{
+		SaleMonitor all = SaleBanner();
+		SaleMonitor2 awp = SaleButton(IAPSKU.SaleAWPPack);
+		SaleMonitor2 epic = SaleButton(IAPSKU.SaleEpicPack);
 		SaleAddition.AWPPack = SaleAddition.SoldOut;
 		Boot(Product(IAPSKU.Diamonds1, "100 Diamonds"));
 		EngineHost.Step(0.1f);

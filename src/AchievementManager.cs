@@ -6,7 +6,8 @@ using UnityEngine;
 /// <summary>
 /// Counts the kills, head-shots and survivor saves reported to it against the achievements of
 /// Resources/Achievements.xml. Each achievement's count and reached flag are saved under
-/// GlobalKeys.Achievements; a reached achievement is reported to Google Play once.
+/// GlobalKeys.Achievements; a reached achievement is reported to Google Play once, by the first
+/// report that matches it while the player is signed in.
 /// </summary>
 public static class AchievementManager
 {
@@ -45,9 +46,16 @@ public static class AchievementManager
 			set { xDataPrefs.Set(GlobalKeys.Achievements, Key + "Reached", value); }
 		}
 
+		public bool IsReported
+		{
+			get { return xDataPrefs.Get<bool>(GlobalKeys.Achievements, Key + "Reported", false); }
+			set { xDataPrefs.Set(GlobalKeys.Achievements, Key + "Reported", value); }
+		}
+
 		/// <summary>
 		/// Adds to the count; the first time the count reaches the target the achievement is
-		/// marked reached and reported.
+		/// marked reached. A reached one not yet reported is reported while the player is signed in
+		/// (SocialController drops reports while signed out).
 		/// </summary>
 		public void Add(int countChange)
 		{
@@ -56,11 +64,12 @@ public static class AchievementManager
 			if (count >= Target && !IsReached)
 			{
 				IsReached = true;
-				var social = Singleton<SocialController>.Instance;
-				if (social != null)
-				{
-					social.ReportAchievementCompleted(GooglePlayId);
-				}
+			}
+			var social = Singleton<SocialController>.Instance;
+			if (IsReached && !IsReported && social != null && Social.localUser.authenticated)
+			{
+				IsReported = true;
+				social.ReportAchievementCompleted(GooglePlayId);
 			}
 		}
 	}

@@ -33,9 +33,11 @@ public class SerializableList<T> : List<T>
         reader.Read();
 
         var serializer = new XmlSerializer(typeof(T));
+        // An empty list's inner element is self-closing: it has no end tag of its own.
+        bool isEmpty = reader.MoveToContent() == XmlNodeType.Element && reader.IsEmptyElement;
         reader.ReadStartElement("SerializableList");
 
-        while (reader.NodeType != XmlNodeType.EndElement) {
+        while (!isEmpty && reader.NodeType != XmlNodeType.EndElement) {
             reader.ReadStartElement("value");
             var value = (T)serializer.Deserialize(reader);
             reader.ReadEndElement();
@@ -43,6 +45,8 @@ public class SerializableList<T> : List<T>
             // Skips whitespace so the loop sees the closing element and stops.
             reader.MoveToContent();
         }
+        if (!isEmpty) reader.ReadEndElement();
+        // Reads the wrapper's end tag, so that the members after the list are read too.
         reader.ReadEndElement();
 
     }

@@ -42,6 +42,20 @@ public class AchievementsTests : World
 	}
 
 	[Fact]
+	public void OneReachedWhileSignedOut_IsSentOnceByTheNextReportAfterASignIn()
+	{
+		PlayGamesPlatform.Instance.SignOut();
+		PlayGamesPlatform.StandInSignInSucceeds = false;
+		Kills(11, false, "Zombie");
+		Assert.Empty(Reported());
+
+		PlayGamesPlatform.StandInSignInSucceeds = true;
+		new GameObject("button").AddComponent<AchievementButton>().SendMessage("OnClick");
+		Kills(2, false, "Zombie");
+		Assert.Equal(new[] { "ACH_KILL_10" }, Reported());
+	}
+
+	[Fact]
 	public void Counts_MatchTypeAndName_ANewGameResetsOneGameCounts()
 	{
 		Kills(49, false, "ZombieBrute");

@@ -37,6 +37,29 @@ public class SavedDataTests : World
 		Assert.Equal("req-2", read.Reqs["bob"]);
 	}
 
+	public class Loadout
+	{
+		public string Owner;
+		public SerializableList<string> Guns = new SerializableList<string>();
+		public int Slots;
+		public float Sensitivity;
+	}
+
+	[Theory, InlineData("m4", "ak"), InlineData()]
+	public void SerializableList_ReadsBackAloneAndAsAFieldWithTheMembersAfterIt(params string[] guns)
+	{
+		var loadout = new Loadout { Owner = "Ann", Slots = 4, Sensitivity = 1.75f };
+		loadout.Guns.AddRange(guns);
+
+		var read = xDataPrefs.FromXml<Loadout>(xDataPrefs.ToXml(loadout));
+		var alone = xDataPrefs.FromXml<SerializableList<string>>(xDataPrefs.ToXml(loadout.Guns));
+
+		Assert.Equal(guns, read.Guns);
+		Assert.Equal(4, read.Slots);
+		Assert.Equal(1.75f, read.Sensitivity);
+		Assert.Equal(guns, alone);
+	}
+
 	[Fact]
 	public void TrialGunModel_RoundTrips()
 	{

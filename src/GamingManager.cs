@@ -346,7 +346,8 @@ public class GamingManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Pauses the round (a paused round spawns nothing) or resumes it.
+	/// Pauses the round (a paused round spawns nothing) or resumes it; an event that holds play
+	/// frozen (FreezeAll) still holds it after the resume.
 	/// </summary>
 	public void Pause(bool paused)
 	{
@@ -357,6 +358,10 @@ public class GamingManager : MonoBehaviour
 		else if (!paused && RoundStarted && Machine.currentState is GamingStatePause)
 		{
 			Machine.changeState<GamingStatePlaying>();
+			if (IsFrozen)
+			{
+				FreezeAll(true);
+			}
 		}
 	}
 

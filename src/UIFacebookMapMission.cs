@@ -36,7 +36,9 @@ public class UIFacebookMapMission : MonoBehaviour
         {
             facebookItems[i].SetActive(false);
         }
-        facebookMissions = MissionManager.GetGameMapFacebookMissions(NGUITools.FindInParents<AbstractMapUIItem>(gameObject).mapModel.Map);
+        // An item not given its stage yet (a template enabled as it is copied) shows no friends.
+        var mapItem = NGUITools.FindInParents<AbstractMapUIItem>(gameObject);
+        facebookMissions = mapItem == null || mapItem.mapModel == null ? null : MissionManager.GetGameMapFacebookMissions(mapItem.mapModel.Map);
         if(facebookMissions != null)
         {
             int count = facebookMissions.Count;

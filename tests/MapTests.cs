@@ -20,7 +20,7 @@ public class MapTests : World
 		return go.GetComponent<T>() ?? go.AddComponent<T>();
 	}
 
-	/// <summary>A map item template as the scene's prefab holds it: three stars and a friends' widget.</summary>
+	/// <summary>A map item template as the scene's prefab holds it (active): three stars and a friends' widget.</summary>
 	static T Item<T>() where T : AbstractMapUIItem
 	{
 		GameObject go = new GameObject("item");
@@ -32,6 +32,7 @@ public class MapTests : World
 		friends.facebookIcon = new[] { Child<UITexture>(Child<Transform>(friends.gameObject, "a").gameObject, "icon"), Child<UITexture>(Child<Transform>(friends.gameObject, "b").gameObject, "icon") };
 		Fill(friends);
 		Fill(item);
+		go.SetActive(true);
 		return item;
 	}
 
@@ -141,5 +142,6 @@ public class MapTests : World
 		Assert.True(two.more.enabled);
 		Assert.DoesNotContain(one.facebookIcon, i => i.transform.parent.gameObject.activeSelf);
 		Assert.False(one.more.enabled);
+		Assert.DoesNotContain(EngineHost.Exceptions, e => e.StackTrace.Contains("UIFacebookMapMission"));
 	}
 }

@@ -178,15 +178,10 @@ public class RoundTests : World
 	{
 		GamingManager gm = Stage.Build(GameMap.Map01);
 		EnemyWaveManager waves = new GameObject("Waves").AddComponent<EnemyWaveManager>();
-		GameObject point = new GameObject("SpawnPoint");
-		point.SetActive(false);
-		point.AddComponent<EnemySpawnPoint>().EnemyWaves = new[]
-		{
+		SpawnPoint(
 			new EnemySpawnModel { waveID = 0, index = 0, duration = 5f, enemyName = "ZombieBrute", enemyCount = 1 },
 			new EnemySpawnModel { waveID = 0, index = 1, duration = 2f, enemyName = "Zombie", enemyCount = 1 },
-			new EnemySpawnModel { waveID = 0, index = 0, duration = 3f, enemyName = "ZombieRunner", enemyCount = 1 },
-		};
-		point.SetActive(true);
+			new EnemySpawnModel { waveID = 0, index = 0, duration = 3f, enemyName = "ZombieRunner", enemyCount = 1 });
 		// As the comment works it out: index 0's two start at once, index 1 after the Duration of
 		// the model before it (3 s); each enemy a random 0.1 to Duration - 0.1 s after its start.
 		UnityEngine.Random.seed = 5;
@@ -209,17 +204,48 @@ public class RoundTests : World
 		Assert.Equal(due, spawns, (x, y) => Math.Abs(x - y) < 0.02f);
 	}
 
-	[Fact]
-	public void SpawnedEvent_FindsItsCameraAndHoldsPlayUntilItsAnimationEnds()
+	static void SpawnPoint(params EnemySpawnModel[] waves)
 	{
-		GamingManager gm = Stage.Build(GameMap.Map01);
-		EngineHost.Run(1f);
+		GameObject point = new GameObject("SpawnPoint");
+		point.SetActive(false);
+		point.AddComponent<EnemySpawnPoint>().EnemyWaves = waves;
+		point.SetActive(true);
+	}
+
+	// A cut-scene event with its camera and a 1 s clip (played at a tenth of the speed), spawned.
+	static SpawnedEvent CutScene()
+	{
 		GameObject ev = new GameObject("Event", typeof(Animation));
 		ev.SetActive(false);
 		new GameObject("EventCamera", typeof(Camera)).transform.parent = ev.transform;
 		ev.GetComponent<Animation>().clip = new AnimationClip { name = "cut", length = 1f };
 		ev.AddComponent<SpawnedEvent>().EventAnimation = ev.GetComponent<Animation>();
-		SpawnedEvent spawned = PoolManager.Pools[GlobalKeys.PoolHumanoidAndEvents].Spawn(ev.transform).GetComponent<SpawnedEvent>();
+		return PoolManager.Pools[GlobalKeys.PoolHumanoidAndEvents].Spawn(ev.transform).GetComponent<SpawnedEvent>();
+	}
+
+	[Fact]
+	public void AResumeDuringACutSceneEventKeepsTheSpawnsHeldUntilItEnds()
+	{
+		Stage.Build(GameMap.Map01);
+		EnemyWaveManager waves = new GameObject("Waves").AddComponent<EnemyWaveManager>();
+		SpawnPoint(new EnemySpawnModel { waveID = 0, index = 0, duration = 5f, enemyName = "Zombie", enemyCount = 5 });
+		while (waves.WavesRaised == 0) EngineHost.Step(0.01f);
+		CutScene();
+		EngineHost.Pause(true);
+		EngineHost.Pause(false);
+		EngineHost.Run(10f);
+		Assert.Empty(GameObject.FindGameObjectsWithTag(GlobalKeys.EnemyTag));
+
+		EngineHost.Run(30f);
+		Assert.Equal(5, GameObject.FindGameObjectsWithTag(GlobalKeys.EnemyTag).Length);
+	}
+
+	[Fact]
+	public void SpawnedEvent_FindsItsCameraAndHoldsPlayUntilItsAnimationEnds()
+	{
+		GamingManager gm = Stage.Build(GameMap.Map01);
+		EngineHost.Run(1f);
+		SpawnedEvent spawned = CutScene();
 
 		Assert.Equal("EventCamera", spawned.EventCameraTransform.name);
 		Assert.False(gm.IsPlaying);

@@ -3,8 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// A Facebook picture: the player's (userId empty or the player's own) or a friend's, read from the
-/// picture cache and else fetched from the picture's url. RefreshAll redraws every enabled one, as after
-/// the player's picture arrives.
+/// picture cache and else fetched from the picture's url; with none it shows nothing. RefreshAll
+/// redraws every enabled one, as after the player's picture arrives.
 /// </summary>
 public class UIUserImage : MonoBehaviour
 {
@@ -59,10 +59,8 @@ public class UIUserImage : MonoBehaviour
 		{
 			picture = FacebookInitialize.Utils.GetFBImage(userId);
 		}
-		if (picture != null)
-		{
-			texture.mainTexture = picture;
-		}
+		// A user whose picture can't be had (yet) shows none, not the one shown before.
+		texture.mainTexture = picture;
 	}
 
 	void OnEnable()

@@ -81,8 +81,8 @@ public class FacebookTests : World
 		EngineHost.Run(1f);
 	}
 
-	[Fact]
-	public void Job18_Facebook_EnableLogInAndListFriendsScores()
+	// The friends' scores screen, its row template hidden; the player enables Facebook from it.
+	static FacebookScores ScoresScreenLoggedIn()
 	{
 		FacebookScores screen = Build<FacebookScores>(s =>
 		{
@@ -92,21 +92,45 @@ public class FacebookTests : World
 			Fill(row);
 			Fill(row.userImage);
 		});
-
 		screen.btnFacebook.SendMessage("OnClick");
 		EngineHost.Run(1f);
 		UIMessage.Instance.OnConform();
 		EngineHost.Run(2f);
+		return screen;
+	}
+
+	static FacebookScore[] Rows()
+	{
+		return UnityEngine.Object.FindObjectsOfType<FacebookScore>().OrderBy(r => r.transform.localPosition.y * -1).ToArray();
+	}
+
+	[Fact]
+	public void Job18_Facebook_EnableLogInAndListFriendsScores()
+	{
+		FacebookScores screen = ScoresScreenLoggedIn();
 
 		Assert.True(FacebookInitialize.IsLoggedIn);
 		Assert.Equal("Ann", screen.fbName.text);
 		Assert.Same(FacebookInitialize.UserImage, screen.fbImage.mainTexture);
 		Assert.False(screen.btnFacebook.activeSelf);
-		FacebookScore[] rows = UnityEngine.Object.FindObjectsOfType<FacebookScore>().OrderBy(r => r.transform.localPosition.y * -1).ToArray();
+		FacebookScore[] rows = Rows();
 		Assert.Equal(new[] { "Di 70", "Bo 30", "Cy -" }, rows.Select(r => r.nameLabel.text + " " + r.scoreLabel.text));
 		Assert.NotNull(rows[1].userImage.texture.mainTexture);
 		Assert.NotNull(FacebookInitialize.Utils.GetFBImage("2"));
 		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	[Fact]
+	public void ScoreRows_ShowTheirOwnUsersPictureFetchedWhenNotCached_ElseNone()
+	{
+		string cache = System.IO.Path.Combine(Application.persistentDataPath, "TEMP");
+		if (System.IO.Directory.Exists(cache)) System.IO.Directory.Delete(cache, true);
+		ScoresScreenLoggedIn();
+
+		FacebookScore[] rows = Rows();
+		Assert.NotNull(rows[1].userImage.texture.mainTexture);
+		Assert.NotSame(FacebookInitialize.UserImage, rows[1].userImage.texture.mainTexture);
+		Assert.Null(rows[0].userImage.texture.mainTexture);
 	}
 
 	[Fact]

@@ -79,8 +79,8 @@ public class FacebookGifting
                             }
 
                             // Each request is deleted from the server once read, so the next query
-                            // does not bring it back.
-                            FacebookInitialize.Utils.DeleteRequest(gift.req_id);
+                            // does not bring it back; the login's forced query deletes too.
+                            FacebookInitialize.Utils.DeleteRequest(gift.req_id, force);
                         }
                     }
                 }

@@ -449,8 +449,8 @@ public class FacebookUtils {
 	}
 #endregion
 #region RequestingRequest
-	public void DeleteRequest(string id) {
-		if(FacebookInitialize.IsLoggedIn) {
+	public void DeleteRequest(string id, bool force = false) {
+		if(FacebookInitialize.IsLoggedIn || force) {
 		Debug.Log("DeleteRequest...");
 		FBExt.API(string.Format("/{0}",id),
 			HttpMethod.DELETE,

@@ -224,6 +224,15 @@ public class FacebookTests : World
 		Assert.Equal(new[] { "GET /me/apprequests", "DELETE /r1", "DELETE /r2" }, calls);
 	}
 
+	[Fact]
+	public void GiftsReadAtLogin_AreDeletedSoTheNextQueryDoesNotGiveThemAgain()
+	{
+		answers["GET /me/apprequests"] = "{\"data\":[{\"id\":\"r1\",\"from\":{\"id\":\"7\",\"name\":\"Bo\"},\"created_time\":\"2014-05-01T10:00:00+0000\",\"data\":\"{\\\"daily\\\":1}\"}]}";
+		LogIn();
+
+		Assert.Contains("DELETE /r1", calls);
+	}
+
 	[Theory]
 	[InlineData(FacebookAction.Action.Share, "POST /me/feed", "link", "http://app.example")]
 	[InlineData(FacebookAction.Action.Invite, "POST /dialog/apprequests", "filters", "app_non_users")]

@@ -18,7 +18,7 @@ public class MissionsTests : World
 	}
 
 	/// <summary>The missions a last run left active on a map, saved as MissionModel saves them.</summary>
-	static void SavedActive(string map, params string[] missions)
+	internal static void SavedActive(string map, params string[] missions)
 	{
 		foreach (string m in missions) xDataPrefs.Set("Missions", map + m + "Active", true);
 	}

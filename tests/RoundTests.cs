@@ -63,11 +63,12 @@ static class Stage
 	}
 
 	/// <summary>One of the player's weapons under its camera: its magazine, scope, shooter and shot.</summary>
-	static T Weapon<T>(string name, GameObject camera) where T : FPSWeaponShooter
+	public static T Weapon<T>(string name, GameObject camera, int ammo = 30) where T : FPSWeaponShooter
 	{
 		GameObject gun = new GameObject(name);
 		gun.transform.parent = camera.transform;
-		gun.AddComponent<vp_FPWeapon>().AmmoCount = gun.GetComponent<vp_FPWeapon>().MaxAmmoCount = 30;
+		vp_FPWeapon weapon = gun.AddComponent<vp_FPWeapon>();
+		weapon.AmmoCount = weapon.MaxAmmoCount = ammo;
 		gun.AddComponent<FPSWeaponSniperScope>();
 		T shooter = gun.AddComponent<T>();
 		shooter.ProjectilePrefab = new GameObject(name + "Shot");

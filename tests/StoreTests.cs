@@ -237,15 +237,13 @@ public class StoreTests : World, System.IDisposable
 	{
 		Boot(Product(IAPSKU.DoubleCoins, "Double Coins", true));
 		Click(Items(IAPSKU.DoubleCoins), IAPSKU.DoubleCoins, true);
-		Restart();
-		MissionManager.mIsDirty = true;
+		MissionsTests.RestartGame();
 		World.Messages();
 		new GameObject("AdColony").AddComponent<AdColonyInit>().Android_appId = "app";
 		EngineHost.Step(0.1f);
 
 		// The 200-coin mission that Job10's test completes for 200, with the two beside it.
-		foreach (string m in new[] { "KillAnyZombiesCountInOneGame", "KillAnyZombiesCountInInAllGame", "ProtectAnySurvivorsCountInAllGame" })
-			xDataPrefs.Set("Missions", "Map01" + m + "Active", true);
+		MissionsTests.SavedActive("Map01", "KillAnyZombiesCountInOneGame", "KillAnyZombiesCountInInAllGame", "ProtectAnySurvivorsCountInAllGame");
 		MissionManager.Complete(MissionManager.Instance[GameMap.Map01][0]);
 		AdColony.OnV4VCResult(true, "Coins", 25);
 		Assert.Equal(GameController.StartCash + 400 + 50, GameController.PlayerCash);

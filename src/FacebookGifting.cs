@@ -150,18 +150,17 @@ public class FacebookGifting
                         }
                         else
                         {
-                            // action runs only when the response holds both request and to.
+                            // action runs, and the friend's pending request is removed, only when the
+                            // response holds both request and to.
                             if (response.ContainsKey("request") && response.ContainsKey("to"))
                             {
+                                Bin.Reqs.Remove(user_id);
                                 if (action != null) action();
                             }
                         }
                     }
                 }
             );
-
-            // Remove it
-            Bin.Reqs.Remove(user_id);
         }
     }
 

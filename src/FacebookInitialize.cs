@@ -28,8 +28,8 @@ public class FacebookInitialize : MonoBehaviour {
 	public static bool IsEnabled { get{return xDataPrefs.Get<bool>("Facebook","IsEnabled");} set{xDataPrefs.Set("Facebook","IsEnabled",value);} }
 	public static bool permissible = true;
 	/// <summary>
-	/// null means no login attempt has finished, false means login failed, and true means login and
-	/// user info succeeded.
+	/// null means no login attempt has finished, false means login failed, and true means login
+	/// succeeded and the user info was asked for.
 	/// </summary>
 	public static bool? isInited = null;
 	public static void Enjoy(Action action = null) {
@@ -136,8 +136,8 @@ public class FacebookInitialize : MonoBehaviour {
 	}
 	public static string UserName { get{return GetUserInfoValueByKey("name");} }
 	/// <summary>
-	/// onComplete runs only after a fresh /me response parses, UserId is non-empty and the picture
-	/// arrives. When UserInfos is already filled, nothing is called.
+	/// onComplete runs at once when UserInfos is already filled, after a failed /me (UserInfos is
+	/// emptied, so the next call asks again), or after a fresh /me and the picture arrive.
 	/// </summary>
 	private void GetUserInfo(Action onComplete = null) {
 		if(UserInfos.Count == 0) {
@@ -156,11 +156,14 @@ public class FacebookInitialize : MonoBehaviour {
 						if(onComplete != null) {onComplete();}
 					});
 				}
+				} else {
+					UserInfos.Clear();
+					if(onComplete != null) {onComplete();}
 				}
 			},
 			null
 		);
-		}
+		} else if(onComplete != null) {onComplete();}
 	}
 	public static string FBImageUrl(string id) {
 		return string.Format("http://graph.facebook.com/{0}/picture?type=square",id);

@@ -98,6 +98,9 @@ public class FacebookLogin : MonoBehaviour
             UIMessage.ShowProgressing();
 
             // If the flow does not finish within timeout seconds, the alert ends it as a failure.
+            // The timer of a flow still running is closed first, so only the new one can fire.
+            if (initTimer != null)
+                initTimer.Close();
             initTimer = InitCoroutine.Timer(timeout, delegate()
                 {
                     UIMessage.HideProgressing();

@@ -14,13 +14,15 @@ public class FacebookShare : MonoBehaviour
 
     void OnEnable()
     {
-        // isValid is never set back to true in this class, so the button stays greyed.
+        // Greyed until logged in; Update makes it valid again once the player is.
         if (!FacebookInitialize.IsLoggedIn)
             SetInvalid();
     }
 
     void Update()
     {
+        if (!isValid && FacebookInitialize.IsLoggedIn)
+            SetInvalid(false);
         if (NetworkTime.UtcNow.HasValue && FacebookInitialize.Utils != null)
             goReward.SetActive(NetworkTime.IsNewDay(FacebookInitialize.Utils.ShareDT));
     }
@@ -31,14 +33,14 @@ public class FacebookShare : MonoBehaviour
             FacebookInitialize.Utils.ShareToMyWall(goReward.activeSelf ? reward : 0, () => { });
     }
 
-    void SetInvalid()
+    void SetInvalid(bool invalid = true)
     {
-        isValid = false;
-        GetComponent<BoxCollider>().enabled = false;
+        isValid = !invalid;
+        GetComponent<BoxCollider>().enabled = !invalid;
         UISprite[] sprites = this.GetComponentsInChildren<UISprite>();
         for (int i = 0; i < sprites.Length; i++)
         {
-            sprites[i].color = Color.gray;
+            sprites[i].color = invalid ? Color.gray : Color.white;
         }
     }
 }

@@ -136,7 +136,7 @@ public class FacebookUtils {
 			// The link goes into the message text because the photo upload form carries no link
 			// field.
 			wwwform.AddField("message",Localization.Get("FB-Share-Message") + "\n" + FacebookInitialize.AppLink);
-			wwwform.AddBinaryData("image",bytes);
+			if(bytes != null) {wwwform.AddBinaryData("image",bytes);}
 			FB.API("/me/photos",HttpMethod.POST,callback,wwwform);
 		}
 		}
@@ -289,20 +289,22 @@ public class FacebookUtils {
 		});
 	}
 	/// <summary>
-	/// Rows are paired by index and truncated to the shorter list. For example, 3 name rows and 5
-	/// score rows give 3 entries. The target list is cleared only after a parse, so it keeps its
-	/// old content on failure. Merging uses Add, so a key present in both rows would throw.
+	/// Each score row (query1, first in data, as in GetFriendsAndScores), in score order, is
+	/// paired with the name row of the same uid; a score row with no name row is left out. The
+	/// target list is cleared only after a parse, so it keeps its old content on failure. Merging uses Add, so a key present in both rows would throw.
 	/// </summary>
 	private void AnalyzeScores(List<Dictionary<string,object>> scores,string multiquery,Action onComplete) {
 		FQL(multiquery,delegate(Dictionary<string, object> response) {
 			Debug.Log("AnalyzeScores:");
 			List<object> dataList = response["data"].ToFBList();
-			List<object> nameList = dataList[0].ToFBDict()["fql_result_set"].ToFBList();
-			List<object> scoreList = dataList[1].ToFBDict()["fql_result_set"].ToFBList();
+			List<object> nameList = dataList[1].ToFBDict()["fql_result_set"].ToFBList();
+			List<object> scoreList = dataList[0].ToFBDict()["fql_result_set"].ToFBList();
 			scores.Clear();
-			for(int i = 0; i < Mathf.Min(nameList.Count,scoreList.Count); i ++) {
+			for(int i = 0; i < scoreList.Count; i ++) {
 				Dictionary<string,object> total = new Dictionary<string, object>();
-				foreach(KeyValuePair<string,object> item in nameList[i].ToFBDict()) {
+				object name = nameList.Find(row => row.ToFBDict()["uid"].ToString() == scoreList[i].ToFBDict()["user_id"].ToString());
+				if(name == null) {continue;}
+				foreach(KeyValuePair<string,object> item in name.ToFBDict()) {
 					total.Add(item.Key,item.Value);
 				}
 				foreach(KeyValuePair<string,object> item in scoreList[i].ToFBDict()) {
@@ -321,7 +323,7 @@ public class FacebookUtils {
 		Debug.Log("GetAllScores...");
 		string multiquery = Multiquery(new Dictionary<string, string>(){
 			{"query1","SELECT user_id, value FROM score WHERE app_id = app() ORDER BY value DESC"},
-			{"query2","SELECT name, pic_square FROM user WHERE uid IN (SELECT user_id FROM #query1)"}
+			{"query2","SELECT uid, name, pic_square FROM user WHERE uid IN (SELECT user_id FROM #query1)"}
 		});
 		AnalyzeScores(AllScores,multiquery,onComplete);
 		}
@@ -330,8 +332,8 @@ public class FacebookUtils {
 		if(FacebookInitialize.IsLoggedIn) {
 		Debug.Log("GetFriendsScores...");
 		string multiquery = Multiquery(new Dictionary<string, string>(){
-			{"query1","SELECT user_id, value FROM score WHERE user_id IN (SELECT uid2 FROM friend WHERE uid1 = me()) OR user_id = me() AND app_id = app() ORDER BY value DESC"},
-			{"query2","SELECT name, pic_square FROM user WHERE uid IN (SELECT user_id FROM #query1)"}
+			{"query1","SELECT user_id, value FROM score WHERE (user_id IN (SELECT uid2 FROM friend WHERE uid1 = me()) OR user_id = me()) AND app_id = app() ORDER BY value DESC"},
+			{"query2","SELECT uid, name, pic_square FROM user WHERE uid IN (SELECT user_id FROM #query1)"}
 		});
 		AnalyzeScores(FriendsScores,multiquery,onComplete);
 		}

@@ -282,4 +282,56 @@ public class FacebookTests : World
 		Ok();
 		Assert.Equal(new DateTime(2023, 11, 14), FacebookInitialize.Utils.PostDT.Date);
 	}
+
+	[Fact]
+	public void Login_EndsWhenTheUserInfoFailsOrIsAlreadyLoaded()
+	{
+		answers["GET /me"] = "{\"error\":{\"message\":\"down\"}}";
+		LogIn();
+		Assert.True(FacebookInitialize.IsLoggedIn);
+		Assert.False(UIMessage.Instance.Progressing.activeSelf);
+
+		answers["GET /me"] = "{\"id\":\"100000000000001\",\"name\":\"Ann\"}";
+		LogIn();
+		Assert.Equal("Ann", FacebookInitialize.UserName);
+		LogIn();
+		Assert.True(FacebookInitialize.IsLoggedIn);
+		Assert.False(UIMessage.Instance.Progressing.activeSelf);
+	}
+
+	[Fact]
+	public void ScoreLists_PairEachScoreWithItsOwnUser_FriendsOnlyInThisApp()
+	{
+		LogIn();
+		answers["GET /fql{}"] = "{\"data\":[{\"fql_result_set\":[{\"user_id\":3,\"value\":90},{\"user_id\":2,\"value\":40}]}," +
+			"{\"fql_result_set\":[{\"uid\":2,\"name\":\"Bo\",\"pic_square\":\"\"},{\"uid\":3,\"name\":\"Cy\",\"pic_square\":\"\"}]}]}";
+		FacebookInitialize.Utils.GetAllScores(null);
+		FacebookInitialize.Utils.GetFriendsScores(null);
+
+		foreach (List<Dictionary<string, object>> scores in new[] { FacebookInitialize.Utils.AllScores, FacebookInitialize.Utils.FriendsScores })
+			Assert.Equal(new[] { "Cy 90", "Bo 40" }, scores.Select(s => s["name"] + " " + s["value"]));
+		Assert.Contains("WHERE (user_id IN (SELECT uid2 FROM friend WHERE uid1 = me()) OR user_id = me()) AND app_id = app()", forms["GET /fql{}"]["q"]);
+	}
+
+	[Fact]
+	public void ShareButton_EnabledBeforeLogIn_SharesOnceLoggedIn()
+	{
+		FacebookShare share = Build<FacebookShare>(s => { s.goReward.AddComponent<UILabel>(); s.gameObject.AddComponent<BoxCollider>(); });
+		LogIn();
+		share.SendMessage("OnClick");
+
+		Assert.True(share.GetComponent<BoxCollider>().enabled);
+		Assert.Equal("Shared on your wall.", Alert);
+	}
+
+	[Fact]
+	public void PostToMyWall_WithoutPicture_DoesNotBlockLaterPosts()
+	{
+		LogIn();
+		answers.Remove("POST /me/photos");
+		FacebookInitialize.Utils.PostToMyWall();
+		FacebookInitialize.Utils.PostToMyWall(0, new byte[] { 1 });
+
+		Assert.Equal(2, calls.Count(c => c == "POST /me/photos"));
+	}
 }

@@ -62,9 +62,10 @@ namespace UnityEngine
 	}
 
 	// The fields are not kept: FB.API, the only receiver of a form here, does not hand them on.
+	// As in Unity, null binary contents throw (Unity reads their length).
 	public sealed class WWWForm
 	{
 		public void AddField(string fieldName, string value) { }
-		public void AddBinaryData(string fieldName, byte[] contents) { }
+		public void AddBinaryData(string fieldName, byte[] contents) { if (contents == null) throw new NullReferenceException(); }
 	}
 }

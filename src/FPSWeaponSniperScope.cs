@@ -81,8 +81,8 @@ public class FPSWeaponSniperScope: vp_Component
 			delay = 0.2f;
 		}
 
-		// The delay is scaled by time scale so the scope lift is not cut short in slow motion.
-		vp_Timer.In(delay * vp_TimeUtility.TimeScale, DoZooming);
+		// vp_Timer counts game time, so in slow motion the delay stretches with the scope lift.
+		vp_Timer.In(delay, DoZooming);
 	}
 
 	/// <summary>

@@ -26,6 +26,7 @@ internal class GameResultUIReviveState : SKState<GameOverUIState>
     public override void end()
     {
         reviveTweener.Play(true);
+        handler.Cancel();
     }
 
     public override void reason()

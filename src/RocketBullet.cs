@@ -15,6 +15,8 @@ public  class RocketBullet : MonoBehaviour
 
 	public  float Speed = 120f;
 
+	public  float Damage;
+
 	private  Transform defParent;
 		
 	private  Vector3 defaultLocalPos;
@@ -61,6 +63,8 @@ public  class RocketBullet : MonoBehaviour
 
 	protected  SphereCollider c;
 
+	private vp_Timer.Handle fallbackTimer;
+
 	private void Awake()
 	{
 		m_transform = transform;
@@ -70,6 +74,7 @@ public  class RocketBullet : MonoBehaviour
 		defParent = m_transform.parent;
 		defaultLocalPos = m_transform.localPosition;
 		defaultLocalRot = m_transform.localRotation;
+		fallbackTimer = new vp_Timer.Handle();
 
 		c = collider as SphereCollider;
 
@@ -133,13 +138,13 @@ public  class RocketBullet : MonoBehaviour
 		OrigForward = m_transform.forward;
 
 		// Fallback detonation after five seconds. It is skipped if the rocket is already
-		// despawned, which leaves it inactive.
+		// despawned, which leaves it inactive; firing the pooled rocket again replaces it.
 		vp_Timer.In(5, delegate() {
 		                    if(m_gameObject.activeInHierarchy)
 		                    {
 		                    	OnHit();
 		                    }
-		                });
+		                }, fallbackTimer);
 
 		isFired = true;
 
@@ -167,8 +172,10 @@ public  class RocketBullet : MonoBehaviour
 		// The explosion is spawned at the despawned rocket's last position.
 		PathologicalGames.PoolManager.Pools["Projectile"].Despawn(m_transform);
 
-		// The blast takes this rocket's range (the gun's AOE, which RocketShooter.Activate sets).
+		// The blast takes this rocket's range and damage (the gun's AOE and damage, which
+		// RocketShooter sets), as the loaded explosion prefab is shared by every rocket.
 		Explosion.Range = Range;
+		Explosion.Damage = Damage;
 		vp_Utility.Instantiate(ExplosionSpawnItem, m_transform.position, m_transform.rotation);
 
 		isFired = false;
@@ -201,7 +208,7 @@ public  class RocketBullet : MonoBehaviour
 					{
 						m_transform.position = info.point;
 						OnHit();
-						break;
+						return;
 					}
 				}
 			}

@@ -23,8 +23,8 @@ public class RocketShooter : FPSWeaponShooter
 					bullet = tmp.gameObject.AddComponent<RocketBullet>();
 
 					// Damage is copied only when the component is first added, so later gun
-					// changes do not reach the explosion.
-					bullet.Explosion.Damage = thisGun.CurrentDamage;
+					// changes do not reach the rocket.
+					bullet.Damage = thisGun.CurrentDamage;
 				}
 			}
 
@@ -59,7 +59,10 @@ public class RocketShooter : FPSWeaponShooter
 	public override void Activate()
 	{
 		base.Activate();
-		Bullet.Range = thisGun.AOE;
+		if(Bullet != null)
+		{
+			Bullet.Range = thisGun.AOE;
+		}
 
 	}
 

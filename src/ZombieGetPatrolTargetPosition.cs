@@ -11,11 +11,12 @@ public class ZombieGetPatrolTargetPosition : FsmStateAction
         UnityEngine.Transform point;
 
         // Redraws until the chosen point differs from the one already stored, so consecutive
-        // targets change.
+        // targets change, unless no patrol target lies elsewhere.
+        UnityEngine.Transform[] targets = GamingManager.Instance.patrolTargets;
         do
         {
             point = GamingManager.GetRandomPatrolEmemyTarget();
-        } while (this.storeResult.Value == point.position);
+        } while (this.storeResult.Value == point.position && targets != null && System.Array.Exists(targets, t => t.position != point.position));
 
         this.storeResult.Value = point.position;
         this.Finish();

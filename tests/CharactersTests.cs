@@ -94,6 +94,17 @@ public class CharactersTests : World
 	}
 
 	[Fact]
+	public void PatrolTarget_StaysOnTheOnlyPoint()
+	{
+		var a = new GameObject("A").transform;
+		manager.patrolTargets = new[] { a };
+		var pick = new ZombieGetPatrolTargetPosition { storeResult = new FsmVector3() };
+
+		Assert.True(System.Threading.Tasks.Task.Run(() => Fsm.Run(pick, manager.gameObject)).Wait(2000));
+		Assert.Equal(a.position, pick.storeResult.Value);
+	}
+
+	[Fact]
 	public void AimSensitivityAndPixelSize_ReachTheirVariables()
 	{
 		GameController.AimSensitivity = 0.5f;

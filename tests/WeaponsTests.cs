@@ -50,11 +50,12 @@ public class WeaponsTests : World
 		return go.GetComponent<BehaviorDamageHandler>();
 	}
 
-	static void Wall(float z, float x = 0f)
+	static GameObject Wall(float z, float x = 0f)
 	{
 		var wall = new GameObject("Wall");
 		wall.transform.position = new Vector3(x, 1f, z);
 		wall.AddComponent<BoxCollider>().size = new Vector3(1f, 1f, 0.2f);
+		return wall;
 	}
 
 	static int Spawned(string pool)
@@ -240,5 +241,47 @@ public class WeaponsTests : World
 		EngineHost.Run(0.2f);
 
 		Assert.Single(Object.FindObjectsOfType<FPSExplosion>());
+	}
+
+	[Fact]
+	public void Rocket_FiredAgainFromThePoolExplodesFiveSecondsAfterItsOwnLaunch()
+	{
+		Rig<RocketShooter>(Gun(60f), 2);
+		var wall = Wall(20f);
+		input.Shoot(true);
+		EngineHost.Step(1f / 30f);
+		input.Shoot(false);
+		EngineHost.Run(1f);
+		Object.Destroy(wall);
+		input.Shoot(true);
+		EngineHost.Step(1f / 30f);
+		input.Shoot(false);
+
+		EngineHost.Run(4.5f);
+		Assert.Empty(Object.FindObjectsOfType<FPSExplosion>());
+		EngineHost.Run(0.6f);
+		Assert.Single(Object.FindObjectsOfType<FPSExplosion>());
+	}
+
+	[Fact]
+	public void Rockets_OfTwoGunsBlastWithTheirOwnDamageAndAGunWithoutARocketIsWielded()
+	{
+		Rig<RocketShooter>(Gun(60f, 30f), 1);
+		var second = Stage.Weapon<RocketShooter>("Gun2", cam.gameObject, 1);
+		new GameObject("HJT_tou").transform.parent = second.transform;
+		second.SetGun(Gun(60f, 60f));
+		Stage.Weapon<RocketShooter>("Gun3", cam.gameObject).SetGun(Gun(60f));
+		player.gameObject.AddComponent<vp_FPWeaponHandler>();
+		Wall(20f);
+		var zombie = Zombie(new Vector3(0f, 0f, 19f));
+		EngineHost.Step(1f / 30f);
+
+		for (int i = 0; i < 3; i++) input.ChangeToNextWeapon();
+		EngineHost.Run(0.5f);
+		input.Shoot(true);
+		EngineHost.Run(0.5f);
+
+		Assert.Equal(70f, zombie.CurrentHealth);
+		Assert.Empty(EngineHost.Exceptions);
 	}
 }

@@ -266,6 +266,9 @@ public class ChartBoostInit : MonoBehaviour {
 	}
 	
 #region Initialization
+	// The recache handlers, kept so that OnDestroy removes them.
+	System.Action<ChartboostSDK.CBLocation> recacheInterstitial, recacheMoreApps;
+
 	/// <summary>
 	/// Start runs once, after the first OnEnable, so the logging handlers are already attached when
 	/// these caches are requested.
@@ -281,15 +284,20 @@ public class ChartBoostInit : MonoBehaviour {
 		
 		// This recaches the same location as soon as one is displayed, so the next show has
 		// content ready. OnDisable never removes this lambda, so it stays attached while the
-		// component is disabled.
-		ChartboostSDK.Chartboost.didDisplayInterstitial += (loc) => {
+		// component is disabled; OnDestroy removes it.
+		ChartboostSDK.Chartboost.didDisplayInterstitial += recacheInterstitial = (loc) => {
 			ChartboostSDK.Chartboost.cacheInterstitial(loc);
 		};
 		
 		// The same recache for More Apps, also never removed in OnDisable.
-		ChartboostSDK.Chartboost.didDisplayMoreApps += (loc) => {
+		ChartboostSDK.Chartboost.didDisplayMoreApps += recacheMoreApps = (loc) => {
 			ChartboostSDK.Chartboost.cacheMoreApps(loc);
 		};
+	}
+
+	void OnDestroy(){
+		ChartboostSDK.Chartboost.didDisplayInterstitial -= recacheInterstitial;
+		ChartboostSDK.Chartboost.didDisplayMoreApps -= recacheMoreApps;
 	}
 
 #endregion

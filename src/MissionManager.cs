@@ -122,6 +122,7 @@ public class MissionManager : MonoBehaviour
                 }
                 else if (missions.Count > MapMissionsCount)
                 {
+                    missions[MapMissionsCount].Active = false;
                     missions.RemoveAt(MapMissionsCount);
                 }
                 else

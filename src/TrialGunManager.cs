@@ -35,6 +35,7 @@ public class TrialGunManager : MonoBehaviour {
 				trialGun.Date = now.AddDays (1);
 				trialGun.Type = newGM.Type;
 				trialGun.RemainCount = 1;
+				xDataPrefs.SetClassInstance<TrialGunModel> ("Trial", trialGun);
 			}
 		}
 		notificationIsSent = false;
@@ -67,8 +68,11 @@ public class TrialGunManager : MonoBehaviour {
 		List<GunModel> gmList = new List<GunModel> ();
 		gmList.AddRange (ItemsDataBase.Instance.GetAllGunsByType (ItemTypes.SecondaryGun));
 		gmList.AddRange (ItemsDataBase.Instance.GetAllGunsByType (ItemTypes.RPG));
+		List<GunModel> trialAble = gmList.FindAll (g => g.TrialAble);
 		gmList.RemoveAll (g => !g.TrialAble || g.IsPurchased);
-		// Owned and non-trial guns are excluded; an empty list makes this index throw.
+		// Owned and non-trial guns are excluded; once every trial gun is owned, an owned one is picked.
+		if (gmList.Count == 0)
+			gmList = trialAble;
 		return gmList [UnityEngine.Random.Range (0, gmList.Count)];
 	}
 }

@@ -61,7 +61,18 @@ public class TrialGunTests : World
 		var t = new TrialGunModel { ID = "Rifle02", Type = ItemTypes.SecondaryGun, Date = date, RemainCount = 1 };
 		xDataPrefs.SetClassInstance("Trial", t);
 		Now(DateTime.SpecifyKind(DateTime.Parse(now).AddHours(20), DateTimeKind.Utc));
-		Assert.Equal(redrawn, TrialGunManager.Instance.TrialGun.Date != date);
+		TrialGunModel trial = TrialGunManager.Instance.TrialGun;
+		Assert.Equal(redrawn, trial.Date != date);
+		// A start that ends with no quit keeps the day's gun too.
+		Restart();
+		Assert.Equal(trial.Date, TrialGunManager.Instance.TrialGun.Date);
+	}
+
+	[Fact]
+	public void OnceEveryTrialGunIsBought_AnOwnedOneIsPicked()
+	{
+		foreach (string id in new[] { "Rifle02", "Rifle03", "Rocket02" }) ShopScene.Gun(id).Purchase();
+		Assert.True(TrialGunManager.Instance.TrialGun.IsPurchased);
 	}
 
 	[Fact]

@@ -16,6 +16,11 @@ public class CostStaminaEvent : MonoBehaviour
         StaminaManager.OnStaminaChangeEvent += new StaminaManager.OnStaminaChange(OnStaminaChange);
     }
 
+    private void OnDestroy()
+    {
+        StaminaManager.OnStaminaChangeEvent -= new StaminaManager.OnStaminaChange(OnStaminaChange);
+    }
+
     private void OnStaminaChange(int before, int after)
     {
         // Only decreases show the popup, e.g. 5 to 3 shows "-2"; gains are ignored.

@@ -54,6 +54,9 @@ public class FPSGunSlider : MonoBehaviour {
 
 	public void SetSliderValue(float sliderValuePencentage)
 	{
+		if (m_GameObject == null) {
+			Init();
+		}
 		slider.value = Mathf.Clamp01(sliderValuePencentage);
 	}
 	

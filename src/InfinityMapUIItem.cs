@@ -6,6 +6,10 @@ public class InfinityMapUIItem : AbstractMapUIItem
 
 	public override void SetData(GameMapModel m, System.Action<GameMapModel> onClick)
 	{
+		if (mapModel != null)
+		{
+			mapModel.PlayerMap.OnMapValueChanged -= ShowMapValue;
+		}
 		base.SetData(m, onClick);
 		// This keeps the best score label in step with later map value changes.
 		m.PlayerMap.OnMapValueChanged += ShowMapValue;
@@ -15,5 +19,13 @@ public class InfinityMapUIItem : AbstractMapUIItem
 	private void ShowMapValue(PlayerMapModel pm)
 	{
 		bestScore.text = pm.MapValue.ToString();
+	}
+
+	private void OnDestroy()
+	{
+		if (mapModel != null)
+		{
+			mapModel.PlayerMap.OnMapValueChanged -= ShowMapValue;
+		}
 	}
 }

@@ -26,6 +26,10 @@ public class MapUIItem : AbstractMapUIItem
 
 	public override void SetData(GameMapModel m, System.Action<GameMapModel> onClick)
 	{
+		if (mapModel != null)
+		{
+			mapModel.PlayerMap.OnMapValueChanged -= ShowStarts;
+		}
 		base.SetData(m, onClick);
 		m.PlayerMap.OnMapValueChanged += ShowStarts;
 		ShowStarts(m.PlayerMap);
@@ -37,6 +41,14 @@ public class MapUIItem : AbstractMapUIItem
 		{
 			// A map value of 2 checks the first two stars.
 			starsToggle[i].value = i < pm.MapValue;
+		}
+	}
+
+	private void OnDestroy()
+	{
+		if (mapModel != null)
+		{
+			mapModel.PlayerMap.OnMapValueChanged -= ShowStarts;
 		}
 	}
 

@@ -469,8 +469,10 @@ public class SelectGunsUIState : UIState
 	{
 		var rcGun = GetRecommandGun ();
 		// Warns when the equipped gun of the recommended gun's type has lower DPS than the
-		// recommended gun at level 0. The player can play anyway or view the recommended gun.
-		if ( rcGun != null && ItemsDataBase.Instance.GetEquipedGuns () [( int )rcGun.Type].DPS < rcGun.DPSLv0 ) {
+		// recommended gun at level 0, or no gun is equipped in that slot. The player can play
+		// anyway or view the recommended gun.
+		var eqGun = rcGun != null ? ItemsDataBase.Instance.GetEquipedGuns () [( int )rcGun.Type] : null;
+		if ( rcGun != null && ( eqGun == null || eqGun.DPS < rcGun.DPSLv0 ) ) {
 			Action onEquip = ShowRecommandGun;
 			Messenger.Broadcast<string, Action, Action> ( "2ButtonMessage", Localization.Get ( rcGun.ID ), () => {
 				OnSuccess ();

@@ -71,6 +71,9 @@ public class UIPanelSwitcher {
 				if(onComplete!=null) onComplete();
 			}, true);
 		}
+		// No active panel, no tween: the hide is already done.
+		if(!isFirst && onComplete!=null)
+			onComplete();
 	}
 
 	public static void DropSwitch(GameObject[] froms, GameObject to, System.Action onComplete = null)
@@ -134,5 +137,7 @@ public class UIPanelSwitcher {
 				}, true);
 			}	
 		}
+		if(!isFirst && onComplete!=null)
+			onComplete();
 	}
 }

@@ -122,4 +122,19 @@ public class MessagesTests : World
 		Assert.True(b.activeSelf);
 		Assert.Equal(1, hidden);
 	}
+
+	[Fact]
+	public void SwitchingFromHiddenPanelsStillShowsTheTarget()
+	{
+		GameObject a = new GameObject("A"), b = new GameObject("B");
+		a.AddComponent<UIPanel>();
+		b.AddComponent<UIPanel>();
+		a.SetActive(false);
+		b.SetActive(false);
+		int shown = 0;
+		UIPanelSwitcher.AlphaSwitch(a, b, () => shown++);
+		EngineHost.Run(1.5f);
+		Assert.True(b.activeSelf);
+		Assert.Equal(1, shown);
+	}
 }

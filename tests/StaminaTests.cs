@@ -23,6 +23,17 @@ public class StaminaTests : World
 		Assert.InRange(sm.SecondsLeft, 1190f, 1200f);
 	}
 
+	[Fact]
+	public void ADestroyedCostPopupHearsNoMoreCosts()
+	{
+		CostStaminaEvent cost = Screen<CostStaminaEvent>();
+		UILabel label = cost.StaminaCostLabel;
+		UnityEngine.Object.Destroy(cost.gameObject);
+		EngineHost.Step(0.1f);
+		StaminaManager.Instance.UseStamina(2);
+		Assert.NotEqual("-2", label.text);
+	}
+
 	[Theory]
 	[InlineData(true)]
 	[InlineData(false)]

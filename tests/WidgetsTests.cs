@@ -150,4 +150,14 @@ public class WidgetsTests : World
 		Assert.Equal(1, done);
 		Assert.Equal(0.8f, slider.GetComponent<UISlider>().value, 3);
 	}
+
+	[Fact]
+	public void GunSliderValueSetBeforeItsAwakeFindsItsSlider()
+	{
+		UISprite background = Child<UISprite>(null, "Ammo");
+		background.gameObject.SetActive(false);
+		FPSGunSlider slider = background.gameObject.AddComponent<FPSGunSlider>();
+		slider.SetSliderValue(0.25f);
+		Assert.Equal(0.25f, slider.GetComponent<UISlider>().value);
+	}
 }

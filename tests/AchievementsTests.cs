@@ -31,7 +31,7 @@ public class AchievementsTests : World
 	}
 
 	[Fact]
-	public void Job11_Achievements_AReachedOneIsReportedOnce()
+	public void Achievements_AReachedOneIsReportedOnce()
 	{
 		Kills(11, false, "Zombie");
 		MissionsTests.RestartGame();

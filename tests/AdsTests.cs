@@ -35,7 +35,7 @@ public class AdsTests : World
 	}
 
 	[Fact]
-	public void Job17_Ads_ButtonShowsItsPlacement_AndChartboostRecachesWhatIsShown()
+	public void Ads_ButtonShowsItsPlacement_AndChartboostRecachesWhatIsShown()
 	{
 		ChartBoostInit init = new GameObject("Chartboost").AddComponent<ChartBoostInit>();
 		EngineHost.Step(0.1f);

@@ -42,7 +42,7 @@ public class CharactersTests : World
 	}
 
 	[Fact]
-	public void Job15_Characters_ZombieAliveThenDeadWithItsDeathSound()
+	public void Characters_ZombieAliveThenDeadWithItsDeathSound()
 	{
 		var zombie = Character("Zombie");
 		var alive = new FsmEvent("alive");

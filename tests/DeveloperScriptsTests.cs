@@ -16,7 +16,7 @@ public class DeveloperScriptsTests : World
 	}
 
 	[Fact]
-	public void Job23_DeveloperScripts_LogAsTheirCodeSays()
+	public void DeveloperScripts_LogAsTheirCodeSays()
 	{
 		string[] log = LogOf(() =>
 		{

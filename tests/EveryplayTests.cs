@@ -15,7 +15,7 @@ public class EveryplayTests : World
 	}
 
 	[Fact]
-	public void Job19_Everyplay_RecordsTheRoundAndItsButtonsShareAndShow()
+	public void Everyplay_RecordsTheRoundAndItsButtonsShareAndShow()
 	{
 		GamingManager gm = Stage.Build(GameMap.Map01);
 		gm.timeLimit = 1f;

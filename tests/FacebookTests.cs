@@ -105,7 +105,7 @@ public class FacebookTests : World
 	}
 
 	[Fact]
-	public void Job18_Facebook_EnableLogInAndListFriendsScores()
+	public void Facebook_EnableLogInAndListFriendsScores()
 	{
 		FacebookScores screen = ScoresScreenLoggedIn();
 

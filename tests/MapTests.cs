@@ -72,7 +72,7 @@ public class MapTests : World
 	}
 
 	[Fact]
-	public void Job7_Map_ItemsShowStarsTablesCentreOnTheNextStageAClickOpensTheShop()
+	public void Map_ItemsShowStarsTablesCentreOnTheNextStageAClickOpensTheShop()
 	{
 		System.Array.Find(GameController.GameMaps, g => g.Map == GameMap.Map01).PlayerMap.MapValue = 2;
 		OpenMap();

@@ -12,7 +12,7 @@ public class MessagesTests : World
 	}
 
 	[Fact]
-	public void Job5_Messages_DropDownsOneAtATimeThenProgress()
+	public void Messages_DropDownsOneAtATimeThenProgress()
 	{
 		UIMessage m = Messages();
 		int done = 0;

@@ -29,7 +29,7 @@ public class MissionsTests : World
 	}
 
 	[Fact]
-	public void Job10_Missions_ReportsCompleteOneThatPaysAndShowsItsDropDown()
+	public void Missions_ReportsCompleteOneThatPaysAndShowsItsDropDown()
 	{
 		UIMessage msg = Messages();
 		SavedActive("Map01", "KillAnyZombiesCountInOneGame", "KillAnyZombiesCountInInAllGame", "ProtectAnySurvivorsCountInAllGame");

@@ -11,7 +11,7 @@ public class ResultsTests : World
 	[InlineData(50f, 1)]
 	[InlineData(40f, 0)]
 	[InlineData(-1f, 2)]
-	public void Job13_Results_VictoryStarsFromTheDefenceBuildingElseTheLives(float health, int stars)
+	public void Results_VictoryStarsFromTheDefenceBuildingElseTheLives(float health, int stars)
 	{
 		GamingManager gm = Stage.Build(GameMap.Map01, health >= 0f);
 		gm.timeLimit = 1f;

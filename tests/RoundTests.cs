@@ -129,7 +129,7 @@ public class RoundTests : World
 	}
 
 	[Fact]
-	public void Job12_Round_StartTheGameLoadsTheStageAndPlaysItToTheResults()
+	public void Round_StartTheGameLoadsTheStageAndPlaysItToTheResults()
 	{
 		GameController.CurrentPlayingGameMap = System.Array.Find(GameController.GameMaps, g => g.Map == GameMap.Map01);
 		GameController.StartTheGame();

@@ -5,7 +5,7 @@ using Xunit;
 public class SavedDataTests : World
 {
 	[Fact]
-	public void Job22_SavedData_ValuesAndClassInstancesLastAcrossRuns()
+	public void SavedData_ValuesAndClassInstancesLastAcrossRuns()
 	{
 		xDataPrefs.Set("UserDocument", "Name", "Ann");
 		xDataPrefs.Set("UserDocument", "Cash", 120L);

@@ -25,7 +25,7 @@ public class ScreensTests : World
 	}
 
 	[Fact]
-	public void Job6_Screens_LoginToMainMenuShopOverAndBack()
+	public void Screens_LoginToMainMenuShopOverAndBack()
 	{
 		Scene();
 		Assert.Same(S<MainMenuUIState>(), ui.StateMachine.currentState);

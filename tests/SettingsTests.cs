@@ -5,7 +5,7 @@ using Xunit;
 public class SettingsTests : World
 {
 	[Fact]
-	public void Job4_Settings_QualityButtonCyclesTheLevelAndItIsAppliedAtStart()
+	public void Settings_QualityButtonCyclesTheLevelAndItIsAppliedAtStart()
 	{
 		QualitySettingButton button = new GameObject("Quality").AddComponent<QualitySettingButton>();
 		button.labels = new UILabel[3];

@@ -74,7 +74,7 @@ static class ShopScene
 public class ShopTests : World
 {
 	[Fact]
-	public void Job8_ShopBuysEquipsAndUpgradesAGun()
+	public void ShopBuysEquipsAndUpgradesAGun()
 	{
 		ShopScene.Trial("Rocket02", ItemTypes.RPG);
 		GameController.PlusOrMinusPlayerCash(1000);

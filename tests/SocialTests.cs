@@ -16,7 +16,7 @@ public class SocialTests : World
 	}
 
 	[Fact]
-	public void Job20_GooglePlay_SignsInAtStartAndReports()
+	public void GooglePlay_SignsInAtStartAndReports()
 	{
 		SocialController social = Singleton<SocialController>.Instance;
 		EngineHost.Step(0.1f);

@@ -6,7 +6,7 @@ using Xunit;
 public class StaminaTests : World
 {
 	[Fact]
-	public void Job3_Stamina_UseShowsTheCostAndAPointComesBackAfter1200s()
+	public void Stamina_UseShowsTheCostAndAPointComesBackAfter1200s()
 	{
 		CostStaminaEvent cost = Screen<CostStaminaEvent>();
 		StaminaSlider slider = Screen<StaminaSlider>();

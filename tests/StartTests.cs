@@ -5,7 +5,7 @@ using Xunit;
 public class StartTests : World
 {
 	[Fact]
-	public void Job1_Start_BootsTheManagersAndRunsFrames()
+	public void Start_BootsTheManagersAndRunsFrames()
 	{
 		global::Start.Boot();
 		EngineHost.Run(3f);

@@ -101,7 +101,7 @@ public class StoreTests : World, System.IDisposable
 	static string LastEvent { get { return Flurry.Events[Flurry.Events.Count - 1].Key; } }
 
 	[Fact]
-	public void Job16_Store_BuysDiamondsOfTheTitleOnlyWhenPaid_DoubledTheFirstTime()
+	public void Store_BuysDiamondsOfTheTitleOnlyWhenPaid_DoubledTheFirstTime()
 	{
 		Boot(Product(IAPSKU.Diamonds1, "100 Diamonds"));
 		IAPItems items = Items(IAPSKU.Diamonds1, IAPSKU.Diamonds2);
@@ -242,7 +242,7 @@ public class StoreTests : World, System.IDisposable
 		new GameObject("AdColony").AddComponent<AdColonyInit>().Android_appId = "app";
 		EngineHost.Step(0.1f);
 
-		// The 200-coin mission that Job10's test completes for 200, with the two beside it.
+		// The 200-coin mission that Missions_ReportsCompleteOneThatPaysAndShowsItsDropDown completes for 200, with the two beside it.
 		MissionsTests.SavedActive("Map01", "KillAnyZombiesCountInOneGame", "KillAnyZombiesCountInInAllGame", "ProtectAnySurvivorsCountInAllGame");
 		MissionManager.Complete(MissionManager.Instance[GameMap.Map01][0]);
 		AdColony.OnV4VCResult(true, "Coins", 25);

@@ -15,7 +15,7 @@ public class TrialGunTests : World
 	}
 
 	[Fact]
-	public void Job9_TrialGunTriedForAGameThenOfferedForSale()
+	public void TrialGunTriedForAGameThenOfferedForSale()
 	{
 		ShopScene.Trial("Rifle02", ItemTypes.SecondaryGun);
 		SelectGunsUIState shop = ShopScene.Open(GameMap.Map01);

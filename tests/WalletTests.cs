@@ -19,7 +19,7 @@ static class WalletScene
 public class WalletTests : World
 {
 	[Fact]
-	public void Job2_Wallet_PurchaseConfirmsThenTakesThePriceAndRuns()
+	public void Wallet_PurchaseConfirmsThenTakesThePriceAndRuns()
 	{
 		UIMessage msg = Messages();
 		int ran = 0;
@@ -92,7 +92,7 @@ public class WalletTests : World
 	}
 
 	[Fact]
-	public void Job2_PlayerInfoWidget_CountsAndFillsTheExpBarLevelByLevel()
+	public void PlayerInfoWidget_CountsAndFillsTheExpBarLevelByLevel()
 	{
 		GameController.PlusPlayerExp(150);
 		PlayerInfoWidget w = Widget();
@@ -130,7 +130,7 @@ public class WalletTests : World
 	}
 
 	[Fact]
-	public void Job2_PlayerWidget_EditsTheNameThroughTheInputOnItsObject()
+	public void PlayerWidget_EditsTheNameThroughTheInputOnItsObject()
 	{
 		GameController.PlayerName = "Ann";
 		GameObject go = new GameObject("Name");

@@ -64,7 +64,7 @@ public class WeaponsTests : World
 	}
 
 	[Fact]
-	public void Job14_Weapons_HoldingFireShootsAtTheGunsRate()
+	public void Weapons_HoldingFireShootsAtTheGunsRate()
 	{
 		Rig<FPSWeaponShooter>(Gun(600f));
 		var zombie = Zombie(new Vector3(0f, 0f, 10f));

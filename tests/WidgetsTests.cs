@@ -13,7 +13,7 @@ public class WidgetsTests : World
 	}
 
 	[Fact]
-	public void Job21_Widgets_LocalizeLabelsInputsAndButtonSprites()
+	public void Widgets_LocalizeLabelsInputsAndButtonSprites()
 	{
 		UILabel label = Child<UILabel>(null, "Label");
 		label.text = "msg-stamina-time-left";

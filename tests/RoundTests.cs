@@ -183,7 +183,7 @@ public class RoundTests : World
 			new EnemySpawnModel { waveID = 0, index = 0, duration = 5f, enemyName = "ZombieBrute", enemyCount = 1 },
 			new EnemySpawnModel { waveID = 0, index = 1, duration = 2f, enemyName = "Zombie", enemyCount = 1 },
 			new EnemySpawnModel { waveID = 0, index = 0, duration = 3f, enemyName = "ZombieRunner", enemyCount = 1 });
-		// As the comment works it out: index 0's two start at once, index 1 after the Duration of
+		// As EnemySpawnPoint's comment works it out: index 0's two start at once, index 1 after the Duration of
 		// the model before it (3 s); each enemy a random 0.1 to Duration - 0.1 s after its start.
 		UnityEngine.Random.seed = 5;
 		float[] due = { UnityEngine.Random.Range(0.1f, 4.9f), UnityEngine.Random.Range(0.1f, 2.9f), 3f + UnityEngine.Random.Range(0.1f, 1.9f) };

@@ -18,8 +18,8 @@ public class FacebookLogin : MonoBehaviour
     /// <summary>
     /// Number of times the user is asked again for missing permissions before giving up.
     /// </summary>
-    int CheckPermissions = 1;
-    int checkPermissions;
+    int maxPermissionRetries = 1;
+    int permissionRetries;
 
 	// Use this for initialization
 	void Start () {
@@ -56,12 +56,10 @@ public class FacebookLogin : MonoBehaviour
     /// Write-only. null starts the timeout; true or false closes it and, with false, counts a
     /// failure.
     /// </summary>
-    bool? isInited2
+    bool? outcome
     {
         set
         {
-            bool b = true;
-
             if (value == null)
             {
                 if (initTimer != null)
@@ -72,7 +70,7 @@ public class FacebookLogin : MonoBehaviour
                 if (initTimer != null)
                     initTimer.Close();
 
-                if (value == b)
+                if (value == true)
                 {
                     InitFailed = 0;
                 }
@@ -115,7 +113,7 @@ public class FacebookLogin : MonoBehaviour
             // null marks a login as in progress; callbacks that find it set have come too late and
             // stop.
             isInited = null;
-            isInited2 = null;
+            outcome = null;
 
             Debug.Log("Facebook enabled.");
 
@@ -134,7 +132,7 @@ public class FacebookLogin : MonoBehaviour
         {
             Debug.Log("Facebook disabled.");
 
-            Finish2();
+            FinishDisabled();
         }
     }
 
@@ -164,7 +162,7 @@ public class FacebookLogin : MonoBehaviour
 
     void Login()
     {
-        checkPermissions = 0;
+        permissionRetries = 0;
 
         if (FB.IsLoggedIn)
         {
@@ -236,12 +234,12 @@ public class FacebookLogin : MonoBehaviour
                 {
                     // Expects at least one entry in data and reads granted permissions as keys of
                     // the first entry.
-                    Dictionary<string, object> response2 = response["data"].ToFBList()[0].ToFBDict();
+                    Dictionary<string, object> granted = response["data"].ToFBList()[0].ToFBDict();
 
                     List<string> NeedPermissions = new List<string>();
                     foreach (string p in Permissions)
                     {
-                        if (!response2.ContainsKey(p))
+                        if (!granted.ContainsKey(p))
                         {
                             NeedPermissions.Add(p);
                         }
@@ -258,9 +256,9 @@ public class FacebookLogin : MonoBehaviour
                 }
                 else
                 {
-                    // With CheckPermissions = 1 the user gets one retry: logout, restart the
+                    // With maxPermissionRetries = 1 the user gets one retry: logout, restart the
                     // timer, log in again.
-                    if (++checkPermissions <= CheckPermissions)
+                    if (++permissionRetries <= maxPermissionRetries)
                     {
                         UIMessage.ShowAlert("FB-Permissions", delegate()
                             {
@@ -294,13 +292,13 @@ public class FacebookLogin : MonoBehaviour
     /// </summary>
     void Finish(bool IsOK)
     {
-        isInited2 = IsOK;
+        outcome = IsOK;
 
         // Finish, then go on Main's routine...
         FacebookInitialize.Singleton.OnLoggedIn(IsOK);
     }
 
-    void Finish2()
+    void FinishDisabled()
     {
         // Disabled...
         InitFailed = 0;

@@ -59,9 +59,9 @@ public class FacebookGifting
                     List<object> gifts = response["data"].ToFBList();
                     if (gifts.Count > 0)
                     {
-                        foreach (object obj in gifts)
+                        foreach (object request in gifts)
                         {
-                            FBGift gift = obj.ToFBGift();
+                            FBGift gift = request.ToFBGift();
 
                             // A request and a gift from the same sender go to separate maps, each
                             // keyed by sender id.
@@ -71,11 +71,11 @@ public class FacebookGifting
                                 // Only the newest entry per sender is kept; an older or equal
                                 // created_time leaves the stored one in place.
                                 if (dest[gift.from_id].ToFBGift().created_time < gift.created_time)
-                                    dest[gift.from_id] = obj;
+                                    dest[gift.from_id] = request;
                             }
                             else
                             {
-                                dest.Add(gift.from_id, obj);
+                                dest.Add(gift.from_id, request);
                             }
 
                             // Each request is deleted from the server once read, so the next query
@@ -116,17 +116,17 @@ public class FacebookGifting
 
             string title = Localization.Get("FB-SendGift-Title");
 
-            string[] Strings = new string[gifts.Count];
+            string[] giftTexts = new string[gifts.Count];
             int i = 0;
             foreach (var g in gifts)
             {
                 // The key picks a singular or plural text by count, e.g. 1 of gift 2 reads
                 // "FB-Gifts-2" and 3 of it reads "FB-Gifts-2s".
-                Strings[i] = string.Format(Localization.Get(string.Format("FB-Gifts-{0}{1}", (int)g.Key, g.Value == 1 ? string.Empty : "s")), g.Value);
+                giftTexts[i] = string.Format(Localization.Get(string.Format("FB-Gifts-{0}{1}", (int)g.Key, g.Value == 1 ? string.Empty : "s")), g.Value);
                 i++;
             }
 
-            string message = string.Format(Localization.Get("FB-SendGift-Message"), string.Join(" and ", Strings));
+            string message = string.Format(Localization.Get("FB-SendGift-Message"), string.Join(" and ", giftTexts));
             string data = gifts.ToFBGiftData();
 
             FB.AppRequest(

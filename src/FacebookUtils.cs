@@ -30,11 +30,11 @@ public class FacebookUtils {
 	/// braces in the format are literal braces.
 	/// </summary>
 	private string Multiquery(Dictionary<string,string> dict) {
-		List<string> xlist = new List<string>();
+		List<string> pairs = new List<string>();
 		foreach(KeyValuePair<string,string> item in dict) {
-			xlist.Add(string.Format("\"{0}\":\"{1}\"",item.Key,item.Value));
+			pairs.Add(string.Format("\"{0}\":\"{1}\"",item.Key,item.Value));
 		}
-		return string.Format("{{{0}}}",string.Join(",",xlist.ToArray()));
+		return string.Format("{{{0}}}",string.Join(",",pairs.ToArray()));
 	}
 
 #region Share to My Wall
@@ -87,9 +87,8 @@ public class FacebookUtils {
 			});
 	}
 	private void FeedDialog(FacebookDelegate onCallback) {
-		string link = FacebookInitialize.AppLink;
 		FB.Feed(string.Empty, //toId 可选
-			link, //link 可选
+			FacebookInitialize.AppLink, //link 可选
 			Localization.Get("FB-Share-Name"),
 			Localization.Get("FB-Share-Caption"),
 			Localization.Get("FB-Share-Description"),
@@ -239,7 +238,7 @@ public class FacebookUtils {
 		if(FacebookInitialize.IsLoggedIn) {
 		isInviting = true;
 		Debug.Log("InviteMyFriend...");
-		string pageName = Localization.Get("FB-Invite-Title");
+		string title = Localization.Get("FB-Invite-Title");
 		FacebookDelegate callback = delegate(FBResult result) {
 			isInviting = false;
 			Debug.Log("InviteMyFriend:");
@@ -262,7 +261,7 @@ public class FacebookUtils {
 			null, //excludeIds 可选
 			null, //maxRecipients 可选
 			string.Empty, //data 可选
-			pageName, //title 可选
+			title, //title 可选
 			callback
 		);
 		}
@@ -302,9 +301,9 @@ public class FacebookUtils {
 			scores.Clear();
 			for(int i = 0; i < scoreList.Count; i ++) {
 				Dictionary<string,object> total = new Dictionary<string, object>();
-				object name = nameList.Find(row => row.ToFBDict()["uid"].ToString() == scoreList[i].ToFBDict()["user_id"].ToString());
-				if(name == null) {continue;}
-				foreach(KeyValuePair<string,object> item in name.ToFBDict()) {
+				object nameRow = nameList.Find(row => row.ToFBDict()["uid"].ToString() == scoreList[i].ToFBDict()["user_id"].ToString());
+				if(nameRow == null) {continue;}
+				foreach(KeyValuePair<string,object> item in nameRow.ToFBDict()) {
 					total.Add(item.Key,item.Value);
 				}
 				foreach(KeyValuePair<string,object> item in scoreList[i].ToFBDict()) {
@@ -469,8 +468,8 @@ public class FacebookUtils {
 #endregion
 #region FBImage
 	void GetAllMyFriendsFBImage() {
-		AllMyFriends.ForEach(delegate(object obj) {
-			Dictionary<string,object> dict = obj.ToFBDict();
+		AllMyFriends.ForEach(delegate(object friend) {
+			Dictionary<string,object> dict = friend.ToFBDict();
 			string uid = dict["uid"].ToString();
 			string name = dict["name"].ToString();
 			string url = dict["pic_square"].ToString();

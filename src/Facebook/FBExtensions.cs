@@ -74,10 +74,10 @@ namespace Facebook
 		private static Dictionary<string, object> NewFBDict(this string s)
 		{
 			// The redirect prefix is removed so the rest can be parsed as JSON.
-			var ignore = "fbconnect://success?";
-			if (s.StartsWith(ignore))
+			var prefix = "fbconnect://success?";
+			if (s.StartsWith(prefix))
 			{
-				s = s.Substring(ignore.Length);
+				s = s.Substring(prefix.Length);
 			}
 
 			var d = new Dictionary<string, object>();
@@ -92,7 +92,7 @@ namespace Facebook
 			if (d == null)
             {
                 d = new Dictionary<string, object>();
-            };
+            }
 
             return d;
 		}
@@ -134,15 +134,15 @@ namespace Facebook
 		{
 			var d = s.NewFBDict();
 
-			var t = new  Dictionary<FBGifts, int>();
+			var gifts = new  Dictionary<FBGifts, int>();
 
 			foreach (var one in d)
 			{
 				// Enum.Parse is case-sensitive and throws on names that are not FBGifts members.
-				t.Add((FBGifts) Enum.Parse(typeof( FBGifts),one.Key), one.Value.ToInt32());
+				gifts.Add((FBGifts) Enum.Parse(typeof( FBGifts),one.Key), one.Value.ToInt32());
 			}
 
-			return t;
+			return gifts;
 		}
 
 		public static string ToFBGiftData(this Dictionary<FBGifts, int> dict)
@@ -159,7 +159,7 @@ namespace Facebook
 			if (s == null)
             {
                 s = String.Empty;
-            };
+            }
 
             return s;
 		}

@@ -10,12 +10,12 @@ public class FacebookScores : MonoBehaviour
     public GameObject inputName;
     public GameObject Other;
     Dictionary<string, FacebookScore> items;
-    ICT enjoy;
+    ICT waitLogin;
 
     void Awake()
     {
         items = new Dictionary<string, FacebookScore>();
-        this.enjoy = InitCoroutine.Timer2(1f, () =>
+        waitLogin = InitCoroutine.Timer2(1f, () =>
         {
             if (FacebookInitialize.IsLoggedIn)
                 OnEnable();
@@ -24,18 +24,18 @@ public class FacebookScores : MonoBehaviour
 
         UIEventListener.Get(btnFacebook).onClick = (go) =>
         {
-            FacebookInitialize.AskEnjoy(result => { if (result) { enjoy.Restart(); } }, null);
+            FacebookInitialize.AskEnjoy(result => { if (result) { waitLogin.Restart(); } }, null);
         };
     }
 
     void OnDestroy()
     {
-        enjoy.Close();
+        waitLogin.Close();
     }
 
     void OnDisable()
     {
-        enjoy.Stop();
+        waitLogin.Stop();
     }
 
     void OnEnable()
@@ -87,11 +87,11 @@ public class FacebookScores : MonoBehaviour
             // Rows step down 120 units each; the fourth row (i = 3) sits at y = -360.
             go.transform.localPosition = new Vector3(0f, -120f * i, 0f);
 
-            FacebookScore fs = go.GetComponent<FacebookScore>();
-            fs.Initialize(i, fbScore);
+            FacebookScore row = go.GetComponent<FacebookScore>();
+            row.Initialize(i, fbScore);
 
             // Add throws on a repeated user_id, which ends this rebuild at that row.
-            items.Add(user_id, fs);
+            items.Add(user_id, row);
         }
     }
 

@@ -37,7 +37,7 @@ public class FacebookShare : MonoBehaviour
     {
         isValid = !invalid;
         GetComponent<BoxCollider>().enabled = !invalid;
-        UISprite[] sprites = this.GetComponentsInChildren<UISprite>();
+        UISprite[] sprites = GetComponentsInChildren<UISprite>();
         for (int i = 0; i < sprites.Length; i++)
         {
             sprites[i].color = invalid ? Color.gray : Color.white;

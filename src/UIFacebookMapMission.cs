@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using static FacebookInitialize;
 
 /// <summary>
 /// Each icon's parent object is the slot that gets shown or hidden. Only the first two missions get
@@ -46,7 +45,7 @@ public class UIFacebookMapMission : MonoBehaviour
             for(int i = 0; i < Mathf.Min(2, count); ++i)
             {
                 facebookItems[i].SetActive(true);
-                facebookIcon[i].mainTexture = Utils.GetFBImage(facebookMissions[i].SpecifyName);
+                facebookIcon[i].mainTexture = FacebookInitialize.Utils.GetFBImage(facebookMissions[i].SpecifyName);
             }
         }
     }

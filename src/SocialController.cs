@@ -38,9 +38,9 @@ public class SocialController: MonoBehaviour {
 
 	void AuthenticateUser(Action onComplete) {
 		if (Social.localUser != null) {
-			Social.localUser.Authenticate( b => {
+			Social.localUser.Authenticate( success => {
 				// On failure onComplete is never called, so the queued action is dropped.
-				if (!b) {
+				if (!success) {
 					Debug.LogError ("Failed to authenticate");
 				}else if( onComplete != null) {
 					onComplete();

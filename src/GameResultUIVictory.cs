@@ -15,43 +15,43 @@ internal class GameResultUIVictory : Prime31.StateKit.SKState<GameOverUIState>
 		// This waits longer than the lose screens' 0.5 s before animating result data.
 		vp_Timer.In(1.5f, _context.BeginResultDataAnimation);
 		_context.ContinueButton.alpha = 1f;
-		int num = 1;
+		int stars = 1;
 		if (GamingManager.Instance.defenceBuildingHandler != null)
 		{
 			// Stars come from the building's remaining health share. Example: 85 of 100 gives
 			// 0.85, so 2 stars. Above 0.9 gives 3, and 0.4 or less gives 0.
-			float num2 = GamingManager.Instance.defenceBuildingHandler.CurrentHealth / GamingManager.Instance.defenceBuildingHandler.health.MaxHealth;
-			if (num2 > 0.9f)
+			float healthShare = GamingManager.Instance.defenceBuildingHandler.CurrentHealth / GamingManager.Instance.defenceBuildingHandler.health.MaxHealth;
+			if (healthShare > 0.9f)
 			{
-				num = 3;
+				stars = 3;
 			}
-			else if (num2 > 0.7f)
+			else if (healthShare > 0.7f)
 			{
-				num = 2;
+				stars = 2;
 			}
-			else if (num2 > 0.4f)
+			else if (healthShare > 0.4f)
 			{
-				num = 1;
+				stars = 1;
 			}
 			else
 			{
-				num = 0;
+				stars = 0;
 			}
 		}
 		else
 		{
 			// With no defence building, the star count is the remaining lives.
-			num = GamingManager.Instance.Life;
+			stars = GamingManager.Instance.Life;
 		}
 		// The stored map value is replaced with this result's stars.
-		GameController.CurrentPlayingGameMap.PlayerMap.MapValue = num;
-		_context.ShowResultStarAnimation(0.3f, num);
+		GameController.CurrentPlayingGameMap.PlayerMap.MapValue = stars;
+		_context.ShowResultStarAnimation(0.3f, stars);
 		NGUITools.PlaySound(GamingResourceManager.Load<AudioClip>("Audios/result_win"));
 		TrialGunManager.Instance.TrialGun.RemainCount--;
 		EveryplayManager.StopRecording();
 		EveryplayManager.SetMetadata("score", GamingManager.Score);
 		EveryplayManager.SetMetadata("level_name", Localization.Get(GameController.CurrentPlayingGameMap.ID));
-		EveryplayManager.SetMetadata("result_stars", num);
+		EveryplayManager.SetMetadata("result_stars", stars);
 	}
 
 	public override void end()

@@ -248,17 +248,17 @@ public class EnemySpawnPoint : MonoBehaviour
 		if (enemyWaveDictionary.TryGetValue (waveIndex, out models)) {
             int count = models.Count;
 			float delay = 0;
-			int i = 0;
+			int lastIndex = 0;
             // Models sharing an Index start together. Moving to a new Index adds the Duration of
             // the previous model only. Example: Index 0 (Duration 5), Index 0 (Duration 3), Index
             // 1 gives start delays 0, 0 and 3.
-            for (int bc = 0; bc < count; bc++)
+            for (int i = 0; i < count; i++)
             {
-				if (bc > 0 &&  i != models [bc].Index) {
-					delay +=  models [bc - 1].Duration;
+				if (i > 0 &&  lastIndex != models [i].Index) {
+					delay +=  models [i - 1].Duration;
 				}
-				i = models [bc].Index;
-				DoEnemySpawn (delay, models [bc]);
+				lastIndex = models [i].Index;
+				DoEnemySpawn (delay, models [i]);
 			}
 		}
 	}

@@ -16,11 +16,11 @@ public class RocketShooter : FPSWeaponShooter
 				// Depth-first, case-insensitive search for the child that is used as the rocket
 				// template. If it is not found, Bullet stays null and the search repeats on every
 				// access.
-				var tmp = FindInChildrean( m_Transform == null ? transform : m_Transform , "hjt_tou" );
+				var template = FindInChildrean( m_Transform == null ? transform : m_Transform , "hjt_tou" );
 
-				if(tmp != null)
+				if(template != null)
 				{
-					bullet = tmp.gameObject.AddComponent<RocketBullet>();
+					bullet = template.gameObject.AddComponent<RocketBullet>();
 
 					// Damage is copied only when the component is first added, so later gun
 					// changes do not reach the rocket.
@@ -34,19 +34,19 @@ public class RocketShooter : FPSWeaponShooter
 
 	private Transform FindInChildrean( Transform parent , string name )
 	{
-		foreach( Transform T in parent )
+		foreach( Transform child in parent )
 		{
-			if( string.Equals( T.name , name , StringComparison.OrdinalIgnoreCase ) )
+			if( string.Equals( child.name , name , StringComparison.OrdinalIgnoreCase ) )
 			{
-				return T;
+				return child;
 			}
 			else
 			{
-				var tmpT = FindInChildrean(T, name);
+				var found = FindInChildrean(child, name);
 
-				if(tmpT != null)
+				if(found != null)
 				{
-					return tmpT;
+					return found;
 				}
 			}
 		}
@@ -74,12 +74,12 @@ public class RocketShooter : FPSWeaponShooter
 			// hidden. OnStop_Reload shows it again.
 			Bullet.m_gameObject.SetActive(true);
 
-			var B = PathologicalGames.PoolManager.Pools["Projectile"].Spawn(Bullet.m_transform,Bullet.m_transform.position, Bullet.m_transform.rotation);
-			var go = B.GetComponent<RocketBullet>();
+			var spawned = PathologicalGames.PoolManager.Pools["Projectile"].Spawn(Bullet.m_transform,Bullet.m_transform.position, Bullet.m_transform.rotation);
+			var rocket = spawned.GetComponent<RocketBullet>();
 			
 			Bullet.m_gameObject.SetActive(false);
 			
-			go.Fire(m_OperatorTransform);
+			rocket.Fire(m_OperatorTransform);
 		}
 	}
 

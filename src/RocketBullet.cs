@@ -61,7 +61,7 @@ public  class RocketBullet : MonoBehaviour
 
 	protected  Rigidbody m_rigidbody;
 
-	protected  SphereCollider c;
+	protected  SphereCollider sphereCollider;
 
 	private vp_Timer.Handle fallbackTimer;
 
@@ -76,19 +76,19 @@ public  class RocketBullet : MonoBehaviour
 		defaultLocalRot = m_transform.localRotation;
 		fallbackTimer = new vp_Timer.Handle();
 
-		c = collider as SphereCollider;
+		sphereCollider = collider as SphereCollider;
 
-		if (c == null )
+		if (sphereCollider == null )
 		{
-			c = m_gameObject.AddComponent<SphereCollider>();
+			sphereCollider = m_gameObject.AddComponent<SphereCollider>();
 		}
 
 		// The trigger collider stays off until Fire, so a rocket still mounted on the gun does not
 		// register hits.
-		c.isTrigger = true;
-		c.radius = .3f;
-		c.center = Vector3.zero;
-		c.enabled = false;
+		sphereCollider.isTrigger = true;
+		sphereCollider.radius = .3f;
+		sphereCollider.center = Vector3.zero;
+		sphereCollider.enabled = false;
 
 
 		m_rigidbody = rigidbody;
@@ -102,7 +102,7 @@ public  class RocketBullet : MonoBehaviour
 		m_rigidbody.angularDrag = 0;
 		m_rigidbody.drag = 0;
 
-		Explosion.parentCollider = c;
+		Explosion.parentCollider = sphereCollider;
 	}
 
 	public  void ResetPosition()
@@ -122,7 +122,7 @@ public  class RocketBullet : MonoBehaviour
 		// Unparented so it moves in world space instead of following the gun.
 		m_transform.parent = null;
 
-		c.enabled = true;
+		sphereCollider.enabled = true;
 
 		vp_Layer.Set(m_gameObject,29);
 
@@ -159,9 +159,9 @@ public  class RocketBullet : MonoBehaviour
 	{
 		// The cast starts one unit behind the rocket and reaches this frame's step plus 1.5. For
 		// example, Speed 120 at 1/60 s gives a 2-unit step and a 3.5-unit cast.
-		var Origin = m_transform.forward;
-		var hitinfo = Physics.SphereCastAll( m_transform.position - Origin ,0.075f ,
-		                                    Origin, forward.magnitude + 1.5f, -1814677813);
+		var direction = m_transform.forward;
+		var hitinfo = Physics.SphereCastAll( m_transform.position - direction ,0.075f ,
+		                                    direction, forward.magnitude + 1.5f, -1814677813);
 		return hitinfo;
 	}
 

@@ -155,9 +155,9 @@ public class FPSWeaponShooter : vp_FPWeaponShooter {
 		thisGun = gun;
 
 		//子弹信息
-		MobileHitscanBullet script = ProjectilePrefab.GetComponentsInChildren<MobileHitscanBullet>(true)[0];
-		script.Damage = gun.CurrentDamage;
-		script.Range = gun.Range;
+		MobileHitscanBullet bullet = ProjectilePrefab.GetComponentsInChildren<MobileHitscanBullet>(true)[0];
+		bullet.Damage = gun.CurrentDamage;
+		bullet.Range = gun.Range;
 		// For example, 600 rounds per minute gives 0.1 s between shots. Tap fire uses the same
 		// interval.
 		ProjectileFiringRate = 60f / gun.FrequencyPerMin;  //射速

@@ -313,8 +313,7 @@ public class EnemySpawnPoint : MonoBehaviour
 	{
 		// Any state other than playing pauses pending spawns, and they resume where they left off.
 		for (int i = timerHandles.Count-1; i >=0; i--) {
-            var timeHandle =timerHandles[i];
-            timeHandle.Paused = isFreeze;
+            timerHandles[i].Paused = isFreeze;
 		}
 	}
 

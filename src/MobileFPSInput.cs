@@ -182,8 +182,7 @@ public class MobileFPSInput : MonoBehaviour {
 	
 	public void Zoom()
 	{
-		bool zoom=Player.Zoom.Active; // zoom in/out
-		if(zoom)
+		if(Player.Zoom.Active) // zoom in/out
 		{
 			Player.Zoom.TryStop(true);
 		}

@@ -36,9 +36,7 @@ namespace HutongGames.PlayMaker.Actions
 
 		void DoGetValue()
 		{
-			float value = GameController.AimSensitivity;
-
-			store.Value = value;
+			store.Value = GameController.AimSensitivity;
 		}
     }
 }

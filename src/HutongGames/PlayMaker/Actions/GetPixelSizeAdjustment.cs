@@ -46,9 +46,7 @@ namespace HutongGames.PlayMaker.Actions
 				if (uiRoot.IsNone)
 					return;
 				
-				float value = (uiRoot.Value as UIRoot).pixelSizeAdjustment;
-				
-				store.Value = value;
+				store.Value = (uiRoot.Value as UIRoot).pixelSizeAdjustment;
 			}
 		}
 	}

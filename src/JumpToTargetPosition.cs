@@ -37,9 +37,7 @@ public class JumpToTargetPosition : FsmStateAction
             // 2.83 s.
             Velocity = (Destination - StartPos).normalized * MinSpeed;
 
-            Vector3 flat = Destination - StartPos;
-            float magnitude = flat.magnitude;
-            Duration = (magnitude / MinSpeed) * 1.4142f;
+            Duration = ((Destination - StartPos).magnitude / MinSpeed) * 1.4142f;
         }
 
         // Adds half a second of slack. Starting FlightTime at -0.3 makes the first 0.3 s a

@@ -77,13 +77,13 @@ public class FPSWeaponShooter : vp_FPWeaponShooter {
 		vp_Layer.Set(brass.gameObject, 29, false);
 		
 		
-		if ((bool)brass.rigidbody)
+		if (brass.rigidbody)
 		{
 			Vector3 f = transform.TransformDirection(ShellEjectDirection) * ShellEjectVelocity;
 			brass.rigidbody.AddForce(f, ForceMode.Impulse);
 		}
 		
-		if ((bool)m_CharacterController)
+		if (m_CharacterController)
 		{
 			// IF MOVING: add the controller's velocity to the shell's velocity
 			Vector3 v = m_CharacterController.velocity;

@@ -77,13 +77,13 @@ public class FPSWeaponShooter : vp_FPWeaponShooter {
 		vp_Layer.Set(brass.gameObject, 29, false);
 		
 		
-		if ((bool)brass.rigidbody)
+		if (brass.rigidbody)
 		{
 			Vector3 f = transform.TransformDirection(ShellEjectDirection) * ShellEjectVelocity;
 			brass.rigidbody.AddForce(f, ForceMode.Impulse);
 		}
 		
-		if ((bool)m_CharacterController)
+		if (m_CharacterController)
 		{
 			// IF MOVING: add the controller's velocity to the shell's velocity
 			Vector3 v = m_CharacterController.velocity;
@@ -155,9 +155,9 @@ public class FPSWeaponShooter : vp_FPWeaponShooter {
 		thisGun = gun;
 
 		//子弹信息
-		MobileHitscanBullet script = ProjectilePrefab.GetComponentsInChildren<MobileHitscanBullet>(true)[0];
-		script.Damage = gun.CurrentDamage;
-		script.Range = gun.Range;
+		MobileHitscanBullet bullet = ProjectilePrefab.GetComponentsInChildren<MobileHitscanBullet>(true)[0];
+		bullet.Damage = gun.CurrentDamage;
+		bullet.Range = gun.Range;
 		// For example, 600 rounds per minute gives 0.1 s between shots. Tap fire uses the same
 		// interval.
 		ProjectileFiringRate = 60f / gun.FrequencyPerMin;  //射速

@@ -343,7 +343,7 @@ public class MissionManager : MonoBehaviour
 
     private void InitFacebookMissions()
     {
-        xDataPrefs.GetClassInstance("FacebookMissions", ref facebookIds);
+        xDataPrefs.GetClassInstance(GlobalKeys.FacebookMissions, ref facebookIds);
         if (facebookIds == null)
         {
             facebookIds = new SerializableList<string>();
@@ -362,7 +362,7 @@ public class MissionManager : MonoBehaviour
             }
         }
         // Writes the list back so that entries created on a first run exist in storage.
-        xDataPrefs.SetClassInstance("FacebookMissions", facebookIds);
+        xDataPrefs.SetClassInstance(GlobalKeys.FacebookMissions, facebookIds);
     }
 
     /// <summary>
@@ -431,7 +431,7 @@ public class MissionManager : MonoBehaviour
             if (!Instance.facebookIds.Contains(key))
             {
                 Instance.facebookIds.Add(key);
-                xDataPrefs.SetClassInstance("FacebookMissions", Instance.facebookIds);
+                xDataPrefs.SetClassInstance(GlobalKeys.FacebookMissions, Instance.facebookIds);
             }
         }
         else
@@ -477,7 +477,7 @@ public class MissionManager : MonoBehaviour
             UIMessage.ShowDropDownMessage(string.Format(Localization.Get("lb-missions-protectfriend"), fbMission.FacebookName), null, true);
             facebookMissions.Remove(fbMission);
             facebookIds.Remove(fbMission.SpecifyName + "_%Face!A@Book%_" + fbMission.FacebookName);
-            xDataPrefs.SetClassInstance("FacebookMissions", facebookIds);
+            xDataPrefs.SetClassInstance(GlobalKeys.FacebookMissions, facebookIds);
         }
     }
     #endregion

@@ -52,7 +52,7 @@ public class MissionModel : BaseMissionModel
                     isCompleted = false;
                 }
                 // Saved on every change, so each increment writes to storage.
-                xDataPrefs.Set("Missions",Key+"Current",current);
+                xDataPrefs.Set(GlobalKeys.Missions,Key+"Current",current);
             }
         }
     }
@@ -78,7 +78,7 @@ public class MissionModel : BaseMissionModel
                 // cleared after, overriding a completion raised by a target of 0.
                 Current = 0;
                 isCompleted = false;
-                xDataPrefs.Set("Missions",Key+"CurrentStep",currentStep);
+                xDataPrefs.Set(GlobalKeys.Missions,Key+"CurrentStep",currentStep);
             }
         }
     }
@@ -94,7 +94,7 @@ public class MissionModel : BaseMissionModel
             if (active!=value)
             {
                 active = value;
-                xDataPrefs.Set("Missions",Key+"Active",active);
+                xDataPrefs.Set(GlobalKeys.Missions,Key+"Active",active);
             }
         }
     }
@@ -103,9 +103,9 @@ public class MissionModel : BaseMissionModel
     {
         // Step is restored before Current so that restoring the step does not reset the saved
         // progress back to 0.
-        CurrentStep = xDataPrefs.Get<int>("Missions", Key + "CurrentStep",0);
-        Current = xDataPrefs.Get<int>("Missions", Key + "Current",0);
-        Active = xDataPrefs.Get<bool>("Missions", Key + "Active",false);
+        CurrentStep = xDataPrefs.Get<int>(GlobalKeys.Missions, Key + "CurrentStep",0);
+        Current = xDataPrefs.Get<int>(GlobalKeys.Missions, Key + "Current",0);
+        Active = xDataPrefs.Get<bool>(GlobalKeys.Missions, Key + "Active",false);
     }
 
     private string Key

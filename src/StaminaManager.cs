@@ -43,7 +43,7 @@ public class StaminaManager : MonoBehaviour
             {
                 var before = stamina;
                 stamina = value;
-                xDataPrefs.Set("UserDocument", "Stamina", stamina);
+                xDataPrefs.Set(GlobalKeys.UserDocument, "Stamina", stamina);
 
                 // The timer restarts only on leaving full; a drop from below full keeps the
                 // running start, so partial progress survives.
@@ -131,7 +131,7 @@ public class StaminaManager : MonoBehaviour
             if (staminaStartingRecoveryTime != value)
             {
                 staminaStartingRecoveryTime = value;
-                xDataPrefs.Set("UserDocument", "StaminaStartRecoveryTime", staminaStartingRecoveryTime.Ticks);
+                xDataPrefs.Set(GlobalKeys.UserDocument, "StaminaStartRecoveryTime", staminaStartingRecoveryTime.Ticks);
             }
         }
     }
@@ -144,12 +144,12 @@ public class StaminaManager : MonoBehaviour
     {
         // Assigns the field directly, so loading fires no change event and does not restart the
         // timer.
-        stamina = xDataPrefs.Get<int>("UserDocument", "Stamina", MAX_STAMINA);
+        stamina = xDataPrefs.Get<int>(GlobalKeys.UserDocument, "Stamina", MAX_STAMINA);
 
         //when resume from Quit or Resume
         if (Stamina < MAX_STAMINA)
         {
-            var startTicks = xDataPrefs.Get<long>("UserDocument", "StaminaStartRecoveryTime", 0L);
+            var startTicks = xDataPrefs.Get<long>(GlobalKeys.UserDocument, "StaminaStartRecoveryTime", 0L);
             // With no saved ticks the start is year 1, so the elapsed time is huge and stamina
             // clamps to full.
             StaminaStartingRecoveryTime = new DateTime(startTicks);

@@ -6,8 +6,8 @@ public class StaminaItem : MonoBehaviour
 
     void Start()
     {
-        // The price shown is the constant 200; nothing here reads it from the purchase flow.
-        PriceLabel.text = 200.ToString();
+        // The diamond price of a refill, as ShowPurchaseStamina charges it.
+        PriceLabel.text = StaminaManager.STAMINE_DIAMOND_PRICE.ToString();
     }
 
     void OnClick()

@@ -13,12 +13,12 @@ public class CostStaminaEvent : MonoBehaviour
         GameObject = gameObject;
         tweeners = GetComponentsInChildren<UITweener>(true);
         DeActive();
-        StaminaManager.OnStaminaChangeEvent += new StaminaManager.OnStaminaChange(OnStaminaChange);
+        StaminaManager.OnStaminaChangeEvent += OnStaminaChange;
     }
 
     private void OnDestroy()
     {
-        StaminaManager.OnStaminaChangeEvent -= new StaminaManager.OnStaminaChange(OnStaminaChange);
+        StaminaManager.OnStaminaChangeEvent -= OnStaminaChange;
     }
 
     private void OnStaminaChange(int before, int after)

@@ -161,8 +161,7 @@ public class StaminaManager : MonoBehaviour
     {
         // Offline catch-up, e.g. stamina 6 and 3000 s elapsed gives +2, and the 600 s remainder is
         // kept by backdating the start.
-        var timeSpan = (DateTime.UtcNow - StaminaStartingRecoveryTime);
-        var seconds = timeSpan.TotalSeconds;
+        var seconds = (DateTime.UtcNow - StaminaStartingRecoveryTime).TotalSeconds;
         // Time beyond what is needed to reach the maximum is discarded by the clamp.
         Stamina = Mathf.Clamp(Stamina + (int)(seconds / STAMINE_RECOVERY_TIME_IN_SECONDS), 0, MAX_STAMINA);
 

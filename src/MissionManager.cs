@@ -212,11 +212,11 @@ public class MissionManager : MonoBehaviour
             RandomRenewMissionsQueue(key);
         }
 
-        var tm = mapMissionsQueue[key].Dequeue();
-        if (!tm.Active)
+        var mission = mapMissionsQueue[key].Dequeue();
+        if (!mission.Active)
         {
-            tm.Active = true;
-            return tm;
+            mission.Active = true;
+            return mission;
         }
         return GetANewMission(key);
     }
@@ -368,21 +368,21 @@ public class MissionManager : MonoBehaviour
     /// <summary>
     /// Splits on a multi-character separator, keeping empty pieces. With this separator,
     /// "a&lt;sep&gt;b" gives ["a","b"] and "a&lt;sep&gt;" gives ["a",""]; an empty string gives
-    /// [""]. The array b has room for every match, since each match starts at a distinct index.
+    /// [""]. matchStarts has room for every match, since each match starts at a distinct index.
     /// </summary>
-    private string[] SplitByString(string testString, string split)
+    private string[] SplitByString(string testString, string separator)
     {
-        var offset = 0;
+        var matchCount = 0;
         var pos = 0;
-        var b = new int[testString.Length + 1];
+        var matchStarts = new int[testString.Length + 1];
         while (pos < testString.Length)
         {
-            int i = testString.IndexOf(split, pos);
+            int i = testString.IndexOf(separator, pos);
 
             if (i != -1)
             {
-                b[offset++] = i;
-                pos = i + split.Length;
+                matchStarts[matchCount++] = i;
+                pos = i + separator.Length;
             }
             else
             {
@@ -390,20 +390,20 @@ public class MissionManager : MonoBehaviour
             }
         }
 
-        var result = new string[offset + 1];
-        if (offset == 0)
+        var result = new string[matchCount + 1];
+        if (matchCount == 0)
         {
             result[0] = testString;
         }
         else
         {
-            offset--;
-            result[0] = testString.Substring(0, b[0]);
-            for (var i = 0; i < offset; i++)
+            matchCount--;
+            result[0] = testString.Substring(0, matchStarts[0]);
+            for (var i = 0; i < matchCount; i++)
             {
-                result[i + 1] = testString.Substring(b[i] + split.Length, b[i + 1] - b[i] - split.Length);
+                result[i + 1] = testString.Substring(matchStarts[i] + separator.Length, matchStarts[i + 1] - matchStarts[i] - separator.Length);
             }
-            result[offset + 1] = testString.Substring(b[offset] + split.Length);
+            result[matchCount + 1] = testString.Substring(matchStarts[matchCount] + separator.Length);
         }
 
         return result;
@@ -453,7 +453,7 @@ public class MissionManager : MonoBehaviour
 
     public static void ReportFacebookFriendSaved(string facebookId)
     {
-        var mission = Instance.facebookMissions.Find(obj => string.Equals(facebookId, obj.SpecifyName));
+        var mission = Instance.facebookMissions.Find(fMission => string.Equals(facebookId, fMission.SpecifyName));
         if (mission != null)
         {
             mission.IsCompleted = true;

@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class IAPUIState : UIState
 {
-    private bool ok;
+    private bool isOpen;
 
     public bool isPurchased = false;
     public UIGrid iapGrid;
@@ -24,7 +24,7 @@ public class IAPUIState : UIState
     {
 
         // Guards the close button so it only changes state while this screen is active.
-        ok = true;
+        isOpen = true;
 
         base.begin();
         isPurchased = false;
@@ -37,12 +37,12 @@ public class IAPUIState : UIState
     public override void end()
     {
         base.end();
-        ok = false;
+        isOpen = false;
     }
 
     public void OnCloseButtonClicked()
     {
-        if (ok)
+        if (isOpen)
             _machine.changeToPreviousState();
     }
 

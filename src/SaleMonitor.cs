@@ -5,7 +5,7 @@ public class SaleMonitor : MonoBehaviour
 {
     public GameObject goSale;
 	public GameObject orginTitle;
-    private GameObject go;
+    private GameObject saleMonitorChild;
 	private static SaleMonitor instance;
 
     void Awake()
@@ -17,13 +17,13 @@ public class SaleMonitor : MonoBehaviour
 		}
 		instance = this;
 
-		go = transform.FindChild("SaleMonitor").gameObject;
+		saleMonitorChild = transform.FindChild("SaleMonitor").gameObject;
     }
 
     void Update()
     {
         bool enable = IAP.IAPInitialize.IsReady && SaleAddition.HasSalePack;
-        go.SetActive(enable);
+        saleMonitorChild.SetActive(enable);
 
 		orginTitle.SetActive(!enable);
     }

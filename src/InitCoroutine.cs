@@ -78,7 +78,7 @@ public class InitCoroutine : MonoBehaviour
     /// <summary>
     /// Needs an Awake instance first, since Timers is null until then.
     /// </summary>
-    public static ICT Timer(float interval, Action action, ICTType type = default(ICTType), bool ignoreTimeScale = true)
+    public static ICT Timer(float interval, Action action, ICTType type = ICTType.Normal, bool ignoreTimeScale = true)
     {
         ICT timer = new ICT(interval, action, type, ignoreTimeScale);
 
@@ -87,7 +87,7 @@ public class InitCoroutine : MonoBehaviour
         return timer;
     }
 
-    public static ICT Timer2(float interval, Func<bool> func, ICTType type = default(ICTType), bool ignoreTimeScale = true)
+    public static ICT Timer2(float interval, Func<bool> func, ICTType type = ICTType.Normal, bool ignoreTimeScale = true)
     {
         ICT timer = new ICT(interval, func, type, ignoreTimeScale);
 

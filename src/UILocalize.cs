@@ -15,34 +15,34 @@ public class UILocalize : MonoBehaviour
 			{
 				return;
 			}
-			UIWidget component = GetComponent<UIWidget>();
-			UILabel uILabel = component as UILabel;
-			UISprite uISprite = component as UISprite;
-			if (uILabel != null)
+			UIWidget widget = GetComponent<UIWidget>();
+			UILabel label = widget as UILabel;
+			UISprite sprite = widget as UISprite;
+			if (label != null)
 			{
-				UIInput uIInput = NGUITools.FindInParents<UIInput>(uILabel.gameObject);
+				UIInput input = NGUITools.FindInParents<UIInput>(label.gameObject);
 				// A label owned by a UIInput gets its default text instead, so typed text is not
 				// replaced.
-				if (uIInput != null && uIInput.label == uILabel)
+				if (input != null && input.label == label)
 				{
-					uIInput.defaultText = value;
+					input.defaultText = value;
 				}
 				else
 				{
-					uILabel.text = value;
+					label.text = value;
 				}
 			}
-			else if (uISprite != null)
+			else if (sprite != null)
 			{
-				UIButton uIButton = NGUITools.FindInParents<UIButton>(uISprite.gameObject);
+				UIButton button = NGUITools.FindInParents<UIButton>(sprite.gameObject);
 				// The button's normal sprite is changed as well, so it does not bring back the old
 				// sprite.
-				if (uIButton != null && uIButton.tweenTarget == uISprite.gameObject)
+				if (button != null && button.tweenTarget == sprite.gameObject)
 				{
-					uIButton.normalSprite = value;
+					button.normalSprite = value;
 				}
-				uISprite.spriteName = value;
-				uISprite.MakePixelPerfect();
+				sprite.spriteName = value;
+				sprite.MakePixelPerfect();
 			}
 		}
 	}
@@ -67,10 +67,10 @@ public class UILocalize : MonoBehaviour
 		// With no key set, the label's current text becomes the key and is kept for later calls.
 		if (string.IsNullOrEmpty(key))
 		{
-			UILabel component = GetComponent<UILabel>();
-			if (component != null)
+			UILabel label = GetComponent<UILabel>();
+			if (label != null)
 			{
-				key = component.text;
+				key = label.text;
 			}
 		}
 		if (!string.IsNullOrEmpty(key))

@@ -308,11 +308,11 @@ public class SelectGunsUIState : UIState
 	/// Each tab's first callback is not logged; later calls are logged only when the toggle turns
 	/// on.
 	/// </summary>
-	bool ctsr = false, ctsg = false, ctrpg = false, ctt = false, cti = false;
+	bool sniperRifleTabCalled = false, secondaryGunTabCalled = false, rpgTabCalled = false, tulletTabCalled = false, itemTabCalled = false;
 
 	public void ChangToSniperRifle ()
 	{
-		if ( ctsr ) {
+		if ( sniperRifleTabCalled ) {
 			// UIToggle.current is the toggle raising this callback; it fires on both on and off,
 			// and only on changes state.
 			if ( UIToggle.current.value ) {
@@ -321,7 +321,7 @@ public class SelectGunsUIState : UIState
 				} );
 			}
 		} else {
-			ctsr = true;
+			sniperRifleTabCalled = true;
 		}
 
 		// The setter forces this back to true except on Infinity maps.
@@ -334,14 +334,14 @@ public class SelectGunsUIState : UIState
 
 	public void ChangToSecondaryGun ()
 	{
-		if ( ctsg ) {
+		if ( secondaryGunTabCalled ) {
 			if ( UIToggle.current.value ) {
 				Flurry.logEvent ( "Select Guns UI Tab", new Dictionary<string,string> () {
 					{ "Tab Name", "Secondary Gun" }
 				} );
 			}
 		} else {
-			ctsg = true;
+			secondaryGunTabCalled = true;
 		}
 
 		ShowEquiped = false;
@@ -355,14 +355,14 @@ public class SelectGunsUIState : UIState
 
 	public void ChangToRPG ()
 	{
-		if ( ctrpg ) {
+		if ( rpgTabCalled ) {
 			if ( UIToggle.current.value ) {
 				Flurry.logEvent ( "Select Guns UI Tab", new Dictionary<string,string> () {
 					{ "Tab Name", "RPG" }
 				} );
 			}
 		} else {
-			ctrpg = true;
+			rpgTabCalled = true;
 		}
 
 		ShowEquiped = false;
@@ -374,14 +374,14 @@ public class SelectGunsUIState : UIState
 
 	public void ChangToTullet ()
 	{
-		if ( ctt ) {
+		if ( tulletTabCalled ) {
 			if ( UIToggle.current.value ) {
 				Flurry.logEvent ( "Select Guns UI Tab", new Dictionary<string,string> () {
 					{ "Tab Name", "Tullet" }
 				} );
 			}
 		} else {
-			ctt = true;
+			tulletTabCalled = true;
 		}
 
 		// The Tullet and item tabs leave ShowEquiped unchanged.
@@ -393,14 +393,14 @@ public class SelectGunsUIState : UIState
 
 	public void ChangToItems ()
 	{
-		if ( cti ) {
+		if ( itemTabCalled ) {
 			if ( UIToggle.current.value ) {
 				Flurry.logEvent ( "Select Guns UI Tab", new Dictionary<string,string> () {
 					{ "Tab Name", "Item" }
 				} );
 			}
 		} else {
-			cti = true;
+			itemTabCalled = true;
 		}
 
 		if ( UIToggle.current.value )

@@ -4,8 +4,8 @@ public class EquipedGunsCameraController : MonoBehaviour {
 
 	public Transform[] GunsAnchors;
 
-	private GunModel[] equipedGuns = new GunModel[3];
-	private GameObject[] showingGameObjects = new GameObject[3];
+	private GunModel[] equipedGuns = new GunModel[ItemsDataBase.GunTypesCount];
+	private GameObject[] showingGameObjects = new GameObject[ItemsDataBase.GunTypesCount];
 	public GunModel[] EquipedGuns {
 		get { return equipedGuns; }
 		// Only slots whose gun changed are rebuilt. Value must hold at least three entries, and

@@ -27,7 +27,7 @@ public class ItemsDataBase
 	}
 
 	public const string DataPath = "Data/Items";
-	const int GunTypesCount = 3;
+	public const int GunTypesCount = 3;
 
 	static ItemsDataBase instance;
 

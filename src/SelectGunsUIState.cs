@@ -584,7 +584,7 @@ public class SelectGunsUIState : UIState
 	public GunModel GetGun ( string id )
 	{
 		// Searches only the first three ItemTypes values and returns null if none holds the ID.
-		for ( int i = 0; i < 3; i++ ) {
+		for ( int i = 0; i < ItemsDataBase.GunTypesCount; i++ ) {
 			var gms = ItemsDataBase.Instance.GetAllGunsByType ( ( ItemTypes )i );
 			var usedGM = Array.Find ( gms, a => string.Equals ( a.ID, id ) );
 			if ( usedGM != null )

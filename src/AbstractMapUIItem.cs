@@ -51,10 +51,10 @@ public abstract class AbstractMapUIItem : MonoBehaviour
 
     public void PlayUnLockAnimation()
     {
-        var widget = TweenAlpha.Begin(activeWidget.cachedGameObject, 1f, 1);
+        var tween = TweenAlpha.Begin(activeWidget.cachedGameObject, 1f, 1);
         // Forcing from to 0 makes the fade always start invisible, even if the widget is already
         // showing.
-        widget.from = 0;
+        tween.from = 0;
     }
 
     protected virtual void OnClick()

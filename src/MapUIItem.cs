@@ -8,7 +8,6 @@ public class MapUIItem : AbstractMapUIItem
 	{
 		if (mapModel != null)
 		{
-			UIWidget uIWidget = activeWidget;
 			float alpha;
 			// Levels up to one past the chapter's unlock index are visible. Example: an index of 3
 			// shows levels up to 4.
@@ -20,7 +19,7 @@ public class MapUIItem : AbstractMapUIItem
 			{
 				alpha = 0f;
 			}
-			uIWidget.alpha = alpha;
+			activeWidget.alpha = alpha;
 		}
 	}
 

@@ -15,8 +15,7 @@ public class PlayerInfo : MonoBehaviour
 
 	void Awake () 
 	{
-		PlayerInfo temp = Singleton<PlayerInfo>.Instance;
-		if (temp != this) 
+		if (Singleton<PlayerInfo>.Instance != this) 
 		{
 			GameObject.Destroy(this.gameObject);
 			return;

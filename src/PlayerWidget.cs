@@ -18,8 +18,7 @@ public class PlayerWidget : MonoBehaviour
 
     void OnEnable()
     {
-        string playerName = GameController.PlayerName;
-        this.PlayerNameInput.value = playerName;
+        this.PlayerNameInput.value = GameController.PlayerName;
     }
 
     /// <summary>

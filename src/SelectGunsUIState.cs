@@ -215,15 +215,15 @@ public class SelectGunsUIState : UIState
 				var msg = String.Format (Localization.Get ("msg-chance-to-try-weapon"), Localization.Get (TrialGunManager.Instance.TrialGun.ID));
 				UIMessage.ShowWemonConform (msg, "lb-show-try", "lb-ignore-try", (a) => {
 					if (a == UIMessage.ConformEnum.OK) {
-						var flurryDic0 = new Dictionary<string,string> ();
-						flurryDic0.Add ("User Choose", "Show");
-						Flurry.logEvent ("Tips: trial", flurryDic0);
+						var parameters = new Dictionary<string,string> ();
+						parameters.Add ("User Choose", "Show");
+						Flurry.logEvent ("Tips: trial", parameters);
 						// true also runs the try flow, which equips the gun.
 						ShowGunByID (TrialGunManager.Instance.TrialGun.ID, true);
 					} else {
-						var flurryDic0 = new Dictionary<string,string> ();
-						flurryDic0.Add ("User Choose", "Give up");
-						Flurry.logEvent ("Tips: trial", flurryDic0);
+						var parameters = new Dictionary<string,string> ();
+						parameters.Add ("User Choose", "Give up");
+						Flurry.logEvent ("Tips: trial", parameters);
 					}
 				}, true);
 			}
@@ -585,10 +585,10 @@ public class SelectGunsUIState : UIState
 	{
 		// Searches only the first three ItemTypes values and returns null if none holds the ID.
 		for ( int i = 0; i < ItemsDataBase.GunTypesCount; i++ ) {
-			var gms = ItemsDataBase.Instance.GetAllGunsByType ( ( ItemTypes )i );
-			var usedGM = Array.Find ( gms, a => string.Equals ( a.ID, id ) );
-			if ( usedGM != null )
-				return usedGM;
+			var guns = ItemsDataBase.Instance.GetAllGunsByType ( ( ItemTypes )i );
+			var gun = Array.Find ( guns, a => string.Equals ( a.ID, id ) );
+			if ( gun != null )
+				return gun;
 		}
 		return null;
 	}

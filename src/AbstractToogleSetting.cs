@@ -17,7 +17,7 @@ public abstract class AbstractToogleSetting : MonoBehaviour {
 	protected void Awake() {
 		// A UIToggle must exist here or in a child, or the next line throws.
 		toggle = GetComponentInChildren<UIToggle>();
-		EventDelegate.Add(toggle.onChange, OnTotorialToggleValueChange);
+		EventDelegate.Add(toggle.onChange, OnToggleValueChange);
 	}
 
 	/// <summary>
@@ -26,7 +26,7 @@ public abstract class AbstractToogleSetting : MonoBehaviour {
 	/// <remarks>
 	/// Sets the label according to the new value.
 	/// </remarks>
-	protected virtual void OnTotorialToggleValueChange() {
+	protected virtual void OnToggleValueChange() {
 		// Exactly one caption stays visible, and both labels must be assigned in the inspector.
 		trueLabel.cachedGameObject.SetActive(toggle.value);
 		falseLabel.cachedGameObject.SetActive(!toggle.value);

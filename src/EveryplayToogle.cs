@@ -6,13 +6,13 @@ public class EveryplayToogle : AbstractToogleSetting
         toggle.value = !GameController.EnableEveryplay;
     }
 
-    protected override void OnTotorialToggleValueChange()
+    protected override void OnToggleValueChange()
     {
         // When Everyplay cannot be enabled, the click is ignored and the stored setting is left
         // unchanged.
         if(EveryplayManager.CanEnableEveryPlay)
         {
-            base.OnTotorialToggleValueChange();
+            base.OnToggleValueChange();
             GameController.EnableEveryplay = !toggle.value;
         }
     }

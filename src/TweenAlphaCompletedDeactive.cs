@@ -2,13 +2,13 @@ using UnityEngine;
 
 public class TweenAlphaCompletedDeactive : MonoBehaviour 
 {
-    private GameObject GameObject;
+    private GameObject cachedGameObject;
 
     void Awake()
     {
-        GameObject = gameObject;
+        cachedGameObject = gameObject;
         // Starts hidden; it only shows once something else activates it.
-        GameObject.SetActive(false);
+        cachedGameObject.SetActive(false);
     }
 
     public void OnTweenCompleted()
@@ -18,7 +18,7 @@ public class TweenAlphaCompletedDeactive : MonoBehaviour
         // visible.
         if (tween.value == 0)
         {
-            GameObject.SetActive(false);
+            cachedGameObject.SetActive(false);
         }
     }
 }

@@ -18,7 +18,7 @@ public class PlanetView : MonoBehaviour
     
     Transform currentTarget;
     
-    EventDelegate ed;
+    EventDelegate rotateOnFinished;
         
     public Transform CurrentTarget
     {
@@ -29,7 +29,7 @@ public class PlanetView : MonoBehaviour
                 // While the globe is off its rest rotation, it springs back first and turns to the
                 // new target only when that tween finishes.
                 if (tween.value != Quaternion.identity) {
-                    ed = EventDelegate.Set(tween.onFinished, RotateToCurrentTarget);
+                    rotateOnFinished = EventDelegate.Set(tween.onFinished, RotateToCurrentTarget);
                     // Release sets a 3-second delay, so clear it to spring back at once.
                     tween.delay = 0;
                     PlayBackTween();
@@ -77,7 +77,7 @@ public class PlanetView : MonoBehaviour
 
         // Drop the one-shot callback so later spring-backs after a drag do not turn the globe
         // again.
-        tween.RemoveOnFinished(ed);
+        tween.RemoveOnFinished(rotateOnFinished);
     }
 
     void RotateTo (Transform target)

@@ -13,10 +13,11 @@ public class ZombieGetPatrolTargetPosition : FsmStateAction
         // Redraws until the chosen point differs from the one already stored, so consecutive
         // targets change, unless no patrol target lies elsewhere.
         UnityEngine.Transform[] targets = GamingManager.Instance.patrolTargets;
+        bool elsewhere = targets != null && System.Array.Exists(targets, t => t.position != this.storeResult.Value);
         do
         {
             point = GamingManager.GetRandomPatrolEmemyTarget();
-        } while (this.storeResult.Value == point.position && targets != null && System.Array.Exists(targets, t => t.position != point.position));
+        } while (this.storeResult.Value == point.position && elsewhere);
 
         this.storeResult.Value = point.position;
         this.Finish();

@@ -49,6 +49,17 @@ public abstract class AbstractMapUIItem : MonoBehaviour
         gameObject.name = string.Format("{0:d3}", m.UnLockIndex);
     }
 
+    /// <summary>
+    /// Leaves the value event of the map shown so far, before a new SetData or at destroy.
+    /// </summary>
+    protected void LeaveMapValueEvent(Action<PlayerMapModel> handler)
+    {
+        if (mapModel != null)
+        {
+            mapModel.PlayerMap.OnMapValueChanged -= handler;
+        }
+    }
+
     public void PlayUnLockAnimation()
     {
         var tween = TweenAlpha.Begin(activeWidget.cachedGameObject, 1f, 1);

@@ -6,10 +6,7 @@ public class InfinityMapUIItem : AbstractMapUIItem
 
 	public override void SetData(GameMapModel m, System.Action<GameMapModel> onClick)
 	{
-		if (mapModel != null)
-		{
-			mapModel.PlayerMap.OnMapValueChanged -= ShowMapValue;
-		}
+		LeaveMapValueEvent(ShowMapValue);
 		base.SetData(m, onClick);
 		// This keeps the best score label in step with later map value changes.
 		m.PlayerMap.OnMapValueChanged += ShowMapValue;
@@ -23,9 +20,6 @@ public class InfinityMapUIItem : AbstractMapUIItem
 
 	private void OnDestroy()
 	{
-		if (mapModel != null)
-		{
-			mapModel.PlayerMap.OnMapValueChanged -= ShowMapValue;
-		}
+		LeaveMapValueEvent(ShowMapValue);
 	}
 }

@@ -25,10 +25,7 @@ public class MapUIItem : AbstractMapUIItem
 
 	public override void SetData(GameMapModel m, System.Action<GameMapModel> onClick)
 	{
-		if (mapModel != null)
-		{
-			mapModel.PlayerMap.OnMapValueChanged -= ShowStarts;
-		}
+		LeaveMapValueEvent(ShowStarts);
 		base.SetData(m, onClick);
 		m.PlayerMap.OnMapValueChanged += ShowStarts;
 		ShowStarts(m.PlayerMap);
@@ -45,10 +42,7 @@ public class MapUIItem : AbstractMapUIItem
 
 	private void OnDestroy()
 	{
-		if (mapModel != null)
-		{
-			mapModel.PlayerMap.OnMapValueChanged -= ShowStarts;
-		}
+		LeaveMapValueEvent(ShowStarts);
 	}
 
 	protected override void OnClick()
